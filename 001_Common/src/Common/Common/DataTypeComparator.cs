@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+
+namespace Common
+{
+    public class DataTypeComparator
+    {
+        const int LESS_THAN = -1;
+
+        static IntComparer INT_COMPARER = new IntComparer();
+        static FloatComparer FLOAT_COMPARER = new FloatComparer();
+        static StringComparer STRING_COMPARER = new StringComparer();
+        static DateTimeComparer DATETIME_COMPARER = new DateTimeComparer();
+        
+        static IDictionary<String, IComparer<string>> COMPARERS = new Dictionary<String, IComparer<string>> {
+            { "int", INT_COMPARER },
+            { "float", FLOAT_COMPARER },
+            { "string", STRING_COMPARER },
+            { "datetime", DATETIME_COMPARER },
+            { "date", DATETIME_COMPARER },
+            { "time", DATETIME_COMPARER },
+            { "bool", STRING_COMPARER },
+            { "enum", STRING_COMPARER },
+            { "combinable", STRING_COMPARER }
+        };
+
+        public static IComparer<String> ForType(String dataType)
+        {
+            if (dataType != null)
+            {
+                String key = dataType.ToLower().Trim();
+                if (COMPARERS.ContainsKey(key))
+                {
+                    return COMPARERS[key];
+                }
+            }
+
+            return STRING_COMPARER;
+        }
+
+        class IntComparer : IComparer<string>
+        {
+            public int Compare(string x, string y)
+            {
+                int xTag = 0, yTag = 0;
+
+                if (int.TryParse(x, out xTag) && int.TryParse(y, out yTag))
+                {
+                    return xTag.CompareTo(yTag);
+                }
+                else
+                {
+                    return LESS_THAN;
+                }
+            }
+        }
+
+        class FloatComparer : IComparer<string>
+        {
+            public int Compare(string x, string y)
+            {
+                float xTag = 0, yTag = 0;
+
+                if (float.TryParse(x, out xTag) && float.TryParse(y, out yTag))
+                {
+                    return xTag.CompareTo(yTag);
+                }
+                else
+                {
+                    return LESS_THAN;
+                }
+            }
+        }
+
+        class DateTimeComparer : IComparer<string>
+        {
+            public int Compare(string x, string y)
+            {
+                DateTime xTag, yTag;
+
+                if (DateTime.TryParse(x, out xTag) && DateTime.TryParse(y, out yTag))
+                {
+                    return xTag.CompareTo(yTag);
+                }
+                else
+                {
+                    return LESS_THAN;
+                }
+            }
+        }
+
+        class StringComparer : IComparer<string>
+        {
+            public int Compare(string x, string y)
+            {
+                return x.CompareTo(y);
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Common
+{
+    public interface IPluginOrder
+    {
+        string[] Categories { get; }
+        string[] Plugins { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Common.Plugins
+{
+    public enum PluginClearReason
+    {
+        ServerChanged,
+        CultureChanged
+    }
+}

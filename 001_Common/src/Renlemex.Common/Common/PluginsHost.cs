@@ -1,0 +1,29 @@
+using System;
+using Common;
+using Common.Util;
+using Common.Plugins;
+
+namespace Common.Plugins
+{
+    public enum PluginSupportedState
+    {
+        Supported,
+        NotSupportedAPIVersion,
+        /// <summary>
+        /// Server plugin is absent
+        /// </summary>
+        NoServerPlugin,
+        /// <summary>
+        /// Server version doesn't meet plugin requirements
+        /// </summary>
+        NotSupportedServerPluginVersion,
+        /// <summary>
+        /// Plugin is not supported by user type
+        /// </summary>
+        NotSupportedUserType,
+        /// <summary>
+        /// Plugin is obsolete due to new version
+        /// </summary>
+        Obsolete,
+    }
+}

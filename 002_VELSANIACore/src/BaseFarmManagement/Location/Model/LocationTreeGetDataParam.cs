@@ -1,0 +1,11 @@
+using VELSANIA.Core.Common;
+using VELSANIA.Core.Helpers;
+using VELSANIA.Core.Main.Session.Model;
+
+namespace VELSANIA.Core.Main.Location
+{
+    class LocationTreeGetDataParam
+    {
+        public string SelectedLocationId { get; set; }
+    }
+}

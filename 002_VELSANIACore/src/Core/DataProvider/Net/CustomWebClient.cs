@@ -1,0 +1,21 @@
+using System;
+using System.Net;
+
+namespace VELSANIA.Core.DataProvider.Net
+{
+	public class CustomWebClient : WebClient
+	{
+        public int ConnectionTimeout { get; set;}
+
+		[System.Security.SecuritySafeCritical]
+        public CustomWebClient() : base()
+        {
+        }
+
+        protected override WebRequest GetWebRequest(Uri address)
+        {
+            var w = base.GetWebRequest(address);
+            return w;
+        }
+	}
+}

@@ -1,0 +1,4 @@
+namespace VELSANIA.Core.DataProvider.Entity
+{
+    public delegate void OnRequestCompleted(AsyncResult asyncresult);
+}

@@ -1,0 +1,10 @@
+namespace VELSANIA.Core.DataProvider.Net
+{
+    public static class HttpMethod
+    {
+        public const string GET = "GET";
+        public const string POST = "POST";
+        public const string PUT = "PUT";
+        public const string DELETE = "DELETE";
+    }
+}

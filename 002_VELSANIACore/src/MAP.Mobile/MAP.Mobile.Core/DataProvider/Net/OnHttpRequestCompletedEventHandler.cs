@@ -1,0 +1,4 @@
+namespace VELSANIA.Core.DataProvider.Net
+{
+    public delegate void OnHttpRequestCompletedEventHandler(object sender, HttpRequestCompleteEventArgs e);
+}

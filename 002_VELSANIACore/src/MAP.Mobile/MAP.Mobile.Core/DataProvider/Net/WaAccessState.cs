@@ -1,0 +1,10 @@
+namespace VELSANIA.Core.DataProvider.Net
+{
+    public enum WaAccessState
+    {
+        Accepted = 0,
+        Pending = 1,
+        Refused = 2,
+        Blocked = 3
+    }
+}

@@ -1,0 +1,4 @@
+namespace VELSANIA.Core.DataProvider.Proxy
+{
+    public delegate void ConnectionNotifyAsync(ProxyConnectionAsync connection);
+}

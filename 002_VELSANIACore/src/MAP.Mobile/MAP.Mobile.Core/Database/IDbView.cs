@@ -1,0 +1,7 @@
+namespace VELSANIA.Core.Database
+{
+    public interface IDbView
+    {
+        string GetQuery(params object[] args);
+    }
+}

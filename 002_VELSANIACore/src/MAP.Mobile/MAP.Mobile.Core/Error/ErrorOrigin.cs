@@ -1,0 +1,8 @@
+namespace VELSANIA.Core.Error
+{
+    public enum ErrorOrigin
+    {
+        Client = 0,
+        Server = 1
+    }
+}

@@ -1,0 +1,8 @@
+namespace VELSANIA.Core.Error
+{
+    public enum ErrorType
+    {
+        Error = 0,
+        Warning = 1
+    }
+}

@@ -1,0 +1,84 @@
+using System;
+using Common.Helper;
+
+namespace VELSANIA.Core.ResourcesData.Model
+{
+  public abstract class BaseTypeDateObjProperty<TObj> : BaseObjProperty<TObj>
+  {
+    #region Constructor
+    public BaseTypeDateObjProperty()
+    {
+
+    }
+    #endregion
+
+    #region Property
+    public DateTimeOffset Min
+    {
+      get;
+      set;
+    }
+
+    public DateTimeOffset Max
+    {
+      get;
+      set;
+    }
+
+    public DateTimeOffset DateValue
+    {
+      get
+      {
+        DateTimeOffset parsedValue = DateTimeOffset.Now;
+        DateTimeHelper.TryParseFromWebAccessFormat(Value, ref parsedValue);
+        return DateTimeHelper.ExtractDateOnly(parsedValue);
+      }
+      set
+      {
+        Value = DateTimeHelper.ParseToWebAccessFormat(value);
+      }
+    }
+    #endregion
+
+    #region Method
+    public override void Initialize()
+    {
+
+    }
+
+    public override string GetDisplay()
+    {
+      if (this.IsEmptyValue())
+      {
+        return "-";
+      }
+      return DateTimeHelper.ParseToDateString(Value, true);
+    }
+
+    public override IComparable GetRawValue()
+    {
+      return Value;
+    }
+
+    public override bool CheckMinMax()
+    {
+      if (DateValue < Min || DateValue > Max)
+      {
+        return false;
+      }
+
+      return true;
+    }
+
+    public override bool IsEmptyValue()
+    {
+      var ret = string.IsNullOrEmpty(Value);
+      if (!ret && DateTimeHelper.IsLessThan1970(Value, true))
+      {
+        ret = true;
+      }
+      return ret;
+    }
+    #endregion
+  }
+}

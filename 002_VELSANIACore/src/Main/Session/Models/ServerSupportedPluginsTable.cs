@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using VELSANIA.Core.Database;
+using VELSANIA.Core.Database.SQLite;
+
+namespace VELSANIA.Core.Main.Session.Model
+{
+    public class ServerSupportedPluginsTable: IUpgradableTable
+    {
+        [PrimaryKey]
+        public string Id { get; set; }
+        public string Owner { get; set; } 
+        public string Name { get; set; }
+        public string Version { get; set; }
+        public string Description { get; set; }
+        public string Resources { get; set; }
+        public string Features { get; set; }
+
+        [Ignore]
+        public int MajorVersion { get; set; }
+        [Ignore]
+        public int MinorVersion { get; set; }
+
+        public ServerSupportedPluginsTable ()  {}
+
+        public int GetTableVersion()
+        {
+            return 1;
+        }
+
+        public List<string> GetPreUpgradeScript(int oldVer, int newVer)
+        {
+            return new List<string>();
+        }
+
+        public List<string> GetPostUpgradeScript(int oldVer, int newVer)
+        {
+            return new List<string>();
+        }
+
+        public string GetOldTableName(int oldVer = -1)
+        {
+            return GetType().Name;
+        }
+
+        public List<string> GetOldTableNames()
+        {
+            var list = new List<string>();
+            for (int ver = GetTableVersion(); ver > 0; ver--)
+            {
+                var tbName = GetOldTableName(ver);
+                if (list.Contains(tbName) == false)
+                {
+                    list.Add(tbName);
+                }
+            }
+            return list;
+        }
+    }
+}

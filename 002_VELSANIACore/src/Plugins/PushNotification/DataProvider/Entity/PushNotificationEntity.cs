@@ -1,0 +1,50 @@
+using System.Security;
+using VELSANIA.App;
+using VELSANIA.App.Config;
+using VELSANIA.Core.DataProvider.Analytics;
+using VELSANIA.Core.DataProvider.ErrorTracking;
+using VELSANIA.Core.DataProvider.Performance;
+using VELSANIA.Core.DataProvider.Entity;
+using AppLogic;
+using VELSANIA.App.DataProvider.Entity;
+using Error = VELSANIA.Core.ErrorTracking.DataContract.Error;
+using VELSANIA.App.Config.ApplicationHost;
+using VELSANIA.Core.ErrorTracking.DataContract.Enum;
+using VELSANIA.Core.Plugins;
+using VersionManager;
+using System.Net.Http;
+
+namespace VELSANIA.Core.Main.PushNotification.DataProvider.Entity
+{
+    public abstract class PushNotificationEntity : BaseEntity
+    {
+        public PushNotificationEntity() : base() { }
+
+        public static PushNotificationEntity Instance
+        {
+            get
+            {
+                VersionManager.VersionHolder v = CoreManager.Instance.VersionManager.GetServerPluginVersion(ServerPluginList.ALARM);
+                return GetInstance(v.Major, CoreManager.Instance.Machine.IsMock);
+            }
+        }
+
+        public static PushNotificationEntity GetInstance(int version, bool isMock = false)
+        {
+            if (!isMock && version == 2)
+            {
+                return new PushNotificationEntityV2();
+            }
+
+            throw new System.NotSupportedException(string.Format("Unsupported version: {0}", version));
+        }
+
+        public abstract object RegisterDevice(string id, string data, object userState, OnRequestCompleted completedHandler);
+
+        public abstract object UnRegisterDevice(string id, string data, object userState, OnRequestCompleted completedHandler);
+
+        public abstract string UnRegisterDevicePath(string id);
+
+        public abstract string GetRegisteredDevicesPath();
+    }
+}

@@ -1,0 +1,12 @@
+namespace VELSANIA.Core.Main.ChangeLog
+{
+    public enum ChangesStatus
+    {
+        Unknown,
+        Pending,
+        Success,
+        Failed,
+        Executing,
+        Cancelled
+    }
+}

@@ -1,0 +1,9 @@
+namespace VELSANIA.Core.Main.Notification
+{
+    public enum NotificationTypes
+    {
+        Info,
+        Warning,
+        Error
+    }
+}

@@ -1,0 +1,8 @@
+namespace VELSANIA.Core.Main
+{
+    public enum PolicyType
+    {
+        TermsAndConditions,
+        PrivacyPolicy
+    }
+}

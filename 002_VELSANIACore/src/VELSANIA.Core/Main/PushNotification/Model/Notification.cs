@@ -1,0 +1,9 @@
+namespace VELSANIA.Core.Main.PushNotification.Model
+{
+    public enum PushPlatform
+    {
+        Gcm,
+        Apns,
+        Mpns
+    }
+}

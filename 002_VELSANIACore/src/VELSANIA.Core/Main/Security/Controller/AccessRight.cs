@@ -1,0 +1,7 @@
+namespace VELSANIA.Core.Main.Security.Controller
+{
+    public enum AccessRight
+    {
+        ReadAccess, FullAccess, NoAccess
+    }
+}

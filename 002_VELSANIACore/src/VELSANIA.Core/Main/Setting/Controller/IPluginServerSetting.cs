@@ -1,0 +1,7 @@
+namespace VELSANIA.Core.Main.Setting
+{
+    public interface IPluginServerSetting
+    {
+        void DeleteInvalidServerSetting(int profileId);
+    }
+}

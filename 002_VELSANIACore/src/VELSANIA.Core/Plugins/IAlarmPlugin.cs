@@ -1,0 +1,7 @@
+namespace VELSANIA.Core.Plugins
+{
+    public interface IAlarmPlugin
+    {
+        int GetAlarmCount();
+    }
+}

@@ -1,0 +1,9 @@
+namespace VELSANIA.Core.ResourcesData.Controller
+{
+    public enum ObjRowStatus
+    {
+        Normal,
+        HasPendingChanges,
+        HasFailedChanges
+    }
+}

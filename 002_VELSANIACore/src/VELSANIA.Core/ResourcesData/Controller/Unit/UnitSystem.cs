@@ -1,0 +1,10 @@
+namespace VELSANIA.Core.ResourcesData.Controller.Unit
+{
+    public enum SystemUnit
+    {
+        Metric,
+        Us,
+        Imperial,
+        Scientific
+    }
+}

@@ -1,0 +1,41 @@
+using System.Runtime.Serialization;
+
+namespace VELSANIA.Core.ResourcesData.Controller
+{
+    [DataContract]
+    public enum ValueDataType
+    {
+        [EnumMember]
+        String,
+
+        [EnumMember]
+        Numeric,
+
+        [EnumMember]
+        Boolean,
+
+        [EnumMember]
+        Date,
+
+        [EnumMember]
+        Time,
+
+        [EnumMember]
+        Datetime,
+
+        [EnumMember]
+        Enum,
+
+        [EnumMember]
+        Object,
+
+        [EnumMember]
+        Array,
+
+        [EnumMember]
+        Node,
+
+        [EnumMember]
+        Invalid
+    }
+}

@@ -1,0 +1,9 @@
+namespace VELSANIA.Core.ResourcesData.Model
+{
+    public enum LocationCheckType
+    {
+        NoCheck,
+        PartialCheck,
+        Check
+    }
+}

@@ -1,0 +1,34 @@
+namespace VELSANIA.Core.ResourcesData.Model
+{
+    #region RichedObject
+
+    // Use IRichedObject instead of ocl_rj_....
+    // new ocl_rj_...derived extends its own functionality
+    public interface IRichedObject
+    {
+        #region Properties
+
+        string Id { get; set; }
+
+        string Origin { get; set; }
+
+        string LocationId { get; set; }
+
+        string LastUpdatedTime { get; set; }
+
+        bool Valid { get; set; }
+
+        ObjStatus Status { get; set; }
+
+        #endregion Properties
+    }
+
+    public enum ObjStatus
+    {
+        Normal,
+        HasPendingChanges,
+        HasFailedChanges
+    }
+
+    #endregion RichedObject
+}

@@ -1,0 +1,90 @@
+using System;
+using System.Net.Http;
+using VELSANIA.Core.DataProvider;
+
+namespace VELSANIA.Core.States.Wp
+{
+	public class WpConnectingState : BaseCoreState
+	{
+		public override SystemCoreState Name { get { return SystemCoreState.CsConnecting; } }
+
+		public WpConnectingState (BaseCoreMachine machine): base(machine)
+		{
+		}
+
+		public WpConnectingState(BaseCoreMachine machine, Error.ErrorData error): base(machine, error)
+		{
+		}
+
+		internal override bool AllowEnterNewState (BaseCoreState newState)
+		{
+			switch (newState.Name)
+			{
+				case SystemCoreState.CsConnectedOffline:
+				case SystemCoreState.CsConnectedOnline:
+				case SystemCoreState.CsDisconnecting:
+					return true;
+			}
+
+			return false;
+		}
+
+		private void HandleOnConnectionNotify(object sender, BaseConnectionAsync.ConnectionEventArgs e)
+		{
+		    switch (e.State)
+		    {
+                case Common.Data.ResultState.Success:
+		            Machine.State = new WpConnectedOnlineState(Machine);
+                    break;
+                case Common.Data.ResultState.NeedProcess:
+                    // No Error when server still processing login request, just reject now  
+		            var errorData = new Error.ErrorData
+		                            {
+		                                Origin = Error.ErrorOrigin.Client,
+		                                Code = e.ErrorCode,
+		                            };
+                    Machine.State = new WpDisconnectingState(Machine, errorData);
+		            break;
+		        default:
+		            Machine.State = new WpDisconnectingState(Machine);
+		            break;
+		    }
+		}
+
+		internal override void Enter (BaseCoreState oldState)
+		{
+			Machine.Connection.OnConnectionNotify += HandleOnConnectionNotify;
+            Machine.Connection.Start(CoreManager.Instance.AppSettings.IsLoggedIn);
+		}
+
+		internal override void Exit (BaseCoreState newState)
+		{
+			Machine.Connection.OnConnectionNotify -= HandleOnConnectionNotify;
+		}
+		
+		internal override void HandleConnect(string url, string username, string password, Helpers.IConnectionDetector connDetector)
+		{
+			// Do nothing. We connect already
+		}
+		
+		internal override void HandleDisconnect ()
+		{
+			Machine.State = new WpDisconnectingState(Machine);
+		}
+		
+		internal override object HandleRequest(String path, String parameters, AsyncCallback callback, object userState, bool isUriWithVersion = true)
+		{
+			return Machine.Connection.Request(path, parameters, callback, userState, isUriWithVersion);
+		}
+		
+		internal override object HandleUpload(String method, String path, String data, AsyncCallback callback, object userState)
+		{
+			return Machine.Connection.UploadObject(method, path, data, callback, userState);
+		}
+		
+		internal override void HandleCancelRequest(object handler)
+		{
+			Machine.Connection.CancelRequest(handler);
+		}
+	}
+}

@@ -1,0 +1,17 @@
+namespace VELSANIA.Core.ResourcesData.Model
+{
+    public interface IFlatObject
+    {
+        #region Properties
+
+        string ObjId { get; set; }
+
+        string ObjOrigin { get; set; }
+
+        string LocationId { get; set; }
+
+        bool Valid { get; set; }
+
+        #endregion Properties
+    }
+}

@@ -1,0 +1,10 @@
+namespace VELSANIA.Plugins.Climate.UI
+{
+	public enum ClimateDetailRightMenuViewType: int
+	{
+		Header,
+		MenuRow,
+		MenuToggleRow,
+		MenuLocationRow,
+	}
+}

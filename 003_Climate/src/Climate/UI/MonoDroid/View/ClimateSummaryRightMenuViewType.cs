@@ -1,0 +1,8 @@
+namespace VELSANIA.Plugins.Climate.UI
+{
+	public enum ClimateSummaryRightMenuViewType: int
+	{
+		Header,
+		MenuToggleRow,
+	}
+}

@@ -1,0 +1,10 @@
+namespace VELSANIA.Plugins.Layer.UI
+{
+    public enum LayerDetailRightMenuViewType
+    {
+        Header = 0,
+        MenuRow,
+        MenuToggleRow,
+        MenuLocationRow
+    }
+}

@@ -1,0 +1,40 @@
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+using VELSANIA.Core.Main.ChangeLog.Summary;
+using VELSANIA.UI.Common.Animation;
+
+namespace VELSANIA.UI.Main.ChangeLog.Summary
+{
+    public class ChangeLogSummaryFragment : BaseChangeLogSummaryFragment<ChangeLogSummarySelectedMetadatasTable>
+    {
+        public static ChangeLogSummaryFragment NewInstance()
+        {
+            var instanceDetailPage = new ChangeLogSummaryFragment();
+            return instanceDetailPage;
+        }
+       
+        public ChangeLogSummaryFragment()
+        {
+            RetainInstance = false;
+            HasLeftMenu = true;
+            HasRightMenu = true;
+            HasTitle = true;
+            IsContentFragment = true;
+        }
+
+        public override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+
+            if (savedInstanceState != null)
+            {
+
+            }
+            else
+            {
+                mController = new ChangeLogSummaryController();
+            }
+        }
+    }
+}

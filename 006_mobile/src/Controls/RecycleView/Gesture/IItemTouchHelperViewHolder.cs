@@ -1,0 +1,8 @@
+namespace VELSANIA.UI.Common.Controls.RecycleView.Gesture
+{
+    public interface IItemTouchHelperViewHolder
+    {
+        void OnItemSelected();
+        void OnItemClear();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace VELSANIA.UI.Common.Controls.ViewPagerIndicator
+{
+    public interface ITitleProvider
+    {
+        String GetTitle(int position);
+    }
+}

@@ -1,0 +1,8 @@
+namespace VELSANIA.UI
+{
+    public interface IInputFragmentValueProvider
+    {
+        string GetNewValue();
+        string GetNewDisplayValue();
+    }
+}

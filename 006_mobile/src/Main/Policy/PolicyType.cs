@@ -1,0 +1,9 @@
+namespace VELSANIA.UI.Main.Policy
+{
+    public enum PolicyType
+    {
+        Unknown,
+        Terms,
+        Privacy
+    }
+}

@@ -1,0 +1,8 @@
+namespace VELSANIA.UI.RichObject.PropertyMultiEdit
+{
+    public enum MultiEditDetailPageViewType
+    {
+        Header = 0,
+        Row = 1
+    }
+}

@@ -1,0 +1,9 @@
+using Common.Util;
+
+namespace VELSANIA.UI
+{
+    public static class BuildConfig
+    {
+        public static readonly VELSANIA.Core.ApplicationInfo.AppBuildType BuildType = Core.ApplicationInfo.AppBuildType.Production;
+    }
+}

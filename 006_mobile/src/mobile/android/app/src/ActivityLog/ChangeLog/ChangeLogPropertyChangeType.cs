@@ -1,0 +1,39 @@
+using VELSANIA.Core.Main.ChangeLog;
+using VELSANIA.Core.ResourcesData.Controller;
+
+namespace VELSANIA.UI.Main.ChangeLog
+{
+    public class ChangeLogPropertyChangeType : BaseChangeLogProperty
+    {
+        private ChangeLogChangeTypeProperty mProp;
+
+        public override string DisplayName
+        {
+            get
+            {
+                return mProp.Metadata.DisplayName;
+            }
+        }
+
+        public override string DisplayValue
+        {
+            get
+            {
+                return mProp.GetDisplay();
+            }
+        }
+
+        public ChangeLogPropertyChangeType() :
+            base()
+        {
+            mProp = new ChangeLogChangeTypeProperty();
+        }
+
+        public override void Initialize(MasterChangesTable changesInfo)
+        {
+            base.Initialize(changesInfo);
+
+            mProp.Obj = changesInfo;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace VELSANIA.Plugins.Common.KeyValues.Core.Model
+{
+	public interface ILocalKeyInfos
+	{
+		string Key { get; set; }
+	}
+}

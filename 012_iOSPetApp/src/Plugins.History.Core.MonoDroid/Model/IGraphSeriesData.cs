@@ -1,0 +1,7 @@
+namespace VELSANIA.Plugins.History.Core.Model
+{
+    public interface IGraphSeriesData
+    {
+        int? DayNumber { get; set; }
+    }
+}

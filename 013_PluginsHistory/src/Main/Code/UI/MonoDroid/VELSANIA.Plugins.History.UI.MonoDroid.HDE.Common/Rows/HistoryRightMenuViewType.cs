@@ -1,0 +1,10 @@
+namespace VELSANIA.Plugins.History.UI
+{
+	public enum HistoryRightMenuViewType
+	{
+		Header,
+		MenuRow,
+		MenuToggleRow,
+		MenuLocationRow
+	}
+}

@@ -1,0 +1,13 @@
+using Android.Views;
+using Android.Widget;
+
+namespace VELSANIA.Plugins.Survey.UI
+{
+    public class DashboardWidgetViewHolder
+    {
+        public DashboardWidgetViewHolder()
+        {
+
+        }
+    }
+}
