@@ -1,4 +1,3 @@
-using VELSANIA.Core.ResourcesData.DataExchange.V2;
 using VELSANIA.Core.ResourcesData.Model;
 using System.Collections.Generic;
 

@@ -43,7 +43,7 @@ namespace Common.System
                 mIsStopWork = false;
                 mHasWorkHandle.Reset();
             
-                mThread = new Thread(this.TimerTick);
+                mThread = new Thread(this.TimerTick) { IsBackground = true };
                 mThread.Start();
 
                 return true;
@@ -94,7 +94,7 @@ namespace Common.System
                     mIsStopWork = false;
                     mHasWorkHandle.Reset();
 
-                    mThread = new Thread(this.TimerTick);
+                    mThread = new Thread(this.TimerTick) { IsBackground = true };
                     mThread.Start();
 
                     return true;

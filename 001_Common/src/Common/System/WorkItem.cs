@@ -142,4 +142,13 @@ namespace Common.System
             HandleOnCompleted();
         }
     }
+    public class WorkItem<T1> : WorkItem1<T1>
+    {
+        public WorkItem()
+        {
+        }
+        public WorkItem(T1 arg1) : base(arg1)
+        {
+        }
+    }
 }

@@ -43,6 +43,9 @@ namespace Common.System
         public event Action<WorkQueueState> StateChanged;
         #endregion
 
+        public WorkQueue(int count, String name) : this(count, new[] { name })
+        {
+        }
         public WorkQueue(int count = 1, String[] names = null)
         {
             mWorkQueue = new List<WorkItem>();
@@ -52,7 +55,7 @@ namespace Common.System
             mWorkerThreads = new Thread[count];
             for(int i=0; i<mWorkerThreads.Length; i++)
             {
-                mWorkerThreads[i] = new Thread(this.WorkerFunc);
+                mWorkerThreads[i] = new Thread(this.WorkerFunc) { IsBackground = true };
                 if(names != null && names.Length > i && names[i] != null)
                 {
                     mWorkerThreads[i].Name = names[i];

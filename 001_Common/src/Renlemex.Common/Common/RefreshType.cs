@@ -29,13 +29,48 @@ namespace Common.Data
         /// Force refresh from server event if the item has been already refreshed
         /// </summary>
         ForceServer = 5,
+
+        // Refreshes that need no request: below Normal
+        CsNoRefresh = 10,
+        Sort_Search_FromDataCollection,
+        // Refreshes that send their requests (BackgroundThreadRequestParam.AddCommand): Normal and above
+        Normal = 20,
+        CsRefresh,
+        CsRefreshUpdated,
+        CsRefreshTimer,
+        CsRefreshForce,
+        CsRefreshSilent,
+        InitData,
+        ForceRemote,
+        Force,
+        SaveOnly,
+        ClearAndGetFromServer,
     }
 
     public enum ResultState
     {
         Ok,
         Cancelled,
-        Error
+        Error,
+
+        // Other names of the three results above (AsyncResult tests Success, Cancelled and Error)
+        Success = Ok,
+        OK = Ok,
+        Succeed = Ok,
+        CsSuccess = Ok,
+        Cancel = Cancelled,
+        CsUserCancel = Cancelled,
+        Fail = Error,
+        Failed = Error,
+        Failure = Error,
+        Fatal = Error,
+        UnknownFailure = Error,
+        CsError = Error,
+
+        Pending,
+        InProgress,
+        Completed,
+        NeedProcess
     }
 
     public enum DisplayMode

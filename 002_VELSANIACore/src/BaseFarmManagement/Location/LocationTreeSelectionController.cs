@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using VELSANIA.Core.Common;
 using VELSANIA.Core.Helpers;
 using VELSANIA.Core.Main.Session.Model;
 using System.Linq;

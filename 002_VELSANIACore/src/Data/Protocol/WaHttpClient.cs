@@ -75,7 +75,7 @@ namespace VELSANIA.Core.DataProvider.Net
         public async Task GetAsync(System.Uri address, System.Net.WebHeaderCollection headers, object userToken)
         {
             HttpRequestMessage requestMessage = new HttpRequestMessage(
-                HttpMethod.Get, address);
+                System.Net.Http.HttpMethod.Get, address);
 
             SetRequestHeaders(requestMessage, headers);
 
@@ -196,7 +196,7 @@ namespace VELSANIA.Core.DataProvider.Net
         public async Task UploadAsync(Uri address, string method, string data, WebHeaderCollection headers, object userToken)
         {
             HttpRequestMessage requestMessage = new HttpRequestMessage(
-                new HttpMethod(method), address);
+                new System.Net.Http.HttpMethod(method), address);
 
             SetRequestHeaders(requestMessage, headers);
 

@@ -26,15 +26,17 @@ namespace VELSANIA.Core
 
         long ServerTimeDifference { get; set; }
 
-        bool AutoLogin { get; }
+        bool AutoLogin { get; set; }
 
-        bool IsMock { get; }
+        bool IsMock { get; set; }
 
         bool IsOnline { get; }
 
         bool IsServerClientSameTimeZone { get; }
 
         DateTimeOffset LastLoginDateTime { get; }
+
+        bool IsSameServer { get; set; }
 
         ITaskScheduler TaskScheduler { get; }
 

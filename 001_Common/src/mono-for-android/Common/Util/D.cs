@@ -80,7 +80,7 @@ namespace Common.Util
             if (NeedClassInfo)
             {
                 StackFrame stackFrame = new StackFrame(3, true);
-                System.Reflection.MethodBase method = stackFrame.GetMethod();
+                global::System.Reflection.MethodBase method = stackFrame.GetMethod();
                 string sss = String.Format("[{0}.{1}({2})]", method.DeclaringType.FullName, method.Name, stackFrame.GetFileLineNumber());
                 return sss;
             }

@@ -1,4 +1,3 @@
-using VELSANIA.Core.Common;
 using VELSANIA.Core.Helpers;
 using VELSANIA.Core.Main.Session.Model;
 

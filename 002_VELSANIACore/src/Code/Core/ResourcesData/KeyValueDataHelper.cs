@@ -259,13 +259,13 @@ namespace VELSANIA.Core.ResourcesData.Controller
             if (!string.IsNullOrEmpty(strValue))
             {
                 DateTimeOffset min = DateTimeOffset.Now;
-                DateTimeHelper.TryParseFromWebAccessFormat(strMin, ref min);
+                DateTimeHelper.TryParseFromWebAccessFormat(strMin, out min);
 
                 DateTimeOffset max = DateTimeOffset.Now;
-                DateTimeHelper.TryParseFromWebAccessFormat(strMax, ref max);
+                DateTimeHelper.TryParseFromWebAccessFormat(strMax, out max);
 
                 DateTimeOffset value = DateTimeOffset.Now;
-                DateTimeHelper.TryParseFromWebAccessFormat(strValue, ref value);
+                DateTimeHelper.TryParseFromWebAccessFormat(strValue, out value);
 
                 if (value < min || value > max)
                 {
@@ -281,15 +281,15 @@ namespace VELSANIA.Core.ResourcesData.Controller
             if (!string.IsNullOrEmpty(strValue))
             {
                 DateTimeOffset min = DateTimeOffset.Now;
-                DateTimeHelper.TryParseFromWebAccessFormat(strMin, ref min);
+                DateTimeHelper.TryParseFromWebAccessFormat(strMin, out min);
                 min = DateTimeHelper.ExtractDateOnly(min);
 
                 DateTimeOffset max = DateTimeOffset.Now;
-                DateTimeHelper.TryParseFromWebAccessFormat(strMax, ref max);
+                DateTimeHelper.TryParseFromWebAccessFormat(strMax, out max);
                 max = DateTimeHelper.ExtractDateOnly(max);
 
                 DateTimeOffset value = DateTimeOffset.Now;
-                DateTimeHelper.TryParseFromWebAccessFormat(strValue, ref value);
+                DateTimeHelper.TryParseFromWebAccessFormat(strValue, out value);
                 value = DateTimeHelper.ExtractDateOnly(value);
 
                 if (value < min || value > max)

@@ -1,18 +1,15 @@
 namespace VELSANIA.Core
 {
 	#region Dependency
-	using Common.Data.JSonData;
 	using Common.Util;
 	using VELSANIA.Core.DataProvider;
 	using VELSANIA.Core.DataProvider.Entity;
 	using VELSANIA.Core.Error;
 	using VELSANIA.Core.Main.Session;
     using VELSANIA.Core.Main.Session.Model;
-    using VELSANIA.Core.Main.Session.Model.Chits;
 	using VELSANIA.Core.Main.Session.Parser;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
-    using VELSANIA.Core.Main.Chits.Model;
 
     #endregion
 

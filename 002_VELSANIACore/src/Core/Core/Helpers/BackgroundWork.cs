@@ -238,7 +238,7 @@ namespace VELSANIA.Core.Helpers
                 return defaultValue;
             }
             DateTime checkValue = defaultValue;
-            Common.Helper.DateTimeHelper.TryParseFromWebAccessOriFormat(tokenString, ref checkValue);
+            Common.Helper.DateTimeHelper.TryParseFromWebAccessOriFormat(tokenString, out checkValue);
             return checkValue;
         }
 

@@ -112,6 +112,11 @@ namespace VELSANIA.Core.Helpers
             }
         }
 
+        public static void BeginInvokeOnRequestThread<T>(this IRequestRespond requester, Action<T> action, T actionParam)
+        {
+            requester.BeginInvokeOnRequestThread(action, null, actionParam);
+        }
+
         public static void CancelPendingRequests(this IRequestRespond requester)
         {
             lock (sRequesterWorksMapLock)

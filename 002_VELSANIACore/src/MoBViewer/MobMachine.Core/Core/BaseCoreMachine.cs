@@ -11,52 +11,9 @@ using VELSANIA.Core.Main.ChangeLog;
 using System.Collections.Generic;
 using VELSANIA.Core.Main.PushNotification;
 using VELSANIA.Core.Helpers;
-using MOB.Utils.Extensions;
 
 namespace VELSANIA.Core
 {	
-	public interface ICoreMachine
-	{
-		event Action<object, CoreStateChangedEventArgs> StateChanged;
-		event Action<object, Boolean> PreloadStateChanged;
-		event Action OnUserInactivity;
-
-		BaseConnectionAsync Connection { get; } 
-		DataLoader Loader { get; } 
-		ITaskScheduler TaskScheduler { get; } 
-		PreloadManager PreloadManager { get;}
-		ChangesManager ChangesManager { get;}
-
-		IDictionary<string, string> PhoneInformation { get; set;}
-
-		//Client Detail
-		string[] ClientSupportedLocaleIds { get; set;}
-		Boolean AutoLogin { get; set;}
-		Int64 ServerTimeDifference { get; set; }
-
-		//set should be done on UI thread
-		BaseCoreState State {get;set;}
-
-		bool IsMock{get;set;}
-		bool IsOnline { get; }
-		bool IsServerClientSameTimeZone { get; }
-		DateTimeOffset LastLoginDateTime { get;}
-		bool IsSameServer {  get; set; }
-
-		void Initialize();
-		void Connect(string url, string username, string password, IConnectionDetector detector, bool autoLogin);
-		void Disconnect();
-		object Request(string path, string parameters, AsyncCallback callback, object userState, bool isUriWithVersion = true);
-
-		//method need be POST, PUT, PATCH.
-		object Upload(string method, string path, string data, AsyncCallback callback, object userState);
-		void CancelRequest(object handler);
-		void HandleOnUserInteraction();
-		void RestartUserInactivityTimer(bool forceRestart = true);
-		bool IsAutoLogoutTimerExpired();
-	}
-	
-
 	public abstract class BaseCoreMachine : ICoreMachine, IRequestRespond
 	{
 		#region Events

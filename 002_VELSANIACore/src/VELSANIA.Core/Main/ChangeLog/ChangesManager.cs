@@ -8,7 +8,6 @@ using VELSANIA.Core.Grid;
 using VELSANIA.Core.Helpers;
 using VELSANIA.Core.ResourcesData.Controller;
 using VELSANIA.Core.ResourcesData.Model;
-using VELSANIA.Core.Settings;
 using System.Threading;
 
 namespace VELSANIA.Core.Main.ChangeLog

@@ -4,7 +4,6 @@ namespace VELSANIA.Core.ResourcesData.Controller
 	using Common.Data;
 	using Common.System;
 	using VELSANIA.Core.States;
-	using VELSANIA.Core.ResourcesData.Manager;
 
 	public abstract class BaseDataUpdateController
 	{

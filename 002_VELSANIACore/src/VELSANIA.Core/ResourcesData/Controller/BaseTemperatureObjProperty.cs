@@ -16,7 +16,7 @@ namespace VELSANIA.Core.ResourcesData.Controller
         public override void Initialize()
         {
             SystemUnit systemUnitGlobal = SystemUnit.Metric;
-            Enum.TryParse<SystemUnit>(CoreManager.Instance.ServerSettings.UnitSystem, out systemUnitGlobal);
+            System.Enum.TryParse<SystemUnit>(CoreManager.Instance.ServerSettings.UnitSystem, out systemUnitGlobal);
 
             switch (systemUnitGlobal)
             {

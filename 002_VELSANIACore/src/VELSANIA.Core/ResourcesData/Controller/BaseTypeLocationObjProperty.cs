@@ -6,7 +6,6 @@ namespace VELSANIA.Core.ResourcesData.Controller
     using System.Linq;
 
     using VELSANIA.Core.Database;
-    using VELSANIA.Core.Main.Model;
     using VELSANIA.Core.Main.Session.Model;
     using VELSANIA.Core.ResourcesData.Model;
 

@@ -40,7 +40,7 @@ namespace VELSANIA.Core.States.Wp
                     // No Error when server still processing login request, just reject now  
 		            var errorData = new Error.ErrorData
 		                            {
-		                                Origin = Error.ErrorOrigin.Client,
+		                                Origin = VELSANIA.Core.Error.ErrorOrigin.Client,
 		                                Code = e.ErrorCode,
 		                            };
                     Machine.State = new WpDisconnectingState(Machine, errorData);

@@ -84,7 +84,7 @@ public class SettingAttributeHelper
                 {
                     //parsing without converting to user timezone
                     DateTimeOffset lastEst = new DateTimeOffset();
-                    DateTimeHelper.TryParseFromWebAccessFormat(s.Value, ref lastEst);
+                    DateTimeHelper.TryParseFromWebAccessFormat(s.Value, out lastEst);
                     objValue = lastEst;
                 }
             }
@@ -302,7 +302,7 @@ public class SettingAttributeHelper
 				{
 					//parsing without converting to user timezone
 					DateTimeOffset lastEst = new DateTimeOffset();
-					DateTimeHelper.TryParseFromWebAccessFormat(fromSetting.GetType().GetProperty(propertyName).GetValue(fromSetting, null).ToString(), ref lastEst);
+					DateTimeHelper.TryParseFromWebAccessFormat(fromSetting.GetType().GetProperty(propertyName).GetValue(fromSetting, null).ToString(), out lastEst);
 					objValue = lastEst;
 				}
 			}

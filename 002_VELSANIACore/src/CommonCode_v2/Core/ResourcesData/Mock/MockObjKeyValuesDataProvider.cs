@@ -2,16 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common.Helper;
-using Common.Interface;
 using Common.Util;
 using VELSANIA.Core.DataProvider.Mock;
 using VELSANIA.Core.Helpers;
-using VELSANIA.Core.Main.Session.Access;
 using VELSANIA.Core.Main.Session.Model;
 using VELSANIA.Core.ResourcesData.Controller;
 using VELSANIA.Core.ResourcesData.Model;
 using VELSANIA.Core.ResourcesData.Parser.V2;
-using VELSANIA.Core.Test;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

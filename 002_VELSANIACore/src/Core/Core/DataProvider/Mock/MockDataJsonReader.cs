@@ -3,10 +3,8 @@ using System.IO;
 using VELSANIA.Core.Error;
 using VELSANIA.Core.Main;
 using Common.Util;
-using Plugin;
 using Newtonsoft.Json.Linq;
 using VELSANIA.Core.Helpers;
-using VELSANIA.Core.Common;
 
 namespace VELSANIA.Core.DataProvider.Mock
 {

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using VELSANIA.Core.Error;
 using Common.Util;
-using Plugin;
 using Newtonsoft.Json.Linq;
 using VELSANIA.Core.Helpers;
 

@@ -1,6 +1,5 @@
 using System;
 using Common.Data;
-using Common.Extensions;
 using Common.Util;
 using VELSANIA.Core.DataProvider.Mock;
 using System.Collections.Generic;

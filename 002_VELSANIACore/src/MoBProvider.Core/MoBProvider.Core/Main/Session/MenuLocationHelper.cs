@@ -2,7 +2,6 @@ using System;
 using VELSANIA.Core.Main.Session.Model;
 using System.Collections.Generic;
 using System.Linq;
-using Common.Net.Data.Model;
 
 
 namespace VELSANIA.Core

@@ -1,15 +1,5 @@
 using System.Security;
-using VELSANIA.App;
-using VELSANIA.App.Config;
-using VELSANIA.Core.DataProvider.Analytics;
-using VELSANIA.Core.DataProvider.ErrorTracking;
-using VELSANIA.Core.DataProvider.Performance;
 using VELSANIA.Core.DataProvider.Entity;
-using AppLogic;
-using VELSANIA.App.DataProvider.Entity;
-using Error = VELSANIA.Core.ErrorTracking.DataContract.Error;
-using VELSANIA.App.Config.ApplicationHost;
-using VELSANIA.Core.ErrorTracking.DataContract.Enum;
 
 namespace VELSANIA.Core.Main.PushNotification.DataProvider.Entity
 {

@@ -3,7 +3,6 @@ using Common.Data;
 using Common.Util;
 using VELSANIA.Core.DataProvider;
 using VELSANIA.Core.Helpers;
-using VELSANIA.Core.Main.Login.Controller;
 using VELSANIA.Core.Main.Profile.Controller;
 using VELSANIA.Core.Main.Profile.Model;
 using VELSANIA.Core.Main.PushNotification.Controller;

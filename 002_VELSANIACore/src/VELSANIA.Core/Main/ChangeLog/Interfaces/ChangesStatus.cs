@@ -7,6 +7,7 @@ namespace VELSANIA.Core.Main.ChangeLog
         Success,
         Failed,
         Executing,
-        Cancelled
+        Cancelled,
+        ReadyToSync = Pending
     }
 }

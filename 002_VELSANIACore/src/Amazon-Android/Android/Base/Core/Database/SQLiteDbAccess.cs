@@ -105,7 +105,7 @@ namespace VELSANIA.Core.Database
 					D.LogC("SQL Connection not available.");
 					return result;
 				}
-				result = mSqlConnection.CreateTable<T>();
+				result = (int)mSqlConnection.CreateTable<T>();
 			}
 			finally
 			{
@@ -124,7 +124,7 @@ namespace VELSANIA.Core.Database
 				{
 					return result;
 				}
-				result = mSqlConnection.CreateTable(ty);
+				result = (int)mSqlConnection.CreateTable(ty);
 			}
 			finally
 			{
@@ -330,7 +330,7 @@ namespace VELSANIA.Core.Database
 				}
 				TableMapping map = mSqlConnection.GetMapping(typeof(T));
 				string query = string.Format("SELECT * FROM \"{0}\"{1}", map.TableName, condition.GetQuery());
-				entry = mSqlConnection.Find<T>(query, condition.Args.ToArray());
+				entry = mSqlConnection.FindWithQuery<T>(query, condition.Args.ToArray());
 			}
 			finally
 			{
@@ -402,7 +402,7 @@ namespace VELSANIA.Core.Database
 						result = mSqlConnection.Update(obj);
 					else
 					{
-						if (mSqlConnection.Exist(pkValue, map.TableName, map.PK.Name))
+						if (mSqlConnection.ExecuteScalar<int>("SELECT COUNT(*) FROM \"" + map.TableName + "\" WHERE \"" + map.PK.Name + "\" = ?", pkValue) > 0)
 							result = mSqlConnection.Update(obj);
 						else
 							result += mSqlConnection.Insert(obj);
@@ -454,7 +454,7 @@ namespace VELSANIA.Core.Database
 								mSqlConnection.Update(item);
 							else
 							{
-								if (mSqlConnection.Exist(pkValue, map.TableName, map.PK.Name))
+								if (mSqlConnection.ExecuteScalar<int>("SELECT COUNT(*) FROM \"" + map.TableName + "\" WHERE \"" + map.PK.Name + "\" = ?", pkValue) > 0)
 									mSqlConnection.Update(item);
 								else
 								{
@@ -717,7 +717,7 @@ namespace VELSANIA.Core.Database
 				if (count == 0)
 				{
 					//Table doesn't exist, create it.
-					returnValue = mSqlConnection.CreateTable<T>();
+					returnValue = (int)mSqlConnection.CreateTable<T>();
 					mSqlConnection.Execute("INSERT INTO mob_table_ver VALUES(?, ?);", typeof(T).Name, latestVersion);
 				}
 				else
@@ -739,7 +739,7 @@ namespace VELSANIA.Core.Database
 						{
 							mSqlConnection.Execute(sql);
 						}
-						returnValue = mSqlConnection.CreateTable<T>(true);
+						returnValue = (int)mSqlConnection.CreateTable<T>();
 						List<string> postUpgradeScripts = obj.GetPostUpgradeScript(currentVersion, latestVersion);
 						foreach (string sql in postUpgradeScripts)
 						{

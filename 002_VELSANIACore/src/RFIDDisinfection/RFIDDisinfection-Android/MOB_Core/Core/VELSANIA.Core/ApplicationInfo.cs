@@ -6,26 +6,30 @@ namespace VELSANIA.Core
         {
             Debug,
             Beta,
-            Release
+            Release,
+            Production = Release
         }
 
         public enum AppCompanyType
         {
             MELVORIO,
             LANBEREX,
+            BD,
         }
 
         public enum AppProductType
         {
             Poultry,
             Pig,
-            Layer
+            Layer,
+            Measure
         }
 
         public enum ApplicationModeType
         {
             Normal,
-            WpService
+            WpService,
+            PROD = Normal
         }
     }
 }

@@ -1,15 +1,11 @@
 using VELSANIA.Core.DataProvider.Entity;
 using VELSANIA.Core.DataProvider.Net;
-using VELSANIA.Core.DataProvider.QueryPostDataObject;
 using VELSANIA.Core.Database.SQLite;
-using VELSANIA.Core.InternalData.Database;
 using VELSANIA.Core.Main.PushNotification.DataProvider.Entity;
 using VELSANIA.Core.Main.PushNotification.Model;
 using VELSANIA.Core.Main.PushNotification.Parser;
 using VELSANIA.Core.ResourcesData.Controller;
 using VELSANIA.Core.ResourcesData.Model;
-using VELSANIA.Core.ResourcesData.Model.DynamicQuery;
-using VELSANIA.Core.ResourcesData.Model.StaticData;
 using VELSANIA.Core.States;
 
 namespace VELSANIA.Core.Main.PushNotification.Controller

@@ -90,7 +90,7 @@ namespace VELSANIA.Core.Main.ChangeLog.Summary
 
         public void GetData()
         {
-            this.BeginInvokeOnRequestThread(GetDataAction, CancelAction);
+            this.BeginInvokeOnRequestThread(GetDataAction, CancelAction, new BackgroundThreadRequestParam());
         }
 
         private void GetDataAction(BackgroundThreadRequestParam param)

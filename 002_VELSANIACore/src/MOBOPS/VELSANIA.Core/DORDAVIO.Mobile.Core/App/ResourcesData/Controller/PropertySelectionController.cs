@@ -127,7 +127,7 @@ namespace VELSANIA.Core.ResourcesData.Controller
           }
         }
 
-        CoreManager.Instance.ServerDb.DbAccess.ClearAndSaveItems(selectedDetailedMetadataItems, refreshLocalDatas:false);
+        CoreManager.Instance.ServerDb.DbAccess.ClearAndSaveItems(selectedDetailedMetadataItems);
       }
       catch (Exception ex)
       {
@@ -178,7 +178,7 @@ namespace VELSANIA.Core.ResourcesData.Controller
             SortOrder = sortOrder++,
             IsSearchableColumn = false
           });
-          CoreManager.Instance.ServerDb.DbAccess.ClearAndSaveItems(selectedDetailedMetadataItems, refreshLocalDatas: false);
+          CoreManager.Instance.ServerDb.DbAccess.ClearAndSaveItems(selectedDetailedMetadataItems);
         }
       }
       catch (Exception ex)

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using VELSANIA.Core.DataProvider.Entity;
 using VELSANIA.Core.DataProvider.Net;
-using VELSANIA.Core.DataProvider.QueryPostDataObject;
 
 namespace VELSANIA.Core.Main.Security.DataProvider.Entity
 {

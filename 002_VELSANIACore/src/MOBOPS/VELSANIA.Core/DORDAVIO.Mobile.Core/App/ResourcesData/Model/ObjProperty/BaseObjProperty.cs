@@ -5,7 +5,7 @@ using VELSANIA.Core.ResourcesData.Model;
 using VELSANIA.Core.Grid;
 using VELSANIA.Core.Main.Session.Model;
 
-namespace VELSANIA.Core.ResourcesData.Model
+namespace VELSANIA.Core.ResourcesData.Controller
 {
   public abstract class BaseObjProperty<TObj> : IObjProperty
   {

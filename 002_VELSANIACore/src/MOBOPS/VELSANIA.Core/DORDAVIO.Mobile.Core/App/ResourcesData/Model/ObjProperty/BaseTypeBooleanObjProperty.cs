@@ -1,7 +1,9 @@
 using System;
 using VELSANIA.Core.Resources.Strings;
 
-namespace VELSANIA.Core.ResourcesData.Model
+using VELSANIA.Core.ResourcesData.Model;
+
+namespace VELSANIA.Core.ResourcesData.Controller
 {
   public abstract class BaseTypeBooleanObjProperty<TObj> : BaseObjProperty<TObj>
   {

@@ -1,7 +1,9 @@
 using System;
 using Common.Helper;
 
-namespace VELSANIA.Core.ResourcesData.Model
+using VELSANIA.Core.ResourcesData.Model;
+
+namespace VELSANIA.Core.ResourcesData.Controller
 {
   public abstract class BaseTypeDateTimeObjProperty<TObj> : BaseObjProperty<TObj>
   {
@@ -23,7 +25,7 @@ namespace VELSANIA.Core.ResourcesData.Model
       get
       {
         DateTimeOffset parsedValue = DateTimeOffset.Now;
-        DateTimeHelper.TryParseFromWebAccessFormat(Value, ref parsedValue);
+        DateTimeHelper.TryParseFromWebAccessFormat(Value, out parsedValue);
 
         return parsedValue;
       }

@@ -1,7 +1,9 @@
 using System;
 using VELSANIA.Core.ResourcesData.Controller.Enum;
 
-namespace VELSANIA.Core.ResourcesData.Model
+using VELSANIA.Core.ResourcesData.Model;
+
+namespace VELSANIA.Core.ResourcesData.Controller
 {
   public abstract class BaseTypeEnumObjProperty<TObj> : BaseObjProperty<TObj>
   {

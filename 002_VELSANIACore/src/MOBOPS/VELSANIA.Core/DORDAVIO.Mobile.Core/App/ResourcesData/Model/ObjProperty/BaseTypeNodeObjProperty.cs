@@ -1,6 +1,8 @@
 using System;
 
-namespace VELSANIA.Core.ResourcesData.Model
+using VELSANIA.Core.ResourcesData.Model;
+
+namespace VELSANIA.Core.ResourcesData.Controller
 {
   public abstract class BaseTypeNodeObjProperty<TObj> : BaseObjProperty<TObj>
   {

@@ -5,7 +5,9 @@ using Common.Helper;
 using System.Globalization;
 using VELSANIA.Core.Main.Session.Model;
 
-namespace VELSANIA.Core.ResourcesData.Model
+using VELSANIA.Core.ResourcesData.Model;
+
+namespace VELSANIA.Core.ResourcesData.Controller
 {
   public abstract class BaseTypeNumericObjProperty<TObj> : BaseObjProperty<TObj>
   {

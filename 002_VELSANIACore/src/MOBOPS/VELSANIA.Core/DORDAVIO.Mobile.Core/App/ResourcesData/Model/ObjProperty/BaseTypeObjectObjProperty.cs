@@ -2,7 +2,9 @@ using System;
 using VELSANIA.Core.Resources.Strings;
 using VELSANIA.Core.ResourcesData.Controller.ObjectSetpoint;
 
-namespace VELSANIA.Core.ResourcesData.Model
+using VELSANIA.Core.ResourcesData.Model;
+
+namespace VELSANIA.Core.ResourcesData.Controller
 {
   public abstract class BaseTypeObjectObjProperty<TObj> : BaseObjProperty<TObj>, ITypeObjectObjProperty
   {

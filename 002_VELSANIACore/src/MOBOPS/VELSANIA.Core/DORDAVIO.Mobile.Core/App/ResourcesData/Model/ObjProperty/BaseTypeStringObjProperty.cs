@@ -1,4 +1,6 @@
-namespace VELSANIA.Core.ResourcesData.Model
+using VELSANIA.Core.ResourcesData.Model;
+
+namespace VELSANIA.Core.ResourcesData.Controller
 {
   public abstract class BaseTypeStringObjProperty<TObj> : BaseObjProperty<TObj>
   {

@@ -1,7 +1,9 @@
 using System;
 using Common.Helper;
 
-namespace VELSANIA.Core.ResourcesData.Model
+using VELSANIA.Core.ResourcesData.Model;
+
+namespace VELSANIA.Core.ResourcesData.Controller
 {
   public abstract class BaseTypeTimeObjProperty<TObj> : BaseObjProperty<TObj>
   {
