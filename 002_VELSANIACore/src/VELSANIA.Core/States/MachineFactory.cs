@@ -4,7 +4,11 @@ namespace VELSANIA.Core.States
 	{
 		public static ICoreMachine GetMachine(ApplicationInfo.ApplicationModeType mode)
 		{
-			return new WinPhoneBackgroundCoreMachine();
+			if (mode == ApplicationInfo.ApplicationModeType.WpService)
+			{
+				return new WinPhoneBackgroundCoreMachine();
+			}
+			return new CoreMachine();
 		}
 	}
 }

@@ -132,7 +132,7 @@ namespace VELSANIA.Core
                 return true;
             }
             return (serverPlugin.Features ?? string.Empty)
-                .Split(new[] { ',', ';', ' ' }, StringSplitOptions.RemoveEmptyEntries)
+                .Split(new[] { '[', ']', '"', ',', ';', ' ', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)
                 .Any(f => string.Equals(f, feature, StringComparison.OrdinalIgnoreCase));
         }
 

@@ -27,12 +27,22 @@ namespace VELSANIA.Core.States.Wp
 			return false;
 		}
 
+		private void HandleOnConnectionNotify(object sender, BaseConnectionAsync.ConnectionEventArgs e)
+		{
+			if (e.State != Common.Data.ResultState.Success)
+			{
+				Machine.State = new WpConnectedOfflineState(Machine);
+			}
+		}
+
 		internal override void Enter (BaseCoreState oldState)
 		{
+			Machine.Connection.OnConnectionNotify += HandleOnConnectionNotify;
 		}
 
 		internal override void Exit (BaseCoreState newState)
 		{
+			Machine.Connection.OnConnectionNotify -= HandleOnConnectionNotify;
 		}
 		
 		internal override void HandleConnect(string url, string username, string password, Helpers.IConnectionDetector connDetector)

@@ -22,6 +22,7 @@ namespace VELSANIA.Core.States.Wp
 			{
 				case SystemCoreState.CsConnectedOffline:
 				case SystemCoreState.CsConnectedOnline:
+				case SystemCoreState.CsDataLoading:
 				case SystemCoreState.CsDisconnecting:
 					return true;
 			}
@@ -34,7 +35,7 @@ namespace VELSANIA.Core.States.Wp
 		    switch (e.State)
 		    {
                 case Common.Data.ResultState.Success:
-		            Machine.State = new WpConnectedOnlineState(Machine);
+		            Machine.State = new WpDataLoadingState(Machine);
                     break;
                 case Common.Data.ResultState.NeedProcess:
                     // No Error when server still processing login request, just reject now  
@@ -46,7 +47,8 @@ namespace VELSANIA.Core.States.Wp
                     Machine.State = new WpDisconnectingState(Machine, errorData);
 		            break;
 		        default:
-		            Machine.State = new WpDisconnectingState(Machine);
+		            Machine.State = new WpDisconnectingState(Machine, e.State == Common.Data.ResultState.Cancel ? null
+		                : new Error.ErrorData { Origin = VELSANIA.Core.Error.ErrorOrigin.Client, Code = e.ErrorCode });
 		            break;
 		    }
 		}

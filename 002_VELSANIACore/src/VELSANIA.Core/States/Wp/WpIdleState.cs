@@ -1,5 +1,9 @@
 using System;
+using VELSANIA.Core.Database;
+using VELSANIA.Core.DataProvider;
+using VELSANIA.Core.DataProvider.Mock;
 using VELSANIA.Core.DataProvider.Proxy;
+using VELSANIA.Core.Main.Setting;
 
 namespace VELSANIA.Core.States.Wp
 {
@@ -8,6 +12,8 @@ namespace VELSANIA.Core.States.Wp
 	/// </summary>
 	public class WpIdleState : BaseCoreState
 	{
+		internal static readonly string CONNECTION_NAME = "Session";
+
 		public override SystemCoreState Name { get { return SystemCoreState.CsIdle; } }
 
 		public WpIdleState (BaseCoreMachine machine): base(machine, machine.State != null ? machine.State.Error : null)
@@ -33,12 +39,59 @@ namespace VELSANIA.Core.States.Wp
 		{
 		}
 
+		/// <summary>
+		/// Opens the database of the selected server with fresh settings, and connects to the demo farm or to the server.
+		/// </summary>
 		internal override void HandleConnect(string url, string username, string password, Helpers.IConnectionDetector connDetector)
 		{
-			var connection = new ProxyConnectionAsync(WinPhoneBackgroundCoreMachine.CONNECTION_NAME, url, username, password, connDetector);
+			var core = CoreManager.Instance;
+			Machine.IsMock = MockDataManager.IsMockConnection(url, username);
+
+			var serverDb = new CoreServerDatabase(core.AppSettings.SelectedServerProfileId.ToString());
+			serverDb.InitializeDatabase();
+			core.ServerDb = serverDb;
+			var serverSetting = new ServerSetting(serverDb.DbAccess);
+			serverSetting.Initialize();
+			core.ServerSettings = serverSetting;
+
+			BaseConnectionAsync connection;
+			if (Machine.IsMock)
+			{
+				// The demo data answers in the shapes of API 2.1
+				core.VersionManager.APIVersion.Major = 2;
+				core.VersionManager.APIVersion.Minor = 1;
+				new MockDataManager().InitCulture(username, Machine.ClientSupportedLocaleIds);
+				connection = new MockConnectionAsync(CONNECTION_NAME, username);
+			}
+			else
+			{
+				connection = new ProxyConnectionAsync(CONNECTION_NAME, GetServerUri(url), username, password, connDetector);
+			}
 			connection.SetPhoneInformation(Machine.PhoneInformation);
 			Machine.Connection = connection;
 			Machine.State = new WpConnectingState(Machine);
+		}
+
+		/// <summary>
+		/// The server's Web Access address, "http(s)://host/.../wa/", from what the user typed.
+		/// </summary>
+		internal static string GetServerUri(string url)
+		{
+			var uri = url.Trim();
+			if (!uri.Contains("://"))
+			{
+				uri = "http://" + uri;
+			}
+			if (uri.Contains("/wa/"))
+			{
+				uri = uri.Substring(0, uri.LastIndexOf("/wa/"));
+			}
+			uri = uri.TrimEnd('/');
+			if (!uri.EndsWith("wa"))
+			{
+				uri += "/wa";
+			}
+			return uri + "/";
 		}
 
 		internal override void HandleDisconnect ()

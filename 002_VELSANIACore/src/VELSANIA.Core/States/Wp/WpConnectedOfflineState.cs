@@ -1,0 +1,72 @@
+using System;
+using VELSANIA.Core.DataProvider;
+
+namespace VELSANIA.Core.States.Wp
+{
+	/// <summary>
+	/// Logged in, but the server does not answer its ping; back online at the first answer.
+	/// </summary>
+	public class WpConnectedOfflineState : BaseCoreState
+	{
+		public override SystemCoreState Name { get { return SystemCoreState.CsConnectedOffline; } }
+
+		public WpConnectedOfflineState (BaseCoreMachine machine): base(machine)
+		{
+		}
+
+		internal override bool AllowEnterNewState (BaseCoreState newState)
+		{
+			switch (newState.Name)
+			{
+				case SystemCoreState.CsConnectedOnline:
+				case SystemCoreState.CsDisconnecting:
+					return true;
+			}
+
+			return false;
+		}
+
+		private void HandleOnConnectionNotify(object sender, BaseConnectionAsync.ConnectionEventArgs e)
+		{
+			if (e.State == Common.Data.ResultState.Success)
+			{
+				Machine.State = new WpConnectedOnlineState(Machine);
+			}
+		}
+
+		internal override void Enter (BaseCoreState oldState)
+		{
+			Machine.Connection.OnConnectionNotify += HandleOnConnectionNotify;
+		}
+
+		internal override void Exit (BaseCoreState newState)
+		{
+			Machine.Connection.OnConnectionNotify -= HandleOnConnectionNotify;
+		}
+
+		internal override void HandleConnect(string url, string username, string password, Helpers.IConnectionDetector connDetector)
+		{
+			// Do nothing. We are logged in already.
+		}
+
+		internal override void HandleDisconnect ()
+		{
+			Machine.State = new WpDisconnectingState(Machine);
+		}
+
+		internal override object HandleRequest(String path, String parameters, AsyncCallback callback, object userState, bool isUriWithVersion = true)
+		{
+			return Machine.Connection.Request(path, parameters, callback, userState, isUriWithVersion);
+		}
+
+		internal override object HandleUpload(String method, String path, String data, AsyncCallback callback, object userState)
+		{
+			return Machine.Connection.UploadObject(method, path, data, callback, userState);
+		}
+
+		internal override void HandleCancelRequest(object handler)
+		{
+			Machine.Connection.CancelRequest(handler);
+		}
+	}
+}

@@ -1,0 +1,116 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using VELSANIA.Core;
+using VELSANIA.Core.DataProvider;
+using VELSANIA.Core.DataProvider.Mock;
+using VELSANIA.Core.Main.Session.Model;
+using VELSANIA.Core.States;
+using Xunit;
+
+namespace VELSANIA.Tests
+{
+    [Collection("app")]
+    public class MachineTests
+    {
+        readonly ICoreMachine mMachine;
+
+        public MachineTests()
+        {
+            AppData.Ensure();
+            if (CoreManager.Instance.Machine == null)
+            {
+                CoreManager.Instance.Initialize(ApplicationInfo.ApplicationModeType.PROD, new[] { "en" }, ApplicationInfo.AppBuildType.Production);
+            }
+            mMachine = CoreManager.Instance.Machine;
+            Disconnect();
+        }
+
+        void Disconnect()
+        {
+            mMachine.Disconnect();
+            Assert.True(WaitFor(() => mMachine.State.Name == SystemCoreState.CsIdle));
+        }
+
+        static bool WaitFor(Func<bool> condition, int seconds = 15)
+        {
+            var end = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (DateTime.Now > end)
+                {
+                    return false;
+                }
+                Thread.Sleep(20);
+            }
+            return true;
+        }
+
+        void ConnectToDemoFarm()
+        {
+            Assert.Null(new MockDataManager().Initialize(Path.Combine(AppContext.BaseDirectory, "Assets"), "reset"));
+            mMachine.Connect("demo", "demo", "any");
+            Assert.True(WaitFor(() => mMachine.State.Name == SystemCoreState.CsConnectedOnline), "state: " + mMachine.State.Name);
+        }
+
+        [Fact]
+        public void DemoLogin_LoadsTheFarm_StartsThePlugins_AndDisconnectReturnsToIdle()
+        {
+            ConnectToDemoFarm();
+
+            var db = CoreManager.Instance.ServerDb.DbAccess;
+            Assert.True(mMachine.IsMock);
+            Assert.Equal(4, db.GetAllItems<LocationsCacheTable>().Count);
+            Assert.Contains(db.GetAllItems<UnitsTable>(), u => u.Id == "Celsius");
+            Assert.Contains(db.GetAllItems<EnumsTable>(), e => e.Id == "VentilationMode");
+            Assert.Equal("Demo Farm", CoreManager.Instance.ServerSettings.ServerName);
+            Assert.NotNull(CoreManager.Instance.PluginHost);
+
+            Disconnect();
+            Assert.Null(CoreManager.Instance.PluginHost);
+            Assert.Null(mMachine.Connection);
+        }
+
+        [Fact]
+        public void ServerThatDoesNotAnswer_EndsIdleWithTheConnectionError()
+        {
+            mMachine.Connect("http://127.0.0.1:1", "user", "password");
+
+            Assert.True(WaitFor(() => mMachine.State.Name == SystemCoreState.CsIdle && mMachine.State.Error != null));
+            Assert.False(mMachine.IsMock);
+            Assert.Equal((int)ResultErrorCode.WebAccessFailed, mMachine.State.Error.Code);
+        }
+
+        [Fact]
+        public void AutoLogout_RaisesInactivityAfterTheSetTime_AndATouchPutsItOff()
+        {
+            var settings = CoreManager.Instance.AppSettings;
+            settings.AutoLogoutRate = 300;
+            settings.Update();
+            int raised = 0;
+            Action onInactivity = () => Interlocked.Increment(ref raised);
+            mMachine.OnUserInactivity += onInactivity;
+            try
+            {
+                ConnectToDemoFarm();
+                for (int i = 0; i < 5; i++)
+                {
+                    Thread.Sleep(100);
+                    mMachine.HandleOnUserInteraction();
+                }
+                Assert.Equal(0, raised);
+                Assert.False(mMachine.IsAutoLogoutTimerExpired());
+
+                Assert.True(WaitFor(() => raised == 1, 3));
+                Assert.True(mMachine.IsAutoLogoutTimerExpired());
+            }
+            finally
+            {
+                mMachine.OnUserInactivity -= onInactivity;
+                settings.AutoLogoutRate = -1;
+                settings.Update();
+            }
+        }
+    }
+}
