@@ -14,17 +14,13 @@ namespace VELSANIA.Tests
     {
         public CoreTests()
         {
-            AppData.Ensure();
-            if (CoreManager.Instance.Machine == null)
-            {
-                CoreManager.Instance.Initialize(ApplicationInfo.ApplicationModeType.PROD, new[] { "en" }, ApplicationInfo.AppBuildType.Production);
-            }
+            Assert.NotNull(TestApp.Machine);
         }
 
         [Fact]
         public void Initialize_CreatesTheDatabase_AndSettingsSurviveARestart()
         {
-            Assert.True(File.Exists(Path.Combine(AppData.Documents, "MOBDB.db3")));
+            Assert.True(File.Exists(Path.Combine(TestApp.Documents, "MOBDB.db3")));
             var settings = CoreManager.Instance.AppSettings;
             settings.SavedServerUri = "farm.example";
             settings.AutoLogoutRate = 600000;

@@ -1,10 +1,8 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using VELSANIA.Core;
 using VELSANIA.Core.DataProvider;
-using VELSANIA.Core.DataProvider.Mock;
 using VELSANIA.Core.Main.Session.Model;
 using VELSANIA.Core.States;
 using Xunit;
@@ -14,50 +12,17 @@ namespace VELSANIA.Tests
     [Collection("app")]
     public class MachineTests
     {
-        readonly ICoreMachine mMachine;
+        readonly ICoreMachine mMachine = TestApp.Machine;
 
         public MachineTests()
         {
-            AppData.Ensure();
-            if (CoreManager.Instance.Machine == null)
-            {
-                CoreManager.Instance.Initialize(ApplicationInfo.ApplicationModeType.PROD, new[] { "en" }, ApplicationInfo.AppBuildType.Production);
-            }
-            mMachine = CoreManager.Instance.Machine;
-            Disconnect();
-        }
-
-        void Disconnect()
-        {
-            mMachine.Disconnect();
-            Assert.True(WaitFor(() => mMachine.State.Name == SystemCoreState.CsIdle));
-        }
-
-        static bool WaitFor(Func<bool> condition, int seconds = 15)
-        {
-            var end = DateTime.Now.AddSeconds(seconds);
-            while (!condition())
-            {
-                if (DateTime.Now > end)
-                {
-                    return false;
-                }
-                Thread.Sleep(20);
-            }
-            return true;
-        }
-
-        void ConnectToDemoFarm()
-        {
-            Assert.Null(new MockDataManager().Initialize(Path.Combine(AppContext.BaseDirectory, "Assets"), "reset"));
-            mMachine.Connect("demo", "demo", "any");
-            Assert.True(WaitFor(() => mMachine.State.Name == SystemCoreState.CsConnectedOnline), "state: " + mMachine.State.Name);
+            TestApp.Disconnect();
         }
 
         [Fact]
         public void DemoLogin_LoadsTheFarm_StartsThePlugins_AndDisconnectReturnsToIdle()
         {
-            ConnectToDemoFarm();
+            TestApp.ConnectToDemoFarm();
 
             var db = CoreManager.Instance.ServerDb.DbAccess;
             Assert.True(mMachine.IsMock);
@@ -67,7 +32,7 @@ namespace VELSANIA.Tests
             Assert.Equal("Demo Farm", CoreManager.Instance.ServerSettings.ServerName);
             Assert.NotNull(CoreManager.Instance.PluginHost);
 
-            Disconnect();
+            TestApp.Disconnect();
             Assert.Null(CoreManager.Instance.PluginHost);
             Assert.Null(mMachine.Connection);
         }
@@ -77,7 +42,7 @@ namespace VELSANIA.Tests
         {
             mMachine.Connect("http://127.0.0.1:1", "user", "password");
 
-            Assert.True(WaitFor(() => mMachine.State.Name == SystemCoreState.CsIdle && mMachine.State.Error != null));
+            Assert.True(TestApp.WaitFor(() => mMachine.State.Name == SystemCoreState.CsIdle && mMachine.State.Error != null));
             Assert.False(mMachine.IsMock);
             Assert.Equal((int)ResultErrorCode.WebAccessFailed, mMachine.State.Error.Code);
         }
@@ -93,7 +58,7 @@ namespace VELSANIA.Tests
             mMachine.OnUserInactivity += onInactivity;
             try
             {
-                ConnectToDemoFarm();
+                TestApp.ConnectToDemoFarm();
                 for (int i = 0; i < 5; i++)
                 {
                     Thread.Sleep(100);
@@ -102,7 +67,7 @@ namespace VELSANIA.Tests
                 Assert.Equal(0, raised);
                 Assert.False(mMachine.IsAutoLogoutTimerExpired());
 
-                Assert.True(WaitFor(() => raised == 1, 3));
+                Assert.True(TestApp.WaitFor(() => raised == 1, 3));
                 Assert.True(mMachine.IsAutoLogoutTimerExpired());
             }
             finally
