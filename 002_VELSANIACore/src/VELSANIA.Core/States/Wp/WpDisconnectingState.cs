@@ -66,7 +66,8 @@ namespace VELSANIA.Core.States.Wp
 		
 		internal override void HandleCancelRequest(object handler)
 		{
-			Machine.Connection.CancelRequest(handler);
+			// Enter has cancelled the connection's requests and dropped it; the session's commands cancel after that
+			Machine.Connection?.CancelRequest(handler);
 		}
 	}
 }
