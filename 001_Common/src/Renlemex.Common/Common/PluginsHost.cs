@@ -25,5 +25,12 @@ namespace Common.Plugins
         /// Plugin is obsolete due to new version
         /// </summary>
         Obsolete,
+
+        // Other names of the states above
+        SUPPORTED = Supported,
+        API_NOT_SUPPORTED = NotSupportedAPIVersion,
+        PLUGIN_NOT_AVAILABLE = NoServerPlugin,
+        PLUGIN_NOT_SUPPORTED = NotSupportedServerPluginVersion,
+        PERMISSION_NOT_SUPPORTED = NotSupportedUserType,
     }
 }

@@ -70,7 +70,8 @@ namespace Common.Data
         Pending,
         InProgress,
         Completed,
-        NeedProcess
+        NeedProcess,
+        Throttle
     }
 
     public enum DisplayMode

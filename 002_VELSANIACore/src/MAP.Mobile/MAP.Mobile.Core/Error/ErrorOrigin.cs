@@ -3,6 +3,7 @@ namespace VELSANIA.Core.Error
     public enum ErrorOrigin
     {
         Client = 0,
-        Server = 1
+        Server = 1,
+        Command = Client
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using VELSANIA.Core.DataProvider.Entity;
 using VELSANIA.Core;
-using VELSANIA.Plugins.ServiceAccess.Core.Entity;
 using VELSANIA.Core.Plugins;
 
 namespace VELSANIA.Plugins.ServiceAccess.Core.DataProvider.Entity

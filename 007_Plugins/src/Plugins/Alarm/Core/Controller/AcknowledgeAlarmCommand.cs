@@ -6,7 +6,6 @@ using VELSANIA.Plugins.Alarm.Core.Model;
 using VELSANIA.Plugins.Core.Alarm.Parser;
 using Common.Util;
 
-using Result = Common.Data.Result;
 
 namespace VELSANIA.Plugins.Alarm.Core.Controller
 {

@@ -8,7 +8,6 @@ using VELSANIA.Plugins.Core.Alarm.Parser;
 using Common.Util;
 using VELSANIA.Plugins.Alarm.Core.Model;
 
-using Result = Common.Data.Result;
 
 namespace VELSANIA.Plugins.Alarm.Core.Controller
 {

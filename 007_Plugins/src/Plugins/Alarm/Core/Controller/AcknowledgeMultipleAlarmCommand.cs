@@ -52,6 +52,7 @@ namespace VELSANIA.Plugins.Alarm.Core.Controller
 			    alarmtable.CanAcknowledged = false;
 			    alarmtable.IsAcknowledged = true;
 			    alarmtable.AcknowledgedTime = System.DateTime.Now;
+			    CoreManager.Instance.ServerDb.DbAccess.Update(alarmtable);
 			}
 		}
 

@@ -5,8 +5,6 @@ using VELSANIA.Core.Helpers;
 using VELSANIA.Core.Main.Security.Controller;
 using System;
 using System.Collections.Generic;
-using VELSANIA.Core.ResourcesData.Region_Languages;
-using VELSANIA.Core.ResourcesData.ErrorCode;
 using VELSANIA.Core.ResourcesData.Controller;
 using Common.Util;
 using VELSANIA.Core.States;

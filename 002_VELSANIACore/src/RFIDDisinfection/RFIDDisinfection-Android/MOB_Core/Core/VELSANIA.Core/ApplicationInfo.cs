@@ -22,14 +22,18 @@ namespace VELSANIA.Core
             Poultry,
             Pig,
             Layer,
-            Measure
+            Measure,
+            Sohvi,
+            MOBILE_DEVICE,
+            MDP
         }
 
         public enum ApplicationModeType
         {
             Normal,
             WpService,
-            PROD = Normal
+            PROD = Normal,
+            Online = Normal
         }
     }
 }

@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using VELSANIA.Core;
 using VELSANIA.Core.DataProvider.Entity;
 using VELSANIA.Core.Plugins;
-using VELSANIA.Core.VersionManager;
+using static VELSANIA.Core.VersionManager;
 
 namespace VELSANIA.Plugins.Alarm.Core.DataProvider.Entity
 {

@@ -9,7 +9,7 @@ using VELSANIA.Core.DataProvider.Mock;
 using VELSANIA.Core.Helpers;
 using VELSANIA.Core.Main.Session.Model;
 using VELSANIA.Core.Plugins;
-using VELSANIA.Core.VersionManager;
+using static VELSANIA.Core.VersionManager;
 using Common.Helper;
 
 namespace VELSANIA.Plugins.Alarm.Core.DataProvider.Entity

@@ -1,7 +1,5 @@
-using Common.Struct;
 using Common.Util;
 using VELSANIA.Core;
-using VELSANIA.Core.DataProvider.Controller;
 using VELSANIA.Core.Helpers;
 using VELSANIA.Core.Main.Security.Controller;
 using VELSANIA.Core.Main.Security.Model;

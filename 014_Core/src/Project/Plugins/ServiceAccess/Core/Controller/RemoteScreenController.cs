@@ -1,7 +1,5 @@
-using Common.Struct;
 using Common.Util;
 using VELSANIA.Core;
-using VELSANIA.Core.DataProvider.Controller;
 using VELSANIA.Plugins.ServiceAccess.Core.DataProvider.Entity;
 
 namespace VELSANIA.Plugins.ServiceAccess.Core.Controller
@@ -21,7 +19,7 @@ namespace VELSANIA.Plugins.ServiceAccess.Core.Controller
         }
     }
 
-    public class BaseServiceAccessCommand : APICommand
+    public abstract class BaseServiceAccessCommand : APICommand
     {
         protected string mControllerId;
 

@@ -1,14 +1,12 @@
 using System.Collections.Generic;
 using VELSANIA.Core;
 using VELSANIA.Core.DataProvider.Entity;
-using VELSANIA.Core.DataProvider.Parser;
 using VELSANIA.Core.Database;
 using VELSANIA.Plugins.ServiceAccess.Core.DataProvider.Entity;
 using VELSANIA.Plugins.ServiceAccess.Core.Parser;
 using VELSANIA.Plugins.ServiceAccess.Core.Model;
 using Common.Data;
 using Common.Util;
-using Common.Math;
 
 namespace VELSANIA.Plugins.ServiceAccess.Core.Controller
 {

@@ -2,15 +2,9 @@ using VELSANIA.Core;
 using VELSANIA.Core.DataProvider.Entity;
 using Common.Data;
 using Common.Util;
-using VELSANIA.Core.DataProvider.Parser;
 using VELSANIA.Plugins.ServiceAccess.Core.DataProvider.Entity;
 using VELSANIA.Plugins.ServiceAccess.Core.Parser;
-using VELSANIA.Core.ResourcesData.ErrorCode;
-using VELSANIA.Core.ResourcesData.Region_Languages;
-using VELSANIA.Core.ResourcesData.Settings;
-using VELSANIA.Core.ResourcesData.Sql;
 using VELSANIA.Core.Main.Security.Controller;
-using VELSANIA.Core.Main.UserSettings.Settings_Region_Languages;
 using Common.System;
 using VELSANIA.Core.Database;
 

@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common.Util;
-using Common.Struct;
 
 namespace VELSANIA.Plugins.ServiceAccess.Core.DataProvider.Entity
 {
