@@ -200,6 +200,7 @@ namespace VELSANIA.Plugins.Alarm.Core.DataProvider.Entity
 		/// <param name="locationId">Location identifier.</param>
 		private JToken GenerateAlarmToken(JToken templateToken, int index, string locationId, string generationTime)
 		{
+			locationId = templateToken.GetTokenString ("location", locationId);
 			int code = templateToken.GetTokenInt ("code");
 			string name = templateToken.GetTokenString ("name");
 			int group = templateToken.GetTokenInt ("group");

@@ -82,6 +82,7 @@ namespace VELSANIA.Plugins.ServiceAccess.Core.DataProvider.Entity
             try
             {
                 string name = jTemplate.GetTokenString("name", "");
+                locationId = jTemplate.GetTokenString("location", locationId);
 
                 JObject controller = new JObject();
                 controller.Add("id", id.ToString());
