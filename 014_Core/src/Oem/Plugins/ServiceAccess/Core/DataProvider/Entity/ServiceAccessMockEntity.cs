@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common.Util;
-using Common.Struct;
 
 namespace VELSANIA.Plugins.ServiceAccess.Core.DataProvider.Entity
 {
@@ -83,6 +82,7 @@ namespace VELSANIA.Plugins.ServiceAccess.Core.DataProvider.Entity
             try
             {
                 string name = jTemplate.GetTokenString("name", "");
+                locationId = jTemplate.GetTokenString("location", locationId);
 
                 JObject controller = new JObject();
                 controller.Add("id", id.ToString());
