@@ -25,5 +25,13 @@ namespace Common.Plugins
         /// Plugin is obsolete due to new version
         /// </summary>
         Obsolete,
+
+        // Other names of the states above (Broiler and History core plugins)
+        AppUpgradeRequired = NotSupportedAPIVersion,
+        NotSupported = NotSupportedAPIVersion,
+        ServerUpgradeRequired = NoServerPlugin,
+        ServerPluginNotAvailable = NoServerPlugin,
+        ServerPluginVersionNotSupported = NotSupportedServerPluginVersion,
+        ServerPluginNotSupported = NotSupportedServerPluginVersion,
     }
 }

@@ -70,7 +70,8 @@ namespace Common.Data
         Pending,
         InProgress,
         Completed,
-        NeedProcess
+        NeedProcess,
+        LOADED_FAILED = Error
     }
 
     public enum DisplayMode

@@ -230,7 +230,7 @@ namespace VELSANIA.Core.Helpers
             return checkValue;
         }
 
-        public static DateTime GetTokenOriDateTime(this JToken root, string path, DateTime defaultValue)
+        public static DateTime GetTokenOriDateTime(this JToken root, string path, DateTime defaultValue = default(DateTime))
         {
             var tokenString = root.GetTokenString(path);
             if (string.IsNullOrEmpty(tokenString))

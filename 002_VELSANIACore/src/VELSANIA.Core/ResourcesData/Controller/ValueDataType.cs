@@ -36,6 +36,9 @@ namespace VELSANIA.Core.ResourcesData.Controller
         Node,
 
         [EnumMember]
-        Invalid
+        Invalid,
+
+        STRING = String,
+        Live
     }
 }

@@ -20,6 +20,11 @@ namespace VELSANIA.Core.DataProvider.Entity
             return string.Format("{0}{1}={2}", GetSeperator(ref keySeparator), key, string.Join(valueSeparator, values));
         }
 
+        public static string MakeQuery(ref string keySeparator, string key, string[] values)
+        {
+            return MakeQuery(ref keySeparator, key, values, ",");
+        }
+
         public static string MakeQuery(ref string keySeparator, string key, string value)
         {
             if (string.IsNullOrEmpty(value))

@@ -17,7 +17,9 @@ namespace VELSANIA.Core.Database
 			Is,
 			IsNot,
 			In,
-			Like
+			Like,
+			EqualsComplete = Equal,
+			EQUALTO = Equal
 		}
 
 		public List<string> WhereClause { get; private set; }

@@ -22,7 +22,15 @@ namespace VELSANIA.Core
             Poultry,
             Pig,
             Layer,
-            Measure
+            Measure,
+            AGRIMASTER,
+            Unknown,
+            Mms,
+
+            // Product names of the mock key-value categories (MockLocationKvCategoryHelper)
+            ZentevikLivestock = Poultry,
+            ZentevikAquaculture = Layer,
+            GalvalixPigHusbandry = Pig
         }
 
         public enum ApplicationModeType
