@@ -9,8 +9,6 @@ using VELSANIA.Core.Database;
 using VELSANIA.Core.Helpers;
 using VELSANIA.Core.Main.Security.Controller;
 using VELSANIA.Core.ResourcesData.Controller;
-using VELSANIA.Core.Session.Controller;
-using VELSANIA.Core.Session.Model;
 using VELSANIA.Core.States;
 using VELSANIA.Plugins.Broiler.Core.Model;
 using VELSANIA.Plugins.Broiler.Core.Parser;

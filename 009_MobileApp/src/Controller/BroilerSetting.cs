@@ -1,6 +1,5 @@
 using VELSANIA.Core;
 using VELSANIA.Core.Helpers;
-using VELSANIA.Core.Session.Model;
 
 namespace VELSANIA.Plugins.Broiler.Core.Controller
 {

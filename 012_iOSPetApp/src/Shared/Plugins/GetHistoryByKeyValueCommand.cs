@@ -12,6 +12,8 @@ namespace VELSANIA.Plugins.History.Core.Controller
 {
 	public class GetHistoryByKeyValueCommand : APICommand
 	{
+		public const string CommandName = "GetHistoryByKeyValueCommand";
+
 		private HistoryDataParam mHistoryDataParam;
 
 		public GetHistoryByKeyValueCommand(HistoryDataParam dataParam)

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using VELSANIA.Core;
-using VELSANIA.Core.Data;
 using VELSANIA.Core.DataProvider.Entity;
 using VELSANIA.Core.Database;
-using VELSANIA.Core.Model;
 using VELSANIA.Plugins.Common.KeyValues.Core.DataProvider.Entity;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 using VELSANIA.Plugins.Common.KeyValues.Core.Parser;

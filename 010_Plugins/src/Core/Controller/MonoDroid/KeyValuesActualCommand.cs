@@ -2,8 +2,6 @@ using System;
 using VELSANIA.Core;
 using VELSANIA.Core.Database;
 using VELSANIA.Core.DataProvider.Entity;
-using VELSANIA.Core.Model;
-using VELSANIA.Core.Controller;
 using Newtonsoft.Json;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 using VELSANIA.Plugins.Common.KeyValues.Core.DataProvider.Entity;

@@ -1,7 +1,7 @@
-using VELSANIA.Core.CoreManager;
+using VELSANIA.Core;
 using VELSANIA.Core.DataProvider.Entity;
 using VELSANIA.Core.Plugins;
-using VELSANIA.Core.VersionManager;
+using static VELSANIA.Core.VersionManager;
 using System;
 
 namespace VELSANIA.Plugins.Common.KeyValues.Core.DataProvider.Entity {

@@ -1,9 +1,9 @@
 using System;
 using Common.Helper;
-using VELSANIA.Core.CoreManager;
+using VELSANIA.Core;
 using VELSANIA.Core.DataProvider.Entity;
 using VELSANIA.Core.Plugins;
-using VELSANIA.Core.VersionManager;
+using static VELSANIA.Core.VersionManager;
 
 namespace VELSANIA.Plugins.Common.KeyValues.Core.DataProvider.Entity {
 

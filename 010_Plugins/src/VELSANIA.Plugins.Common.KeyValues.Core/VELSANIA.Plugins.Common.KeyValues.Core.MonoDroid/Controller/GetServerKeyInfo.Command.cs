@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using VELSANIA.Core;
 using VELSANIA.Core.DataProvider.Entity;
-using VELSANIA.Core.DataProvider.HTTP;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 using VELSANIA.Plugins.Common.KeyValues.Core.Parser;
 
@@ -9,6 +8,8 @@ namespace VELSANIA.Plugins.Common.KeyValues.Core.Controller
 {
     public class GetServerKeyInfoCommand : APICommand
     {
+        public const string CommandName = "GetServerKeyInfoCommand";
+
         public GetServerKeyInfoCommand()
         {
             APIName = "GetServerKeyInfo";

@@ -14,7 +14,11 @@ namespace VELSANIA.Plugins.Common.KeyValues.Core.Model
 {
     public enum KeyInfoLevel
     {
-        Basic = 1, Advanced, LevelOnServer = 0
+        Basic = 1, Advanced, LevelOnServer = 0,
+        // Other names the callers use (0: level on server, 1: basic, 2: advanced)
+        Auto = LevelOnServer, None = LevelOnServer,
+        I = Basic, Standard = Basic, Description = Basic,
+        Full = Advanced, I_II = Advanced, HighLevelDescription = Advanced
     }
 
     public class KeyInfoData
@@ -693,7 +697,9 @@ namespace VELSANIA.Plugins.Common.KeyValues.Core.Model
         public enum InfoSection
         {
             Top,
-            Bottom
+            Bottom,
+            TOP = Top,
+            BOTTOM = Bottom
         }
 
         [SQLite.PrimaryKey, SQLite.AutoIncrement]

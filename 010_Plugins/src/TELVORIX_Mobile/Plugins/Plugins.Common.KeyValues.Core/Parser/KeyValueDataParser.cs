@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using VELSANIA.Core;
 using VELSANIA.Core.DataProvider.Net;
-using VELSANIA.Core.Exceptions;
 using VELSANIA.Core.Helpers;
 using VELSANIA.Core.Plugins;
-using VELSANIA.Core.Utils;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 using VELSANIA.Plugins.Common.KeyValues.Core.Parser.V2;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using VELSANIA.Core;
 using VELSANIA.Core.DataProvider.Net;
 using VELSANIA.Core.Helpers;
-using VELSANIA.Core.Logging;
 using VELSANIA.Core.Plugins;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 using Common.Helper;

@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using VELSANIA.Core;
-using VELSANIA.Core.APICommands;
-using VELSANIA.Core.Controller;
 using VELSANIA.Core.Helpers;
 using VELSANIA.Core.ResourcesData.Controller;
 using VELSANIA.Plugins.Common.KeyValues.Core.Controller;
@@ -13,7 +11,7 @@ using VELSANIA.Plugins.History.Core.Model;
 using Common.Data;
 using Common.Helper;
 using Common.Util;
-using VELSANIA.Core.VersionManager;
+using static VELSANIA.Core.VersionManager;
 using VELSANIA.Core.Plugins;
 using VELSANIA.Core.Database;
 using VELSANIA.Plugins.History.Core.Database;
@@ -33,6 +31,15 @@ namespace VELSANIA.Plugins.History.Core.Controller
 			CurrentBatch,
 			DateSelector,
 			BatchDaysBackWithDayNumber,
+
+			// The names the History UI (013) stores in HistorySetting.HistoryType
+			TODAY = Last24Hr,
+			LAST_WEEK = LastWeek,
+			LAST_TWO_WEEKS = LastTwoWeeks,
+			LAST_MONTH = LastMonth,
+			CUSTOM = DateSelector,
+			BATCH_CUSTOM = CurrentBatch,
+			BATCH_CUSTOM_NO_SAVE = BatchDaysBackWithDayNumber,
         }
 
         const string LOCATION_SLASH_SEPARATOR = "/";

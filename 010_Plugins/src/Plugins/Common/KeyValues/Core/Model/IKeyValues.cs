@@ -1,4 +1,3 @@
-using VELSANIA.Core.Data;
 using System;
 
 namespace VELSANIA.Plugins.Common.KeyValues.Core.Model

@@ -1,5 +1,4 @@
 using Common.Data;
-using VELSANIA.Core.Data;
 using System;
 using System.Collections.Generic;
 

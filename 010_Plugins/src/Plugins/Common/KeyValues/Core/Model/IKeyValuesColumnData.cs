@@ -1,5 +1,3 @@
-using VELSANIA.Core.Data;
-using VELSANIA.Core.Model;
 
 namespace VELSANIA.Plugins.Common.KeyValues.Core.Model
 {

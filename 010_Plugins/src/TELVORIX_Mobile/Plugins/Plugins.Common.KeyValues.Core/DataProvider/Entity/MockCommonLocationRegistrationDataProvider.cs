@@ -4,7 +4,6 @@ using Common.Util;
 using VELSANIA.Core;
 using VELSANIA.Core.DataProvider.Mock;
 using VELSANIA.Core.Helpers;
-using VELSANIA.Plugins.Common.KeyValues.Core.Data;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 using VELSANIA.Plugins.Common.KeyValues.Core.Parser.V2;
 using Newtonsoft.Json.Linq;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using VELSANIA.Core;
 using VELSANIA.Plugins.Broiler.Core.Model;
-using VELSANIA.Core.Model;
 using VELSANIA.Plugins.Broiler.Core.Parser;
 using VELSANIA.Core.Database;
 using VELSANIA.Core.Helpers;

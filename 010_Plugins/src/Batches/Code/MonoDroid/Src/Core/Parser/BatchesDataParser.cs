@@ -1,7 +1,7 @@
 using VELSANIA.Core;
 using VELSANIA.Core.DataProvider.Net;
 using VELSANIA.Core.Helpers;
-using VELSANIA.Core.VersionManager;
+using static VELSANIA.Core.VersionManager;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
@@ -72,6 +72,7 @@ namespace VELSANIA.Plugins.Common.KeyValues.Core.Parser
         }
     }
 
+#if BATCHES_CODE_PARSER_V2 // BatchesDataParserV2 stands twice: the copy in TELVORIX_Mobile/.../Parser/BatchesDataParserV2.cs is built.
     public class BatchesDataParserV2 : BatchesDataParser
     {
         public override List<BatchesCacheTable> ParseBatches(WaHttpResponse response)
@@ -117,4 +118,5 @@ namespace VELSANIA.Plugins.Common.KeyValues.Core.Parser
             return result;
         }
     }
+#endif
 }

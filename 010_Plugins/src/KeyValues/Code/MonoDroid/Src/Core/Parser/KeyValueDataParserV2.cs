@@ -1,7 +1,6 @@
 using VELSANIA.Core.DataProvider.Net;
 using VELSANIA.Core.Helpers;
 using VELSANIA.Core.ResourcesData.Controller;
-using VELSANIA.Core.ResourcesData.Parser.V1;
 using VELSANIA.Core.ResourcesData.Parser.V2;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 using VELSANIA.Plugins.Common.KeyValues.Core.Parser.V2;

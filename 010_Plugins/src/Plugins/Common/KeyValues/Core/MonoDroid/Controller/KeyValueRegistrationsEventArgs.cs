@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using VELSANIA.Core;
-using VELSANIA.Core.Main.Lookup.Model;
-using VELSANIA.Core.Main.Security.Data.Entity;
 using VELSANIA.Plugins.Common.KeyValues.Core.Controller;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Common.Models;
 using VELSANIA.Core.Database;
 using VELSANIA.Core.Helpers;
 using VELSANIA.Core.Main.Setting;

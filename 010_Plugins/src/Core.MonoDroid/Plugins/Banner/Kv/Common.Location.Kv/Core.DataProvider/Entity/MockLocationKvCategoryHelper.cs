@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using VELSANIA.Core;
 using Common.Helper;
-using VELSANIA.Core.ApplicationInfo;
+using static VELSANIA.Core.ApplicationInfo;
 
 namespace VELSANIA.Plugins.Common.KeyValues.Core.DataProvider.Entity
 {

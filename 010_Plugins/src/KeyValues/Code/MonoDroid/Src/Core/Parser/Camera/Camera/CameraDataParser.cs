@@ -1,5 +1,5 @@
 using VELSANIA.Core;
-using VELSANIA.Core.VersionManager;
+using static VELSANIA.Core.VersionManager;
 using VELSANIA.Core.DataProvider.Net;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 using System;

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+namespace VELSANIA.Plugins.History.Core.Model
+{
+    public class GraphSeries
+    {
+        public List<IGraphSeriesData> SeriesData { get; private set; }
+
+        public GraphSeries()
+        {
+            SeriesData = new List<IGraphSeriesData>();
+        }
+    }
+}

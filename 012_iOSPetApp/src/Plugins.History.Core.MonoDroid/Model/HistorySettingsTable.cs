@@ -1,0 +1,16 @@
+using VELSANIA.Core.Database;
+using VELSANIA.Core.Database.SQLite;
+using VELSANIA.Core.Main.Setting.Model;
+
+namespace VELSANIA.Plugins.History.Core.Model
+{
+    public class HistorySettingsTable : BaseHistoryTable, IDbTable, ISettings
+    {
+        [PrimaryKey, AutoIncrement]
+        public int? Id { get; set; }
+        public string KeyField { get; set; }
+        public string Value { get; set; }
+        [Ignore]
+        public object UserState { get; set; }
+    }
+}
