@@ -32,5 +32,11 @@ namespace Common.Plugins
         PLUGIN_NOT_AVAILABLE = NoServerPlugin,
         PLUGIN_NOT_SUPPORTED = NotSupportedServerPluginVersion,
         PERMISSION_NOT_SUPPORTED = NotSupportedUserType,
+        AppUpgradeRequired = NotSupportedAPIVersion,
+        NotSupported = NotSupportedAPIVersion,
+        ServerUpgradeRequired = NoServerPlugin,
+        ServerPluginNotAvailable = NoServerPlugin,
+        ServerPluginVersionNotSupported = NotSupportedServerPluginVersion,
+        ServerPluginNotSupported = NotSupportedServerPluginVersion,
     }
 }

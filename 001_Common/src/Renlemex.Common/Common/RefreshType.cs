@@ -71,7 +71,8 @@ namespace Common.Data
         InProgress,
         Completed,
         NeedProcess,
-        Throttle
+        Throttle,
+        LOADED_FAILED = Error
     }
 
     public enum DisplayMode

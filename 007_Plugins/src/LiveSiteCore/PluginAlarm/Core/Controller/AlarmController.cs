@@ -3,7 +3,7 @@ namespace VELSANIA.Plugins.Alarm.Core.Controller
   using System;
   using System.Collections.Generic;
   using System.Linq;
-  using Common.Helper;
+  using global::Common.Helper;
   using VELSANIA.Core;
   using VELSANIA.Core.Helpers;
   using VELSANIA.Core.Main.Notification;

@@ -1,7 +1,7 @@
 namespace VELSANIA.Plugins.Alarm.Core.Controller
 {
   using System;
-  using Common.Util;
+  using global::Common.Util;
   using VELSANIA.Core;
   using VELSANIA.Core.Database;
   using VELSANIA.Core.Helpers;

@@ -27,7 +27,7 @@ namespace VELSANIA.Plugins.Alarm.Core.Controller
             if (alarmtable == null)
             {
                 D.LogW("Failed to acknowledge alarm: Unable to get instance");
-                Result.State = Common.Data.ResultState.Error;
+                Result.State = global::Common.Data.ResultState.Error;
                 ErrData = new ErrorData();
                 ErrData.Code = 8392704;
                 ErrData.Origin = ErrorOrigin.Command;

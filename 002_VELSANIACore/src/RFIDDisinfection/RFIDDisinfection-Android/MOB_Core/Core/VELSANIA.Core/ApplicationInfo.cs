@@ -25,7 +25,15 @@ namespace VELSANIA.Core
             Measure,
             Sohvi,
             MOBILE_DEVICE,
-            MDP
+            MDP,
+            AGRIMASTER,
+            Unknown,
+            Mms,
+
+            // Product names of the mock key-value categories (MockLocationKvCategoryHelper)
+            ZentevikLivestock = Poultry,
+            ZentevikAquaculture = Layer,
+            GalvalixPigHusbandry = Pig
         }
 
         public enum ApplicationModeType

@@ -90,7 +90,7 @@ namespace VELSANIA.Plugins.Alarm.Core.DataProvider.Entity
 			var reader = new MockDataJsonReader();
 			var settingsToken = reader.GetSettingsToken ("Plugins/Alarm", "settings");
 			if (settingsToken == null) {
-				Common.Util.D.LogW ("Failed to get settings token: settings");
+				global::Common.Util.D.LogW ("Failed to get settings token: settings");
 				mAlarmCategories = GetDefaultAlarmCategories ();
 				mWarningCategories = GetDefaultWarningCategories ();
 				return;
@@ -146,19 +146,19 @@ namespace VELSANIA.Plugins.Alarm.Core.DataProvider.Entity
 
 			var translationMap = GetTranslationsMap ("Plugins/Alarm", category.ToLower());
 			if (translationMap == null) {
-				Common.Util.D.LogW ("Failed to get translations map: " + category.ToLower());
+				global::Common.Util.D.LogW ("Failed to get translations map: " + category.ToLower());
 				return null;
 			}
 
 			var staticValueToken = reader.GetStaticValuesToken ("Plugins/Alarm", category.ToLower());
 			if (staticValueToken == null) {
-				Common.Util.D.LogW ("Failed to get static values token: " + category.ToLower());
+				global::Common.Util.D.LogW ("Failed to get static values token: " + category.ToLower());
 				return null;
 			}
 
 			var alarmListToken = staticValueToken.SelectToken ("items");
 			if (alarmListToken == null) {
-				Common.Util.D.LogW ("Failed to get static values items token: " + category.ToLower());
+				global::Common.Util.D.LogW ("Failed to get static values items token: " + category.ToLower());
 				return null;
 			}
 

@@ -30,17 +30,17 @@ namespace VELSANIA.Plugins.Alarm.Core.DataProvider.Entity
 
 		public override object AcknowledgeAlarm (string id, string data, object userState, OnRequestCompleted completedHandler)
 		{
-			return RequestMock (data, Common.Data.ResultState.Success, HttpStatusCode.Accepted, userState, completedHandler);
+			return RequestMock (data, global::Common.Data.ResultState.Success, HttpStatusCode.Accepted, userState, completedHandler);
 		}
 
 		public override object AcknowledgeMultipleAlarm (string data, object userState, OnRequestCompleted completedHandler)
 		{
-			return RequestMock (data, Common.Data.ResultState.Success, HttpStatusCode.Accepted, userState, completedHandler);
+			return RequestMock (data, global::Common.Data.ResultState.Success, HttpStatusCode.Accepted, userState, completedHandler);
 		}
 
         public override object AcknowledgeAlarmPincode(string id, string data, string pinCode, object userState, OnRequestCompleted completedHandler)
         {
-            return RequestMock(data, Common.Data.ResultState.Success, System.Net.HttpStatusCode.Accepted, userState, completedHandler);
+            return RequestMock(data, global::Common.Data.ResultState.Success, System.Net.HttpStatusCode.Accepted, userState, completedHandler);
         }
     }
 }
