@@ -72,7 +72,11 @@ namespace Common.Data
         Completed,
         NeedProcess,
         Throttle,
-        LOADED_FAILED = Error
+        LOADED_FAILED = Error,
+        // Climate's history pages also name a result without data; Layer's spell the others this way
+        NoData = Throttle + 1,
+        Succeeded = Ok,
+        Canceled = Cancelled
     }
 
     public enum DisplayMode

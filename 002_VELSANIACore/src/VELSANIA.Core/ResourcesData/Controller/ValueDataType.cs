@@ -39,6 +39,10 @@ namespace VELSANIA.Core.ResourcesData.Controller
         Invalid,
 
         STRING = String,
-        Live
+        Live,
+        // The Climate and Layer pages' names: a numeric value that holds true/false is edited as a Boolean
+        Bool = Boolean,
+        BoolList = Numeric,
+        DoubleState = Numeric
     }
 }
