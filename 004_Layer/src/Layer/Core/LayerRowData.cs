@@ -1,0 +1,8 @@
+using VELSANIA.Plugins.Common.KeyValues.Core.Model;
+
+namespace VELSANIA.Plugins.Layer.Core.Model
+{
+    public class LayerRowData : KeyValuesRowData
+    {
+    }
+}

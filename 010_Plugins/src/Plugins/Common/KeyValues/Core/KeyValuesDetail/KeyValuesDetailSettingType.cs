@@ -1,0 +1,7 @@
+namespace VELSANIA.Plugins.Common.KeyValues.Core.Controller.KeyValuesDetail
+{
+    public enum KeyValuesDetailSettingType
+    {
+        ShowAdvancedKeyInfo = 0
+    }
+}
