@@ -14,6 +14,7 @@ namespace VELSANIA.Plugins.Common.KeyValues.Core.Database
             CoreManager.Instance.ServerDb.DbAccess.InitializeOrUpgrade<RegistrationsActionsCacheTable>();
             CoreManager.Instance.ServerDb.DbAccess.InitializeOrUpgrade<RegistrationsInfoCacheTable>();
             CoreManager.Instance.ServerDb.DbAccess.InitializeOrUpgrade<RegistrationSettingsCacheTable>();
+            CoreManager.Instance.ServerDb.DbAccess.InitializeOrUpgrade<CamerasCacheTable>();
 
             if (CoreManager.Instance.Machine.IsMock)
             {

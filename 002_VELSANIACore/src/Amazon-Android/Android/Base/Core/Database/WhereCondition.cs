@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Linq.Expressions;
 using System.Text;
+using VELSANIA.Core.Helpers;
 
 namespace VELSANIA.Core.Database
 {
@@ -19,7 +21,8 @@ namespace VELSANIA.Core.Database
 			In,
 			Like,
 			EqualsComplete = Equal,
-			EQUALTO = Equal
+			EQUALTO = Equal,
+			IsEqual = Equal
 		}
 
 		public List<string> WhereClause { get; private set; }
@@ -50,6 +53,11 @@ namespace VELSANIA.Core.Database
 			string whereString = column + GetExpressionSql(exprType) + "?" + GetEndingExpressionSql(exprType);
 			WhereClause.Add(whereString);
 			Args.Add(value);
+		}
+
+		public void AddWhere<T>(Expression<Func<T, string>> column, TypeExpression exprType, string value)
+		{
+			AddWhere(MembersOf<T>.GetName(column), exprType, value);
 		}
 
 		public void AddWhere(string column, TypeExpression exprType, int value)

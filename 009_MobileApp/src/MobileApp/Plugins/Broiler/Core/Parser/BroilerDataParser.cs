@@ -4,6 +4,7 @@ using VELSANIA.Core;
 using VELSANIA.Core.Plugins;
 using VELSANIA.Core.DataProvider.Net;
 using VELSANIA.Plugins.Broiler.Core.Model;
+using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 
 namespace VELSANIA.Plugins.Broiler.Core.Parser
 {
@@ -30,7 +31,12 @@ namespace VELSANIA.Plugins.Broiler.Core.Parser
         {
         }
         
-        public virtual List<BroilerKeyValuesCacheTable> ParseKeyValues(WaHttpResponse response)
+        public List<BroilerKeyValuesCacheTable> ParseKeyValues(WaHttpResponse response)
+        {
+            return ParseKeyValues<BroilerKeyValuesCacheTable>(response);
+        }
+
+        public virtual List<T> ParseKeyValues<T>(WaHttpResponse response) where T : IKeyValues, IRegistrationKv, new()
         {
             throw new NotSupportedException();
         }

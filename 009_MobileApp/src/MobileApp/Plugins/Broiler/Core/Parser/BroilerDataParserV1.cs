@@ -12,9 +12,9 @@ namespace VELSANIA.Plugins.Broiler.Core.Parser
         {
         }
 
-        public override List<BroilerKeyValuesCacheTable> ParseKeyValues(WaHttpResponse response)  
+        public override List<T> ParseKeyValues<T>(WaHttpResponse response)  
         {
-            List<BroilerKeyValuesCacheTable> list = new List<BroilerKeyValuesCacheTable>();
+            List<T> list = new List<T>();
             JArray ROOT = response.ParseAsJsArray();
             if (ROOT.Count > 0)
             {
@@ -30,7 +30,7 @@ namespace VELSANIA.Plugins.Broiler.Core.Parser
                     string KeyInfo = keyInfoObj.GetTokenString("Category") + "/" + keyInfoObj.GetTokenString("Name");
                     string Unit = keyInfoObj.GetTokenString("Unit").Trim();
 
-                    var keyValue = new BroilerKeyValuesCacheTable();
+                    var keyValue = new T();
                     keyValue.LocationGuid = Location;
                     keyValue.KeyInfo = KeyInfo;
                     keyValue.Value = string.Format("{0} {1}", Value, Unit).Trim();

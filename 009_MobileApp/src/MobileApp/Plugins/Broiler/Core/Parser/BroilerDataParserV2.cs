@@ -21,16 +21,16 @@ namespace VELSANIA.Plugins.Broiler.Core.Parser
         {
         }
         
-        public override List<BroilerKeyValuesCacheTable> ParseKeyValues(WaHttpResponse response)
+        public override List<T> ParseKeyValues<T>(WaHttpResponse response)
         {
-            List<BroilerKeyValuesCacheTable> list = new List<BroilerKeyValuesCacheTable>();
+            List<T> list = new List<T>();
             JToken root = response.ParseAsJsToken();
             JArray ROOT = root.SelectToken(KeyValueJson.ROOT) as JArray;
             List<UnitsTable> units = CoreManager.Instance.ServerDb.DbAccess.GetAllItems<UnitsTable>();
 
             foreach (var item in ROOT)
             {
-                var keyValue = new BroilerKeyValuesCacheTable();
+                var keyValue = new T();
                 ParseKeyValues(item, keyValue);
                 ParseRegistrations(item, keyValue);
                 CheckUnit(keyValue, units);

@@ -59,6 +59,7 @@ namespace VELSANIA.Plugins.Common.KeyValues.Core.Controller
             CoreManager.Instance.ServerDb.DbAccess.ClearTable<RegistrationsActionsCacheTable>();
             CoreManager.Instance.ServerDb.DbAccess.ClearTable<RegistrationsInfoCacheTable>();
             CoreManager.Instance.ServerDb.DbAccess.ClearTable<RegistrationSettingsCacheTable>();
+            CoreManager.Instance.ServerDb.DbAccess.ClearTable<CamerasCacheTable>();
 
             IsKeyInfoLoaded = false;
         }
