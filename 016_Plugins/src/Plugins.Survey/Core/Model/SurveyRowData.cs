@@ -1,0 +1,8 @@
+using VELSANIA.Plugins.Broiler.Core.Model;
+
+namespace VELSANIA.Plugins.Survey.Core.Model
+{
+    public class SurveyRowData : BroilerRowData
+    {
+    }
+}
