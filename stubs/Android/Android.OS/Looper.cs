@@ -17,6 +17,12 @@ namespace Android.OS {
 
         internal static readonly List<System.Exception> Crashes = new List<System.Exception>();
 
+        internal static void Crash( System.Exception e ) {
+            lock( Crashes ) {
+                Crashes.Add( e is System.Reflection.TargetInvocationException t && t.InnerException != null ? t.InnerException : e );
+            }
+        }
+
         internal static bool IsMain => Thread.CurrentThread == main;
         static long Now => clock.ElapsedMilliseconds;
 
@@ -33,6 +39,8 @@ namespace Android.OS {
             lock( gate ) {
                 queue.Clear();
                 quit = false;
+            }
+            lock( Crashes ) {
                 Crashes.Clear();
             }
             main = new Thread( Loop ) { IsBackground = true, Name = "main" };
@@ -75,9 +83,7 @@ namespace Android.OS {
                     action();
                 }
                 catch( System.Exception e ) {
-                    lock( gate ) {
-                        Crashes.Add( e );
-                    }
+                    Crash( e );
                 }
                 lock( gate ) {
                     busy = false;

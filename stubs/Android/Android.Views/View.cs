@@ -73,17 +73,6 @@ namespace Android.Views {
         // Depth-first, this view first, as Android searches.
         internal virtual View Find( Func<View, bool> match ) => match( this ) ? this : null;
 
-        internal bool IsShown {
-            get {
-                for( var v = this; v != null; v = v.ParentGroup ) {
-                    if( v.Visibility != ViewStates.Visible ) {
-                        return false;
-                    }
-                }
-                return true;
-            }
-        }
-
         public bool Post( Action action ) {
             Looper.Post( action );
             return true;
