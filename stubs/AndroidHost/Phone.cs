@@ -88,6 +88,9 @@ namespace AndroidHost {
         }
 
         public string Run( string command ) {
+            if( quit ) {
+                return "?? the phone is off";
+            }
             if( !started ) {
                 Start();
             }

@@ -36,6 +36,7 @@ namespace Android.OS {
 
         // Starts the main thread; it runs until Quit().
         internal static void Start() {
+            Quit();
             lock( gate ) {
                 queue.Clear();
                 quit = false;
@@ -112,7 +113,7 @@ namespace Android.OS {
 
         // Runs a function on the main thread and waits for its result.
         internal static T Call<T>( Func<T> func ) {
-            if( IsMain ) {
+            if( IsMain || main == null || !main.IsAlive ) {
                 return func();
             }
             T result = default;

@@ -38,6 +38,7 @@ namespace Android.Support.V4.App {
         public virtual void OnDetach() { }
         public virtual void OnAttach( Context context ) { }
         public virtual void OnSaveInstanceState( Bundle outState ) { }
+        public virtual void OnHiddenChanged( bool hidden ) { }
         public virtual void OnConfigurationChanged( Android.Content.Res.Configuration newConfig ) { }
         public virtual void OnRequestPermissionsResult( int requestCode, string[] permissions, [GeneratedEnum] Android.Content.PM.Permission[] grantResults ) { }
         public virtual void OnActivityResult( int requestCode, int resultCode, Intent data ) { }
@@ -46,7 +47,9 @@ namespace Android.Support.V4.App {
         public FragmentActivity Activity { get; private set; }
         public Context Context => Activity;
         public bool IsResumed => state == Resumed;
-        public bool IsAdded => Activity != null && Manager != null && Manager.IsAdded( this );
+        public bool IsAdded => Manager?.Host != null && Manager.IsAdded( this );
+        public bool IsHidden => Hidden;
+        public string Tag => FragmentTag;
         public bool RetainInstance { get; set; }
         public FragmentManager FragmentManager => Manager;
         public FragmentManager ChildFragmentManager => children ??= new FragmentManager( null, this );
@@ -142,10 +145,14 @@ namespace Android.Support.V4.App {
         }
 
         internal void SetHidden( bool hidden ) {
+            if( Hidden == hidden ) {
+                return;
+            }
             Hidden = hidden;
             if( View != null ) {
                 View.Visibility = hidden ? ViewStates.Gone : ViewStates.Visible;
             }
+            OnHiddenChanged( hidden );
         }
 
         public override string ToString() => GetType().Name + (FragmentTag == null ? "" : " " + FragmentTag);

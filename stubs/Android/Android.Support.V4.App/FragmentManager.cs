@@ -24,7 +24,7 @@ namespace Android.Support.V4.App {
 
         internal Fragment Parent { get; }
         internal FragmentActivity Host => Parent?.Activity ?? activity;
-        internal IReadOnlyList<Fragment> Added => added;
+        public IList<Fragment> Fragments => added.ToList();
 
         public FragmentTransaction BeginTransaction() => new FragmentTransaction( this );
         public Fragment FindFragmentByTag( string tag ) => tag == null ? null : Find( f => f.FragmentTag == tag );
