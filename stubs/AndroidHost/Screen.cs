@@ -189,7 +189,7 @@ namespace AndroidHost {
 
         string TopName() => PopupWindow.Showing.Count > 0 ? "popup" : TopDialog() != null ? "dialog" : "screen";
 
-        // A shown view of the top window with that id name, else (byText) one whose text is that.
+        // A shown view of the top window with that id name, else (byText) one whose text is that, clickable ones first.
         View FindOnTop( string target, bool byText = true ) {
             var roots = TopRoots().Where( r => r != null ).ToArray();
             int id = AppResources.Id( "Id", target );
@@ -202,8 +202,9 @@ namespace AndroidHost {
                 return true;
             }
             View Search( Func<View, bool> match ) => roots.Select( r => r.Find( v => match( v ) && Shown( v ) ) ).FirstOrDefault( v => v != null );
+            bool Labelled( View v ) => v is TextView t && t.Text == target;
             return (id != 0 ? Search( v => v.Id == id ) : null)
-                ?? (byText ? Search( v => v is TextView t && t.Text == target ) : null);
+                ?? (byText ? Search( v => Labelled( v ) && v.Clickable ) ?? Search( Labelled ) : null);
         }
     }
 }

@@ -6,7 +6,6 @@ using OxyPlot;
 namespace OxyPlot.Xamarin.Android {
     public class PlotView : global::Android.Views.View {
         public PlotView( global::Android.Content.Context context ) : base( context ) { }
-        public PlotView( global::Android.Content.Context context, global::Android.Util.IAttributeSet attrs ) : base( context ) { }
 
         public PlotModel Model { get; set; }
         public IPlotController Controller { get; set; } = new PlotController();
