@@ -25,6 +25,7 @@ namespace Android.Support.V4.App {
         internal string FragmentTag { get; set; }
         internal bool Hidden { get; set; }
         internal int TargetRequestCode { get; private set; }
+        internal int State => state;
 
         public virtual void OnCreate( Bundle savedInstanceState ) { }
         public virtual View OnCreateView( LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState ) => null;

@@ -17,9 +17,11 @@ namespace Android.Support.V4.App {
         readonly List<Action> pending = new List<Action>();
         int state;
 
+        // A child manager starts in its parent fragment's state.
         internal FragmentManager( FragmentActivity activity, Fragment parent ) {
             this.activity = activity;
             Parent = parent;
+            state = parent?.State ?? Fragment.Initial;
         }
 
         internal Fragment Parent { get; }
