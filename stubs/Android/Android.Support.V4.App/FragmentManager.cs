@@ -17,14 +17,16 @@ namespace Android.Support.V4.App {
         readonly List<Action> pending = new List<Action>();
         int state;
 
+        // A child manager starts in its parent fragment's state.
         internal FragmentManager( FragmentActivity activity, Fragment parent ) {
             this.activity = activity;
             Parent = parent;
+            state = parent?.State ?? Fragment.Initial;
         }
 
         internal Fragment Parent { get; }
         internal FragmentActivity Host => Parent?.Activity ?? activity;
-        internal IReadOnlyList<Fragment> Added => added;
+        public IList<Fragment> Fragments => added.ToList();
 
         public FragmentTransaction BeginTransaction() => new FragmentTransaction( this );
         public Fragment FindFragmentByTag( string tag ) => tag == null ? null : Find( f => f.FragmentTag == tag );
