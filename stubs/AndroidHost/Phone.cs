@@ -1,8 +1,8 @@
 // The phone: does what Android does to start the app, and no more — creates the [Application] class through its
 // (IntPtr, JniHandleOwnership) constructor and calls OnCreate, starts the MainLauncher activity (OnCreate, OnStart,
 // OnResume) on the main thread of the Android stand-in — then acts on text commands as a user would:
-//   tap <id-name or text> | type <id-name> <text> | item <list id-name> <index> | dialog <button or item text>
-//   back | menu left|right | wait <seconds> | screen | quit
+//   tap <id-name or text> | type <id-name> <text> (a final \n presses the keyboard's action key) | item <list id-name> <index>
+//   dialog <button or item text, or a date / time for a picker dialog> | back | menu left|right | wait <seconds> | screen | quit
 // After each command it lets the main queue run until it stays quiet (background work may still post back) and
 // returns the screen (see Screen.cs). One phone at a time: the stand-in's main thread and windows are process-wide.
 using System;
@@ -214,8 +214,12 @@ namespace AndroidHost {
             var view = FindOnTop( id, byText: false );
             switch( view ) {
                 case TextView edit:
+                    bool enter = text.EndsWith( "\\n" );
                     edit.RequestFocus();
-                    edit.Text = text;
+                    edit.Text = enter ? text.Substring( 0, text.Length - 2 ) : text;
+                    if( enter ) {
+                        edit.OnEditorAction( edit.ImeOptions == 0 ? Android.Views.InputMethods.ImeAction.Done : edit.ImeOptions );
+                    }
                     return null;
                 case SeekBar seek when int.TryParse( text, out int value ):
                     seek.Drag( value );

@@ -141,7 +141,7 @@ namespace Android.Views {
             return true;
         }
 
-        public bool RequestFocusFromTouch() => (Focusable || FocusableInTouchMode || this is Android.Widget.EditText) && RequestFocus();
+        public bool RequestFocusFromTouch() => (Focusable || FocusableInTouchMode) && RequestFocus();
 
         public virtual void ClearFocus() {
             if( focused == this ) {

@@ -69,7 +69,10 @@ namespace Android.Widget {
     }
 
     public class EditText : TextView {
-        public EditText( Context context ) : base( context ) { Focusable = true; }
+        public EditText( Context context ) : base( context ) {
+            Focusable = true;
+            Clickable = true;
+        }
         public virtual void SelectAll() { }
         public virtual void SetSelection( int index ) { }
     }
