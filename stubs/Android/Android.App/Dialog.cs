@@ -27,7 +27,6 @@ namespace Android.App {
         internal View Content { get; set; }
         internal readonly SortedDictionary<int, (string text, Action<int> click)> Buttons = new SortedDictionary<int, (string, Action<int>)>( Comparer<int>.Create( ( a, b ) => b.CompareTo( a ) ) );
         internal Action<Dialog> Dismissed { get; set; }
-        internal Action<Dialog> Cancelled { get; set; }
         internal bool IsShowing { get { lock( Showing ) { return Showing.Contains( this ); } } }
 
         public virtual void Show() {
@@ -48,18 +47,13 @@ namespace Android.App {
             }
         }
 
-        internal void Cancel() {
-            Cancelled?.Invoke( this );
-            Dismiss();
-        }
-
-        // The back key: the key listener first, then a cancelable dialog is cancelled.
+        // The back key: the key listener first, then a cancelable dialog is dismissed.
         internal void Back() {
             if( keyListener != null && keyListener.OnKey( this, Keycode.Back, new KeyEvent() ) ) {
                 return;
             }
             if( cancelable ) {
-                Cancel();
+                Dismiss();
             }
         }
 

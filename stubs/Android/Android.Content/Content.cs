@@ -117,12 +117,11 @@ namespace Android.Content {
 
         internal Type Component { get; }
         internal Android.Net.Uri Data { get; private set; }
-        internal ActivityFlags Flags { get; private set; }
 
         public virtual string Action { get; private set; }
         public virtual Bundle Extras => extras == null ? null : new Bundle( extras );
 
-        public virtual Intent AddFlags( ActivityFlags flags ) { Flags |= flags; return this; }
+        public virtual Intent AddFlags( ActivityFlags flags ) => this;
         public virtual Java.Lang.Object GetParcelableExtra( string name ) => extras?.GetParcelable( name ) as Java.Lang.Object;
         public virtual string GetStringExtra( string name ) => extras?.GetString( name );
         public virtual Intent PutExtra( string name, string value ) => Put( name, value );

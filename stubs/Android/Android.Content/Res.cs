@@ -145,8 +145,7 @@ namespace Android.Content.Res {
     }
 
     public class ColorStateList : Java.Lang.Object {
-        internal ColorStateList( int color ) { DefaultColor = color; }
-        internal int DefaultColor { get; }
+        internal ColorStateList( int color ) { }
     }
 }
 

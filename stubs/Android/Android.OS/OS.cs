@@ -13,7 +13,6 @@ namespace Android.OS {
         internal Bundle( Bundle other ) { map = new Dictionary<string, object>( other.map ); }
         internal void Put( string key, object value ) { map[key] = value; }
         internal T Get<T>( string key, T fallback ) => map.TryGetValue( key, out var v ) && v is T t ? t : fallback;
-        internal IEnumerable<KeyValuePair<string, object>> Entries => map;
 
         public bool ContainsKey( string key ) => map.ContainsKey( key );
         public bool GetBoolean( string key ) => Get( key, false );

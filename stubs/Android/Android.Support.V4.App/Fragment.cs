@@ -24,7 +24,6 @@ namespace Android.Support.V4.App {
         internal int ContainerId { get; set; }
         internal string FragmentTag { get; set; }
         internal bool Hidden { get; set; }
-        internal int TargetRequestCode { get; private set; }
         internal int State => state;
 
         public virtual void OnCreate( Bundle savedInstanceState ) { }
@@ -64,10 +63,7 @@ namespace Android.Support.V4.App {
         public void RequestPermissions( string[] permissions, int requestCode ) =>
             Looper.Post( () => OnRequestPermissionsResult( requestCode, permissions, permissions.Select( p => Android.Content.PM.Permission.Granted ).ToArray() ) );
 
-        public virtual void SetTargetFragment( Fragment fragment, int requestCode ) {
-            TargetFragment = fragment;
-            TargetRequestCode = requestCode;
-        }
+        public virtual void SetTargetFragment( Fragment fragment, int requestCode ) { TargetFragment = fragment; }
 
         public virtual void StartActivity( Intent intent ) => Activity.StartActivity( intent );
         public virtual void StartActivityForResult( Intent intent, int requestCode ) => Activity.StartActivity( intent );

@@ -26,7 +26,6 @@ namespace Android.Views {
         internal ViewGroup ParentGroup { get; set; }
         // The fragment or dialog whose content this view is (for the screen print).
         internal object Owner { get; set; }
-        internal int ImageResource { get; set; }
 
         public virtual ViewStates Visibility { get; set; }
         public virtual Java.Lang.Object Tag { get; set; }

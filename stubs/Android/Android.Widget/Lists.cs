@@ -37,8 +37,7 @@ namespace Android.Widget {
 
         public virtual int FirstVisiblePosition => 0;
         public virtual int LastVisiblePosition => ChildCount - 1;
-        internal int Selection { get; private set; }
-        public virtual void SetSelection( int position ) { Selection = position; }
+        public virtual void SetSelection( int position ) { }
 
         public virtual bool PerformItemClick( View view, int position, long id ) {
             ItemClick?.Invoke( this, new ItemClickEventArgs( this, view, position, id ) );

@@ -141,7 +141,7 @@ namespace Android.Widget {
 
     public class ImageView : View {
         public ImageView( Context context ) : base( context ) { }
-        public virtual void SetImageResource( int resId ) { ImageResource = resId; }
+        public virtual void SetImageResource( int resId ) { }
         public virtual void SetImageDrawable( Android.Graphics.Drawables.Drawable drawable ) { }
         public virtual void SetImageBitmap( Android.Graphics.Bitmap bm ) { }
         public virtual void SetColorFilter( Android.Graphics.Color color ) { }
