@@ -26,7 +26,6 @@ namespace Android.Views {
         internal ViewGroup ParentGroup { get; set; }
         // The fragment or dialog whose content this view is (for the screen print).
         internal object Owner { get; set; }
-        internal int ImageResource { get; set; }
 
         public virtual ViewStates Visibility { get; set; }
         public virtual Java.Lang.Object Tag { get; set; }
@@ -141,7 +140,7 @@ namespace Android.Views {
             return true;
         }
 
-        public bool RequestFocusFromTouch() => (Focusable || FocusableInTouchMode || this is Android.Widget.EditText) && RequestFocus();
+        public bool RequestFocusFromTouch() => (Focusable || FocusableInTouchMode) && RequestFocus();
 
         public virtual void ClearFocus() {
             if( focused == this ) {

@@ -69,7 +69,10 @@ namespace Android.Widget {
     }
 
     public class EditText : TextView {
-        public EditText( Context context ) : base( context ) { Focusable = true; }
+        public EditText( Context context ) : base( context ) {
+            Focusable = true;
+            Clickable = true;
+        }
         public virtual void SelectAll() { }
         public virtual void SetSelection( int index ) { }
     }
@@ -138,7 +141,7 @@ namespace Android.Widget {
 
     public class ImageView : View {
         public ImageView( Context context ) : base( context ) { }
-        public virtual void SetImageResource( int resId ) { ImageResource = resId; }
+        public virtual void SetImageResource( int resId ) { }
         public virtual void SetImageDrawable( Android.Graphics.Drawables.Drawable drawable ) { }
         public virtual void SetImageBitmap( Android.Graphics.Bitmap bm ) { }
         public virtual void SetColorFilter( Android.Graphics.Color color ) { }
