@@ -252,6 +252,7 @@ namespace Android.Views {
         protected abstract void OnLayout( bool changed, int l, int t, int r, int b );
 
         public virtual void AddView( View child ) => AddView( child, -1, null );
+        public virtual void AddView( View child, LayoutParams @params ) => AddView( child, -1, @params );
 
         internal void AddView( View child, int index, LayoutParams layoutParams ) {
             if( child.ParentGroup != null ) {
