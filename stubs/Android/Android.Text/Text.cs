@@ -14,6 +14,7 @@ namespace Android.Text {
         ClassText = 1,
         ClassNumber = 2,
         TextVariationPassword = 128,
+        TextFlagMultiLine = 131072,
         TextFlagNoSuggestions = 524288
     }
 
