@@ -39,7 +39,7 @@ namespace AndroidHost {
                     sb.Append( " {" ).Append( dialog.Owner.GetType().Name ).Append( '}' );
                 }
                 sb.AppendLine( dialog.Title == null ? "" : " " + Quote( dialog.Title ) );
-                if( dialog.Message != null ) {
+                if( !string.IsNullOrEmpty( dialog.Message ) ) {
                     sb.Append( "  " ).AppendLine( Quote( dialog.Message ) );
                 }
                 foreach( var root in new[] { dialog.List, dialog.Content } ) {

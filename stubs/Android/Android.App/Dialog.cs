@@ -99,7 +99,15 @@ namespace Android.App {
 
         public virtual void SetMessage( string message ) { Message = message; }
 
-        internal void SetButton( int which, string text, EventHandler<DialogClickEventArgs> handler ) => Buttons[which] = (text, Handler( handler ));
+        // As Android's AlertController: a button with no text is not shown.
+        internal void SetButton( int which, string text, EventHandler<DialogClickEventArgs> handler ) {
+            if( string.IsNullOrEmpty( text ) ) {
+                Buttons.Remove( which );
+            }
+            else {
+                Buttons[which] = (text, Handler( handler ));
+            }
+        }
 
         public class Builder : Java.Lang.Object {
             readonly Context context;
