@@ -16,6 +16,7 @@ namespace Android.Widget {
         Java.Lang.Object GetItem( int position );
         long GetItemId( int position );
         View GetView( int position, View convertView, ViewGroup parent );
+        int GetItemViewType( int position );
     }
 
     public interface IListAdapter : IAdapter {
@@ -66,6 +67,7 @@ namespace Android.Widget {
 
     public abstract class AbsListView : AdapterView<IListAdapter> {
         readonly HashSet<int> checkedItems = new HashSet<int>();
+        readonly List<int> rowTypes = new List<int>();
         IListAdapter adapter;
         bool layoutPending;
 
@@ -99,10 +101,17 @@ namespace Android.Widget {
             }
         }
 
+        // As Android recycles rows: the row that stood at a position is the convertView of the item now there, if of its type.
         internal virtual void Populate() {
+            var old = Children.ToList();
+            var oldTypes = rowTypes.ToList();
             RemoveAllViews();
+            rowTypes.Clear();
             for( int i = 0; i < (adapter?.Count ?? 0); i++ ) {
-                AddView( adapter.GetView( i, null, this ), -1, null );
+                int type = adapter.GetItemViewType( i );
+                var convert = i < old.Count && oldTypes[i] == type ? old[i] : null;
+                AddView( adapter.GetView( i, convert, this ), -1, null );
+                rowTypes.Add( type );
             }
         }
 
