@@ -25,5 +25,15 @@ namespace Common.Plugins
         /// Plugin is obsolete due to new version
         /// </summary>
         Obsolete,
+
+        // Names of the UI: a plugin the server's version can't serve is shown disabled; one the user's type can't use is hidden
+        SUPPORT = Supported,
+        ALL = Supported,
+        DISABLED = NotSupportedServerPluginVersion,
+        Disabled = NotSupportedServerPluginVersion,
+        ShowIfEnabled = NotSupportedAPIVersion,
+        GENERIC = NotSupportedUserType,
+        FIELD = NotSupportedUserType,
+        CUSTOM = NotSupportedUserType
     }
 }

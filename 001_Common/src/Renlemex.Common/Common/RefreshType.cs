@@ -70,7 +70,11 @@ namespace Common.Data
         Pending,
         InProgress,
         Completed,
-        NeedProcess
+        NeedProcess,
+
+        // Names of the change-log summary
+        DataSuccess = Ok,
+        Loading = InProgress
     }
 
     public enum DisplayMode

@@ -280,6 +280,11 @@ namespace VELSANIA.Core
             return AppConstants.COMPANY == ApplicationInfo.AppCompanyType.BD && AppConstants.PRODUCT_TYPE == ApplicationInfo.AppProductType.Layer;
         }
 
+        public bool IsVelraRixApp()
+        {
+            return AppConstants.COMPANY == ApplicationInfo.AppCompanyType.VELRARIX;
+        }
+
         public bool IsMELVORIOPoultryApp()
         {
             return AppConstants.COMPANY == ApplicationInfo.AppCompanyType.MELVORIO && AppConstants.PRODUCT_TYPE == ApplicationInfo.AppProductType.Poultry;

@@ -14,6 +14,10 @@ namespace VELSANIA.Core.Error
         ClientParseDataError = ClientErrorCode.PARSE_RESULT,
         ClientOutOfMemoryException = ClientErrorCode.OUT_OF_MEMORY,
         ClientUnsupportedVersion = ClientErrorCode.NOT_SUPPORTED_VERSION,
-        ClientTimeoutFailure = ClientErrorCode.API_CALL_TIMEOUT
+        ClientTimeoutFailure = ClientErrorCode.API_CALL_TIMEOUT,
+
+        // Parsing a setpoint value
+        DateParsingError = ClientErrorCode.SETPOINT_PARSING,
+        DateTimeParsingError = ClientErrorCode.SETPOINT_PARSING
     }
 }

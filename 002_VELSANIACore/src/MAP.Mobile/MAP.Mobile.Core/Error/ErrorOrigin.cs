@@ -3,6 +3,10 @@ namespace VELSANIA.Core.Error
     public enum ErrorOrigin
     {
         Client = 0,
-        Server = 1
+        Server = 1,
+
+        // Other names: an error of unknown origin is a client one
+        None = Client,
+        UNKNOWN = Client
     }
 }

@@ -17,5 +17,10 @@ namespace VELSANIA.Core.Grid
         public IComparable RawValue { get; set; }
 
         public CellStatus Status { get; set; }
+
+        /// <summary>
+        /// A tap on the cell is the cell's (not its row's).
+        /// </summary>
+        public bool EnableTap { get; set; }
     }
 }

@@ -4,6 +4,11 @@ namespace VELSANIA.Core.Grid
     {
         Normal = 0,
         HasPendingChanges = 1,
-        HasFailedChanges = 2
+        HasFailedChanges = 2,
+
+        // Other names
+        STATUS_NONE = Normal,
+        STATUS_PENDING = HasPendingChanges,
+        STATUS_ERROR = HasFailedChanges
     }
 }

@@ -4,6 +4,10 @@ namespace VELSANIA.Core.ResourcesData.Controller
     {
         Normal,
         HasPendingChanges,
-        HasFailedChanges
+        HasFailedChanges,
+
+        // Other names
+        Offline = HasPendingChanges,
+        Failed = HasFailedChanges
     }
 }

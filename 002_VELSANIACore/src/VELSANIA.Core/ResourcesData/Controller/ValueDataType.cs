@@ -36,6 +36,29 @@ namespace VELSANIA.Core.ResourcesData.Controller
         Node,
 
         [EnumMember]
-        Invalid
+        Invalid,
+
+        // Other names of the types above, and two the server parser never gives
+        Number = Numeric,
+        Double = Numeric,
+        NumericValue = Numeric,
+        DateTime = Datetime,
+        DateTimeValue = Datetime,
+        DateValue = Date,
+        TimeValue = Time,
+        StringValue = String,
+        BooleanValue = Boolean,
+        EnumString = Enum,
+        EnumList = Enum,
+        EnumListValue = Enum,
+        ObjectList = Object,
+        ObjListValue = Object,
+        OrgHistoryList = Array,
+        TYPE_GROUP_CONTAINER = Node,
+        ucaGroup = Node,
+        ContainerGroup = Node,
+        Unknown = Invalid,
+        Link = Invalid + 1,
+        Url = Link
     }
 }

@@ -57,7 +57,13 @@ namespace VELSANIA.Core.ResourcesData.Model
         Normal,
         Pending,
         Executing,
-        Failed
+        Failed,
+
+        // Other names: a value set offline waits (Pending); one being sent is Online/Active
+        None = Normal,
+        Offline = Pending,
+        Online = Executing,
+        Active = Executing
     }
 
     #region Entity Type Section

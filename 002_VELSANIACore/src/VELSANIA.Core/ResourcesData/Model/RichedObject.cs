@@ -27,7 +27,15 @@ namespace VELSANIA.Core.ResourcesData.Model
     {
         Normal,
         HasPendingChanges,
-        HasFailedChanges
+        HasFailedChanges,
+
+        // Names of the grids: read/locked rows have pending changes, warning/error rows failed ones
+        NORMAL = Normal,
+        UNREAD = Normal,
+        READ = HasPendingChanges,
+        LOCKED = HasPendingChanges,
+        WARNING = HasFailedChanges,
+        ERROR = HasFailedChanges
     }
 
     #endregion RichedObject

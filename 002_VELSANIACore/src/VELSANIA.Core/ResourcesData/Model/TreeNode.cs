@@ -17,6 +17,12 @@ namespace VELSANIA.Core.ResourcesData.Model
     public enum TreeNodeType
     {
         Branch,
-        Leaf
+        Leaf,
+
+        // Other names
+        Node = Branch,
+        Expandable = Branch,
+        List = Leaf,
+        Selectable = Leaf
     }
 }

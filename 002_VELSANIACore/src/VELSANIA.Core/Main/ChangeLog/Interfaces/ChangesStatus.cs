@@ -8,6 +8,14 @@ namespace VELSANIA.Core.Main.ChangeLog
         Failed,
         Executing,
         Cancelled,
-        ReadyToSync = Pending
+        ReadyToSync = Pending,
+
+        // Other names; Queued (waiting behind another change) is a state of its own
+        Completed = Success,
+        Confirmed = Success,
+        Working = Executing,
+        Retrying = Executing,
+        Properties = Unknown,
+        Queued = Cancelled + 1
     }
 }

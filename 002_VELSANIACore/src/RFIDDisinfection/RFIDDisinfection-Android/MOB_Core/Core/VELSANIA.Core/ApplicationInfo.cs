@@ -15,6 +15,12 @@ namespace VELSANIA.Core
             MELVORIO,
             LANBEREX,
             BD,
+
+            // Names the UI uses: Obvetra is this company (its logout asks first), the others are other makers' apps
+            Obvetra = MELVORIO,
+            LanvoTia = BD + 1,
+            VELRARIX,
+            COMPANY_A
         }
 
         public enum AppProductType
@@ -22,7 +28,12 @@ namespace VELSANIA.Core
             Poultry,
             Pig,
             Layer,
-            Measure
+            Measure,
+
+            // Products of other apps the UI tests for
+            IDCenter = Measure + 1,
+            BDLink,
+            DEVICE_INSPECT
         }
 
         public enum ApplicationModeType
