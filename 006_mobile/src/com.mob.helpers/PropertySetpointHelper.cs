@@ -169,7 +169,7 @@ namespace VELSANIA.UI.RichObject.PropertyDetail
                     currentValue = maxValue;
                 }
 
-                var numericFragment = NumericInputFragment.NewInstance(currentValue, minValue, maxValue, uom, false, currentValue, numprop.Metadata.Precision, jump);
+                var numericFragment = NumericInputFragment.NewInstance(currentValue, minValue, maxValue, uom, false, currentValue, numprop.Metadata.Precision, jump, true);
                 numericFragment.TitleBarTitle = numprop.Metadata.DisplayName;
                 numericFragment.Description = numprop.Metadata.Description;
                 numericFragment.AllowOfflineEditing = mAllowOfflineEditing;

@@ -9,10 +9,7 @@ using Android.Text.Method;
 using Android.Views;
 using Android.Widget;
 using Common.Helper;
-using VELSANIA.Core.Model.ErrorMessages;
 using VELSANIA.Core.Resources.Strings;
-using VELSANIA.Core.WebUtil.APIResult;
-using VELSANIA.Core.WebUtil.Exception;
 using VELSANIA.UI.Main;
 
 namespace VELSANIA.UI.Common.Controls

@@ -3,6 +3,10 @@ namespace VELSANIA.UI.RichObject.PropertyMultiEdit
     public enum MultiEditDetailPageViewType
     {
         Header = 0,
-        Row = 1
+        Row = 1,
+
+        // Other names
+        ITEM = Header,
+        ROW = Row
     }
 }

@@ -9,14 +9,10 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using VELSANIA.Core;
-using VELSANIA.UI.Main.Alert;
 using VELSANIA.UI.Main.LeftMenu;
-using VELSANIA.Core.Loggers;
 using VELSANIA.Core.Main;
 using VELSANIA.Core.Main.Language;
 using VELSANIA.Core.Resources.Strings;
-using VELSANIA.Core.Utils;
-using VELSANIA.UI.Main.NMList;
 using Android.Support.V4.App;
 using android.slidingmenu.lib;
 using Android.Media;
@@ -24,7 +20,6 @@ using Android.Bluetooth;
 using Common.Plugins;
 using VELSANIA.UI.Plugins;
 using Plugin.Clipboard;
-using VELSANIA.Core.Services;
 
 using D = Common.Util.D;
 
@@ -483,7 +478,7 @@ namespace VELSANIA.UI.Main.Settings
                 mAdapter.NotifyDataSetChanged();
 
                 // update UI should reset timer
-                CoreManager.Instance.Machine.RestartUserInactivityTimer(showWarning: true);
+                CoreManager.Instance.Machine.RestartUserInactivityTimer(true);
             });
             dialog.Builder.SetNegativeButton(Android.Resource.String.Cancel, (o, e) =>
             {

@@ -1,14 +1,10 @@
 using Android.InputMethodServices;
 
-using VELSANIA.Core.Controllers;
+using VELSANIA.Core.Main;
 using VELSANIA.Core.Main.ChangeLog;
 using VELSANIA.Core.Resources.Strings;
 using VELSANIA.Core.ResourcesData.Controller;
 
-using VELSANIA.UI.Common.Controls.PropertyViewer;
-using VELSANIA.UI.Common.Controls.PropertyViewer.Attributes;
-using VELSANIA.UI.Main.ChangeLog.Add;
-using VELSANIA.UI.Main.ChangeLog.Edit;
 
 
 namespace VELSANIA.UI.Main.ChangeLog

@@ -7,7 +7,6 @@ using Android.Widget;
 using VELSANIA.Core.Main.ChangeLog.Detail;
 using VELSANIA.Core.Resources.Strings;
 using VELSANIA.Core.ResourcesData.Model;
-using VELSANIA.UI.Common.Animation;
 using VELSANIA.UI.Common.Controls;
 
 namespace VELSANIA.UI.Main.ChangeLog.Detail

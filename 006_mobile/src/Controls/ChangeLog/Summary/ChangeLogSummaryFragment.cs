@@ -2,7 +2,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using VELSANIA.Core.Main.ChangeLog.Summary;
-using VELSANIA.UI.Common.Animation;
 
 namespace VELSANIA.UI.Main.ChangeLog.Summary
 {

@@ -5,13 +5,10 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using VELSANIA.Core.Main;
-using VELSANIA.Core.Main.Sync;
 
 using VELSANIA.Core.Resources.Strings;
 using VELSANIA.Core.ResourcesData;
 using VELSANIA.UI.Common.Controls;
-using VELSANIA.UI.Common.Resources;
-using VELSANIA.UI.Common.Settings;
 using VELSANIA.UI.Main.RightMenu;
 
 

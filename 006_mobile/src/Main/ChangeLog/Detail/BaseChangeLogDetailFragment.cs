@@ -7,10 +7,8 @@ using Android.Content;
 using Android.Support.V4.App;
 
 using VELSANIA.UI.Common.Controls;
-using VELSANIA.UI.Common.Fragments;
 using VELSANIA.Core.Main.ChangeLog;
 using VELSANIA.Core.ResourcesData.Model;
-using VELSANIA.Core.Interfaces;
 
 namespace VELSANIA.UI.Main.ChangeLog.Detail
 {

@@ -9,7 +9,6 @@ using Android.Runtime;
 using Android.Widget;
 using Android.Content;
 using Android.Support.V4.App;
-using VELSANIA.UI.Common.Fragments;
 using VELSANIA.UI.Common.Controls;
 using VELSANIA.Core;
 using VELSANIA.Core.Error;

@@ -10,10 +10,8 @@ using Android.Widget;
 using Android.Content;
 using Android.Support.V4.App;
 
-using Common.Interfaces;
 using Common.Util;
 using VELSANIA.Core;
-using Core.Interfaces;
 using Common.Plugins;
 using VELSANIA.Core.Main.ChangeLog;
 

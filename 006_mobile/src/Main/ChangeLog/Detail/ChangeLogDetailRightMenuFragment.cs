@@ -11,7 +11,6 @@ using Android.Content;
 using Android.Support.V4.App;
 
 using VELSANIA.UI.Common.Controls;
-using VELSANIA.UI.Common.Fragments;
 using VELSANIA.UI.Main.RightMenu;
 using VELSANIA.Core.Main.ChangeLog;
 using Common.Plugins;

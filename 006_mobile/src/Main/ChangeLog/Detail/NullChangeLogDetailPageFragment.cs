@@ -6,7 +6,6 @@ using Android.Widget;
 using Android.Content;
 using Android.Support.V4.App;
 
-using VELSANIA.UI.Common.Fragments;
 using VELSANIA.Core.ResourcesData.Model;
 using VELSANIA.Core.Main.ChangeLog;
 using Java.Lang;

@@ -8,13 +8,7 @@ using Android.OS;
 using VELSANIA.Core;
 using Common.Util;
 using VELSANIA.Core.States;
-using VELSANIA.Core.Main.Login;
 using VELSANIA.Core.Resources.Strings;
-using VELSANIA.Core.Main.Login.Model;
-using VELSANIA.Core.Main.Login.Controller;
-using VELSANIA.Core.Main.Preload.Controller;
-using VELSANIA.Core.Main.Preload.Model;
-using VELSANIA.UI.Push;
 using VELSANIA.Core.Error;
 using android.slidingmenu.lib;
 using VELSANIA.UI.Main.Login;
@@ -22,7 +16,7 @@ using Android.Content.Res;
 using Java.Util;
 using VELSANIA.UI.Main;
 using VELSANIA.UI.Plugins;
-using Common.Plugins.PluginsHost;
+using static Common.Plugins.PluginsHost;
 using Plugin.Clipboard;
 
 namespace VELSANIA.UI

@@ -187,11 +187,11 @@ namespace VELSANIA.UI.RichObject.Detail
 			int listenerId)
 		{
 			var min = DateTimeOffset.Now;
-			var minvalid = DateTimeHelper.TryParseFromWebAccessFormat(keyvalue.Min, ref min);
+			var minvalid = DateTimeHelper.TryParseFromWebAccessFormat(keyvalue.Min, out min);
 			var max = DateTimeOffset.Now;
-			var maxvalid = DateTimeHelper.TryParseFromWebAccessFormat(keyvalue.Max, ref max);
+			var maxvalid = DateTimeHelper.TryParseFromWebAccessFormat(keyvalue.Max, out max);
 			DateTimeOffset value = default(DateTimeOffset);
-			var valuevalid = DateTimeHelper.TryParseFromWebAccessFormat(keyvalue.Value, ref value);
+			var valuevalid = DateTimeHelper.TryParseFromWebAccessFormat(keyvalue.Value, out value);
 
 			if (!minvalid || !maxvalid || (!valuevalid && !string.IsNullOrEmpty(keyvalue.Value)))
 			{
@@ -217,11 +217,11 @@ namespace VELSANIA.UI.RichObject.Detail
 			int listenerId)
 		{
 			var min = DateTimeOffset.Now;
-			var minvalid = DateTimeHelper.TryParseFromWebAccessFormat(keyvalue.Min, ref min);
+			var minvalid = DateTimeHelper.TryParseFromWebAccessFormat(keyvalue.Min, out min);
 			var max = DateTimeOffset.Now;
-			var maxvalid = DateTimeHelper.TryParseFromWebAccessFormat(keyvalue.Max, ref max);
+			var maxvalid = DateTimeHelper.TryParseFromWebAccessFormat(keyvalue.Max, out max);
 			DateTimeOffset value = default(DateTimeOffset);
-			var valuevalid = DateTimeHelper.TryParseFromWebAccessFormat(keyvalue.Value, ref value);
+			var valuevalid = DateTimeHelper.TryParseFromWebAccessFormat(keyvalue.Value, out value);
 
 			if (!minvalid || !maxvalid || (!valuevalid && !string.IsNullOrEmpty(keyvalue.Value)))
 			{

@@ -8,16 +8,10 @@ using Android.Widget;
 using Android.Speech;
 using Android.Graphics;
 using Android.Text.Format;
-using Android.Utilities;
 using Android.Content.PM;
 using Android.Support.V4.Content;
 
-using VELSANIA.UI.Core.Helper;
-using VELSANIA.UI.Helper;
 using VELSANIA.Core;
-using VELSANIA.Core.Helper;
-using VELSANIA.UI.MonoDroid.Core.VectorHelper;
-using VELSANIA.UI.RichObject.Models;
 using VELSANIA.UI.Common.Controls;
 
 using Android.Support.V7.App;

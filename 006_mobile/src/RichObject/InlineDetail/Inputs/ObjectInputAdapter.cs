@@ -2,14 +2,10 @@ using System.Collections.Generic;
 using System;
 using Android.Views;
 using Android.Widget;
-using VELSANIA.Core.Cache;
 using VELSANIA.UI.Common.Controls;
 using Android.Content;
 using Android.Graphics;
 using Android.Support.V4.Content;
-using VELSANIA.UI.RichObject.Models;
-using Android.Utilities;
-using VELSANIA.UI.MonoDroid.Core.VectorHelper;
 using Android.Support.V7.Widget;
 using VELSANIA.Core.ResourcesData.Model;
 

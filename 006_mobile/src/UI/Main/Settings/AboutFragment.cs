@@ -7,7 +7,6 @@ using VELSANIA.Core;
 using VELSANIA.Core.Main.Setting;
 using VELSANIA.Core.Resources.Strings;
 using VELSANIA.Core.States;
-using VELSANIA.UI.Connection;
 using VELSANIA.UI.Main.LeftMenu;
 using VELSANIA.UI.Main.Policy;
 using ZXing;

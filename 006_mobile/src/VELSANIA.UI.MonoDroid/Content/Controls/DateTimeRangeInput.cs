@@ -228,10 +228,10 @@ namespace VELSANIA.UI.Common.Controls
             RunOnUiThread(() => {
                 if (IsResumed)
                 {
-                    mDateBtnFrom.Text = DateTimeHelper.ParseToDateString(Value.Item1, is24Hour: false);
-                    mTimeBtnFrom.Text = DateTimeHelper.ParseToTimeString(Value.Item1, is24Hour: false);
-                    mDateBtnTo.Text = DateTimeHelper.ParseToDateString(Value.Item2, is24Hour: false);
-                    mTimeBtnTo.Text = DateTimeHelper.ParseToTimeString(Value.Item2, is24Hour: false);
+                    mDateBtnFrom.Text = DateTimeHelper.ParseToDateString(Value.Item1);
+                    mTimeBtnFrom.Text = DateTimeHelper.ParseToTimeString(Value.Item1);
+                    mDateBtnTo.Text = DateTimeHelper.ParseToDateString(Value.Item2);
+                    mTimeBtnTo.Text = DateTimeHelper.ParseToTimeString(Value.Item2);
 
                     ValidateInputValue();
                 }
@@ -628,8 +628,8 @@ namespace VELSANIA.UI.Common.Controls
 
         private string GetUiDateTimeDisplay(DateTimeOffset dateTime)
         {
-            var dateString = DateTimeHelper.ParseToDateString(dateTime, is24Hour: false);
-            var timeString = DateTimeHelper.ParseToTimeString(dateTime, is24Hour: false);
+            var dateString = DateTimeHelper.ParseToDateString(dateTime);
+            var timeString = DateTimeHelper.ParseToTimeString(dateTime);
             var value = string.Empty;
 
             switch (Type)

@@ -9,7 +9,6 @@ using VELSANIA.UI.Common;
 using VELSANIA.UI.Common.Controls;
 using Android.Util;
 using Android.Support.V4.Widget;
-using VELSANIA.Core.Models;
 using VELSANIA.Core.ResourcesData.Controller;
 using VELSANIA.Core.ResourcesData.Model;
 using VELSANIA.Core;

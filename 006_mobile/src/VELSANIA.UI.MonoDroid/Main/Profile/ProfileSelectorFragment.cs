@@ -13,8 +13,6 @@ using VELSANIA.Core.Main.Profile.Model;
 using VELSANIA.Core.Main.Profile.Controller;
 using VELSANIA.Core.Resources.Strings;
 
-using MOB.Model;
-using MOB.EPPO.Main;
 
 namespace VELSANIA.UI.Main.Profile
 {

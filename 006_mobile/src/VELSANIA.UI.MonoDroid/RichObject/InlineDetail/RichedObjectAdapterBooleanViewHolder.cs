@@ -5,14 +5,9 @@ using Android.Runtime;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using VELSANIA.UI.MonoDroid.Core.VectorHelper;
-using VELSANIA.UI.Core.Helper;
-using VELSANIA.Core.Helper;
-using VELSANIA.UI.Helper;
 using Newtonsoft.Json.Linq;
 using System;
 using Android.Graphics;
-using VELSANIA.UI.RichObject.Models;
 
 namespace VELSANIA.UI.RichObject.InlineDetail
 {

@@ -8,7 +8,6 @@ using Android.Widget;
 using VELSANIA.Core;
 using VELSANIA.Core.ResourcesData.Controller;
 using VELSANIA.Core.ResourcesData.Model;
-using VELSANIA.UI.Base;
 using VELSANIA.UI.Common.Controls;
 using VELSANIA.UI.Main;
 

@@ -11,13 +11,10 @@ using Common.Plugins;
 using Common.Util;
 
 using VELSANIA.Core;
-using VELSANIA.Core.Security.Exceptions;
-using VELSANIA.Core.Services;
 using VELSANIA.UI.Plugins;
 using VELSANIA.UI.Common;
 using VELSANIA.Core.Resources;
 using VELSANIA.Core.Resources.Strings;
-using VELSANIA.Core.Resources.Languages;
 using android.slidingmenu.lib;
 using Android.Runtime;
 using Android.OS.Storage;

@@ -7,7 +7,6 @@ using Android.Text.Method;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Common.Base.Reports.Controller;
 using Common.Plugins;
 using Common.Util;
 using VELSANIA.Core;

@@ -14,14 +14,11 @@ using VELSANIA.Core.Main.ChangeLog.Detail;
 using VELSANIA.UI.Common.Controls.ViewPagerIndicator;
 using Android.Support.V4.Widget;
 
-using VELSANIA.UI.Main.ChangeLog.Add;
-using VELSANIA.UI.Main.ChangeLog.Edit;
 using Android.Graphics;
 using Android.Support.V4.View;
 using VELSANIA.Core.Main.ChangeLog;
 
 using Android.Support.V4.App;
-using VELSANIA.Core.Main.Plugins;
 
 
 namespace VELSANIA.UI.Main.ChangeLog.Detail

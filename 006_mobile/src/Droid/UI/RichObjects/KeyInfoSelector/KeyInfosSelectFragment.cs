@@ -8,7 +8,6 @@ using Android.Widget;
 using VELSANIA.Core;
 using VELSANIA.Core.ResourcesData.Controller;
 using VELSANIA.Core.ResourcesData.Model;
-using VELSANIA.Core.Resources.Images;
 using VELSANIA.Core.Resources.Strings;
 using VELSANIA.UI.Main;
 

@@ -7,11 +7,9 @@ using Android.Views;
 using Android.Widget;
 using VELSANIA.Core;
 using VELSANIA.Core.Error;
-using VELSANIA.Core.Logging;
 using VELSANIA.Core.Resources.Strings;
 using VELSANIA.Core.ResourcesData.Controller;
 using VELSANIA.Core.ResourcesData.Model;
-using VELSANIA.Core.Sync;
 using VELSANIA.UI.Common.Controls;
 
 namespace VELSANIA.UI.RichObject.InlineDetail

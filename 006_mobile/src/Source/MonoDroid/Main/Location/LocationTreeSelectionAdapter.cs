@@ -6,7 +6,6 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using VELSANIA.Core.Helpers;
 using VELSANIA.Core.Resources.Strings;
-using VELSANIA.UI.Mics;
 using Android.Widget;
 
 namespace VELSANIA.UI.Main.Location

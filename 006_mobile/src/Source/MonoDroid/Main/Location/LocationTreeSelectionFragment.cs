@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Widget;
 
 using VELSANIA.Core.Helpers;
-using VELSANIA.UI.Mics;
 using VELSANIA.Core.Resources.Strings;
 using VELSANIA.Core.Main.Location;
 

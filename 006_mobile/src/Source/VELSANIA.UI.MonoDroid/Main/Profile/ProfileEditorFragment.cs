@@ -4,10 +4,8 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 
-using VELSANIA.Core.CommonObject.Interface;
 using VELSANIA.Core.Main.Profile.Controller;
 using VELSANIA.Core.Resources.Strings;
-using VELSANIA.UI.Mics;
 
 namespace VELSANIA.UI.Main.Profile
 {

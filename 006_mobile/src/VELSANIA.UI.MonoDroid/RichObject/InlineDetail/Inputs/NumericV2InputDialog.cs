@@ -257,7 +257,7 @@ namespace VELSANIA.UI.RichObject.InlineDetail.Inputs
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
         {
-            AlertDialog.Builder builder = new AlertDialog.Builder(Activity);
+            Android.App.AlertDialog.Builder builder = new Android.App.AlertDialog.Builder(Activity);
 
             View view = LayoutInflater.FromContext(Activity).Inflate(Resource.Layout.inputdialog_numericv2, null, false);
             this.mTitleImage = view.FindViewById<ImageView>(Resource.Id.InputDialog_NumericV2_Icon);

@@ -12,15 +12,13 @@ using Android.Views.InputMethods;
 using Android.Widget;
 
 using Common.Util;
+using VELSANIA.Core.Main;
 using VELSANIA.Core.Main.ChangeLog;
 using VELSANIA.Core.Main.ChangeLog.Summary;
-using VELSANIA.Core.RichObject.PropertyReorder;
-using VELSANIA.Core.RichObject.PropertySearchCriteria;
-using VELSANIA.Core.RichObject.PropertySelection;
 using VELSANIA.Core.ResourcesData.Controller;
 using VELSANIA.Core.ResourcesData.Model;
 using VELSANIA.UI.Common.Controls;
-using VELSANIA.UI.Common.Controls.AppTitleBar;
+using static VELSANIA.UI.Common.Controls.AppTitleBar;
 using VELSANIA.UI.Common.Controls.GridView2;
 using VELSANIA.UI.Main.ChangeLog.Detail;
 using VELSANIA.UI.RichObject.PropertyReorder;
@@ -30,7 +28,6 @@ using VELSANIA.UI.RichObject.PropertySearchCriteria;
 using VELSANIA.UI.Main.LeftMenu;
 using VELSANIA.Core.Resources.Strings;
 using VELSANIA.UI.Main.ChangeLog;
-using VELSANIA.Core.Main.WorkOrders;
 using android.slidingmenu.lib;
 using VELSANIA.Core.Main.ChangeLog.Detail;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Common.Plugins.PluginsHost;
+using static Common.Plugins.PluginsHost;
 using VELSANIA.UI.Main;
 using VELSANIA.UI.Plugins;
 

@@ -6,7 +6,6 @@ using Android.OS;
 using Android.Views;
 
 using VELSANIA.Core;
-using MOB.Common;
 using VELSANIA.Core.Resources.Strings;
 using VELSANIA.Core.States;
 

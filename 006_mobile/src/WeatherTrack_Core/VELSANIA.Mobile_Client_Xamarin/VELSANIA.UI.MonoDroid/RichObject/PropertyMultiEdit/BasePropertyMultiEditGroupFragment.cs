@@ -7,8 +7,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using VELSANIA.Core;
-using VELSANIA.Core.Exceptions;
-using VELSANIA.Core.ResourcesData.Control;
 using VELSANIA.Core.ResourcesData.Controller;
 using VELSANIA.Core.ResourcesData.Model.MultiEdit;
 using VELSANIA.Core.Resources.Strings;

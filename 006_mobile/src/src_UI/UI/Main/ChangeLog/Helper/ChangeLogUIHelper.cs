@@ -5,10 +5,6 @@ using Common.Util;
 
 using VELSANIA.Core;
 using VELSANIA.Core.Main.ChangeLog;
-using VELSANIA.Core.Main.InfoList.Model;
-using VELSANIA.UI.Main.ChangeLog.Model;
-using VELSANIA.UI.Main.ChangeLog.View;
-using VELSANIA.UI.Managers;
 
 namespace VELSANIA.UI.Main.ChangeLog.Helper
 {

@@ -15,7 +15,6 @@ using VELSANIA.UI.Main;
 using Android.Support.V7.Widget;
 using Android.Support.V7.Widget.Helper;
 using VELSANIA.UI.Common.Controls.RecycleView.Gesture;
-using VELSANIA.UI.Common.Controls.RecycleView.Gesture.Motion;
 
 namespace VELSANIA.UI.RichObject.PropertyReorder
 {

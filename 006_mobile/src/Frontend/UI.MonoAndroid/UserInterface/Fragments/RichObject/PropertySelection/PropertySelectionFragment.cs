@@ -15,7 +15,6 @@ using VELSANIA.UI.Main;
 
 
 using VELSANIA.UI.RichObject.PropertyReorder;
-using com.norrizo.utils;
 
 namespace VELSANIA.UI.RichObject.PropertySelection
 {

@@ -1,3 +1,4 @@
+using VELSANIA.Core.Main;
 using VELSANIA.Core.Main.ChangeLog;
 using VELSANIA.Core.ResourcesData.Controller;
 

@@ -157,7 +157,7 @@ namespace VELSANIA.UI.RichObject.InlineDetail.Inputs
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
         {
-            AlertDialog.Builder builder = new AlertDialog.Builder(Activity);
+            Android.App.AlertDialog.Builder builder = new Android.App.AlertDialog.Builder(Activity);
 
             View view = LayoutInflater.FromContext(Activity).Inflate(Resource.Layout.inputdialog_date, null, false);
             this.mTitleImage = view.FindViewById<ImageView>(Resource.Id.InputDialog_Date_Icon);

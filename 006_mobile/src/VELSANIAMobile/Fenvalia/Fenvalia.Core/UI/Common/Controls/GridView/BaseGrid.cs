@@ -3,7 +3,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Common.Util;
-using VELSANIA.UI.MonoDroid;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text;
 using VELSANIA.Core;
-using VELSANIA.Core.CoreBase;
 using VELSANIA.Core.Resources.Strings;
 using VELSANIA.Core.ResourcesData.Controller;
 using VELSANIA.Core.ResourcesData.Model;
@@ -12,7 +11,6 @@ using VELSANIA.UI.Common.Controls;
 using VELSANIA.UI.Main;
 using Newtonsoft.Json;
 using Android.OS;
-using VELSANIA.Core.Task;
 using Android.Views;
 using Android.Content;
 

@@ -1,0 +1,28 @@
+using Android.Support.V7.Widget;
+using Android.Support.V7.Widget.Helper;
+
+namespace VELSANIA.UI.Common.Controls.RecycleView.Gesture
+{
+    /// <summary>
+    /// Drag and swipe of a list's rows, handed on to its adapter: a row moved (reorder) or swiped away.
+    /// </summary>
+    public class SimpleItemTouchHelperCallback : ItemTouchHelper.Callback
+    {
+        private readonly IItemTouchHelperAdapter mAdapter;
+
+        public SimpleItemTouchHelperCallback(IItemTouchHelperAdapter adapter)
+        {
+            mAdapter = adapter;
+        }
+
+        public bool OnMove(RecyclerView recyclerView, RecyclerView.ViewHolder source, RecyclerView.ViewHolder target)
+        {
+            return mAdapter.OnItemMove(source.AdapterPosition, target.AdapterPosition);
+        }
+
+        public void OnSwiped(RecyclerView.ViewHolder viewHolder, int direction)
+        {
+            mAdapter.OnItemDismiss(viewHolder.AdapterPosition);
+        }
+    }
+}

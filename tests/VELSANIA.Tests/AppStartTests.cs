@@ -1,0 +1,97 @@
+using System;
+using AndroidHost;
+using Xunit;
+
+namespace VELSANIA.Tests
+{
+    /// <summary>
+    /// The app on the phone, as a user drives it: start, the server list the login form takes its server from, the demo
+    /// login and the main screen's left menu.
+    /// </summary>
+    [Collection("app")]
+    public class AppStartTests
+    {
+        public AppStartTests()
+        {
+            TestApp.Disconnect();
+        }
+
+        // Runs the commands; returns the last screen.
+        static string Run(Phone phone, params string[] commands)
+        {
+            string screen = null;
+            foreach (var command in commands)
+            {
+                screen = phone.Run(command);
+                Assert.DoesNotContain("!! ", screen);
+            }
+            return screen;
+        }
+
+        // From the start to the login form: on the first start the login screen opens the (empty) server list.
+        static string StartToLoginForm(Phone phone)
+        {
+            var screen = phone.Start();
+            if (screen.Contains("{ProfileSelectorFragment}"))
+            {
+                screen = Run(phone, "dialog Close", "back");
+            }
+            return screen;
+        }
+
+        [Fact]
+        public void Start_ShowsTheLoginScreen()
+        {
+            using (var phone = new Phone())
+            {
+                var screen = StartToLoginForm(phone);
+
+                Assert.Contains("{LoginFragment}", screen);
+                Assert.Contains("#login_txt_server", screen);
+                Assert.Contains("#login_txt_username", screen);
+                Assert.Contains("Button #login_btn_login \"Log in\"", screen);
+            }
+        }
+
+        [Fact]
+        public void DemoLogin_ShowsAbout_AndTheLeftMenuRows()
+        {
+            using (var phone = new Phone())
+            {
+                StartToLoginForm(phone);
+                var screen = Run(phone, "tap login_txt_server", "dialog Close", "tap ProfileSelector_Menu_Add",
+                    "type profile_editor_txt_server demo", "tap ProfileEditor_Menu_Save", "back");
+                Assert.Contains("#login_txt_server \"demo\"", screen);
+
+                screen = Run(phone, "type login_txt_username demo", "type login_txt_password any", "tap login_btn_login");
+                for (int i = 0; i < 20 && !screen.Contains("{AboutFragment}"); i++)
+                {
+                    screen = Run(phone, "wait 0.5");
+                }
+                Assert.Contains("{AboutFragment}", screen);
+
+                screen = Run(phone, "menu left");
+                Assert.Contains("#left_menu_txt_farm_name \"Demo Farm\"", screen);
+                Assert.Contains("#left_menu_txt_connection_state \"Connected\"", screen);
+                foreach (var row in new[] { "About", "Settings", "Logout" })
+                {
+                    Assert.Contains("#left_menu_text \"" + row + "\"", screen);
+                }
+            }
+            TestApp.Disconnect();
+        }
+
+        [Fact]
+        public void EmptyServer_ShowsItsError()
+        {
+            using (var phone = new Phone())
+            {
+                StartToLoginForm(phone);
+                var screen = Run(phone, "tap login_txt_server", "dialog Close", "tap ProfileSelector_Menu_Add", "tap ProfileEditor_Menu_Save");
+
+                Assert.Contains("{ProfileEditorFragment}", screen);
+                Assert.Contains("== Toast \"Invalid server address\"", screen);
+            }
+        }
+    }
+}
