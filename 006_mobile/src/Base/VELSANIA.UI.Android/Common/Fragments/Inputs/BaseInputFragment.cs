@@ -121,10 +121,15 @@ namespace VELSANIA.UI.Common.Controls
 			}
 		}
 
+		public override void OnActivityCreated(Bundle savedInstanceState)
+		{
+			base.OnActivityCreated(savedInstanceState);
+			TitleBarView.AddActionItem(Resource.Id.Save_Input, Resource.Drawable.ic_menu_save, Strings.SetInput_SaveInput, HandleSaveButtonClicked);
+		}
+
 		public override void OnResume()
 		{
 			base.OnResume();
-			TitleBarView.AddActionItem(Resource.Id.Save_Input, Resource.Drawable.ic_menu_save, Strings.SetInput_SaveInput, HandleSaveButtonClicked);
 			CoreManager.Instance.Machine.StateChanged += HandleStateChanged;
 			UpdateUiDescription();
 			UpdateUiIsLoading();
