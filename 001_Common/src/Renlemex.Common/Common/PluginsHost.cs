@@ -38,5 +38,14 @@ namespace Common.Plugins
         ServerPluginNotAvailable = NoServerPlugin,
         ServerPluginVersionNotSupported = NotSupportedServerPluginVersion,
         ServerPluginNotSupported = NotSupportedServerPluginVersion,
+        // Names of the UI: a plugin the server's version can't serve is shown disabled; one the user's type can't use is hidden
+        SUPPORT = Supported,
+        ALL = Supported,
+        DISABLED = NotSupportedServerPluginVersion,
+        Disabled = NotSupportedServerPluginVersion,
+        ShowIfEnabled = NotSupportedAPIVersion,
+        GENERIC = NotSupportedUserType,
+        FIELD = NotSupportedUserType,
+        CUSTOM = NotSupportedUserType
     }
 }

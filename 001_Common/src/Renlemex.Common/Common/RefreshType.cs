@@ -76,7 +76,11 @@ namespace Common.Data
         // Climate's history pages also name a result without data; Layer's spell the others this way
         NoData = Throttle + 1,
         Succeeded = Ok,
-        Canceled = Cancelled
+        Canceled = Cancelled,
+
+        // Names of the change-log summary
+        DataSuccess = Ok,
+        Loading = InProgress
     }
 
     public enum DisplayMode

@@ -4,6 +4,10 @@ namespace VELSANIA.Core.Error
     {
         Client = 0,
         Server = 1,
-        Command = Client
+        Command = Client,
+
+        // Other names: an error of unknown origin is a client one
+        None = Client,
+        UNKNOWN = Client
     }
 }

@@ -39,10 +39,32 @@ namespace VELSANIA.Core.ResourcesData.Controller
         Invalid,
 
         STRING = String,
-        Live,
+        Live = Invalid + 2,
         // The Climate and Layer pages' names: a numeric value that holds true/false is edited as a Boolean
         Bool = Boolean,
         BoolList = Numeric,
-        DoubleState = Numeric
+        DoubleState = Numeric,
+        // Other names of the types above, and two the server parser never gives
+        Number = Numeric,
+        Double = Numeric,
+        NumericValue = Numeric,
+        DateTime = Datetime,
+        DateTimeValue = Datetime,
+        DateValue = Date,
+        TimeValue = Time,
+        StringValue = String,
+        BooleanValue = Boolean,
+        EnumString = Enum,
+        EnumList = Enum,
+        EnumListValue = Enum,
+        ObjectList = Object,
+        ObjListValue = Object,
+        OrgHistoryList = Array,
+        TYPE_GROUP_CONTAINER = Node,
+        ucaGroup = Node,
+        ContainerGroup = Node,
+        Unknown = Invalid,
+        Link = Invalid + 1,
+        Url = Link
     }
 }

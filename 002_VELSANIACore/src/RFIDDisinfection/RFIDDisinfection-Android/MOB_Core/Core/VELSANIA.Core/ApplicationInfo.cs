@@ -15,6 +15,12 @@ namespace VELSANIA.Core
             MELVORIO,
             LANBEREX,
             BD,
+
+            // Names the UI uses: Obvetra is this company (its logout asks first), the others are other makers' apps
+            Obvetra = MELVORIO,
+            LanvoTia = BD + 1,
+            VELRARIX,
+            COMPANY_A
         }
 
         public enum AppProductType
@@ -33,7 +39,12 @@ namespace VELSANIA.Core
             // Product names of the mock key-value categories (MockLocationKvCategoryHelper)
             ZentevikLivestock = Poultry,
             ZentevikAquaculture = Layer,
-            GalvalixPigHusbandry = Pig
+            GalvalixPigHusbandry = Pig,
+
+            // Products of other apps the UI tests for
+            IDCenter = Mms + 1,
+            BDLink,
+            DEVICE_INSPECT
         }
 
         public enum ApplicationModeType
