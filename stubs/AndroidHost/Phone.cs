@@ -151,8 +151,14 @@ namespace AndroidHost {
         }
 
         // Lets the main queue run until quiet, finishes the activity if the app asked to, and returns the screen.
+        // While the app shows that it works (a progress bar, or a dialog the user can't cancel), a user waits too.
         string Settle( string error ) {
-            if( !Looper.WaitIdle( QuietMillis, TimeoutMillis ) ) {
+            var end = DateTime.Now.AddMilliseconds( TimeoutMillis );
+            bool idle;
+            while( (idle = Looper.WaitIdle( QuietMillis, TimeoutMillis )) && DateTime.Now < end && Looper.Call( ShowsWork ) ) {
+                Thread.Sleep( 50 );
+            }
+            if( !idle || DateTime.Now >= end ) {
                 error = (error == null ? "" : error + "\n") + $"?? still busy after {TimeoutMillis} ms";
             }
             if( Activity != null && Activity.IsFinishing && !Finished ) {

@@ -174,6 +174,20 @@ namespace AndroidHost {
 
         static Dialog TopDialog() => Dialogs().LastOrDefault();
 
+        static bool Shown( View v ) {
+            for( ; v != null; v = v.ParentGroup ) {
+                if( v.Visibility != ViewStates.Visible || v.ParentGroup is ViewPager pager && pager.CurrentPage != v ) {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        static View FindShown( View[] roots, Func<View, bool> match ) =>
+            roots.Where( r => r != null ).Select( r => r.Find( v => match( v ) && Shown( v ) ) ).FirstOrDefault( v => v != null );
+
+        bool ShowsWork() => TopDialog() is Dialog dialog ? !dialog.cancelable : FindShown( TopRoots(), v => v is ProgressBar ) != null;
+
         // The window that takes touches: the last popup, else the last dialog, else the activity.
         View[] TopRoots() {
             lock( PopupWindow.Showing ) {
@@ -191,17 +205,9 @@ namespace AndroidHost {
 
         // A shown view of the top window with that id name, else (byText) one whose text is that, clickable ones first.
         View FindOnTop( string target, bool byText = true ) {
-            var roots = TopRoots().Where( r => r != null ).ToArray();
+            var roots = TopRoots();
             int id = AppResources.Id( "Id", target );
-            bool Shown( View v ) {
-                for( ; v != null; v = v.ParentGroup ) {
-                    if( v.Visibility != ViewStates.Visible || v.ParentGroup is ViewPager pager && pager.CurrentPage != v ) {
-                        return false;
-                    }
-                }
-                return true;
-            }
-            View Search( Func<View, bool> match ) => roots.Select( r => r.Find( v => match( v ) && Shown( v ) ) ).FirstOrDefault( v => v != null );
+            View Search( Func<View, bool> match ) => FindShown( roots, match );
             bool Labelled( View v ) => v is TextView t && t.Text == target;
             return (id != 0 ? Search( v => v.Id == id ) : null)
                 ?? (byText ? Search( v => Labelled( v ) && v.Clickable ) ?? Search( Labelled ) : null);

@@ -13,7 +13,7 @@ namespace Android.App {
         internal static readonly List<Dialog> Showing = new List<Dialog>();
         internal const int Positive = -1, Negative = -2, Neutral = -3;
 
-        bool cancelable = true;
+        internal bool cancelable = true;
         IDialogInterfaceOnKeyListener keyListener;
 
         public Dialog( Context context ) { Context = context; }
