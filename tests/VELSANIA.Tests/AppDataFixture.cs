@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Threading;
+using AndroidHost;
 using VELSANIA.Core;
 using VELSANIA.Core.DataProvider.Mock;
 using VELSANIA.Core.States;
@@ -65,6 +66,55 @@ namespace VELSANIA.Tests
             Assert.Null(new MockDataManager().Initialize(Path.Combine(AppContext.BaseDirectory, "Assets"), "reset"));
             Machine.Connect("demo", "demo", "any");
             Assert.True(WaitFor(() => Machine.State.Name == SystemCoreState.CsConnectedOnline), "state: " + Machine.State.Name);
+        }
+    }
+
+    /// <summary>
+    /// The app on the phone, driven as a user does.
+    /// </summary>
+    public static class TestPhone
+    {
+        /// <summary>
+        /// Runs the commands, failing on a crash; returns the last screen.
+        /// </summary>
+        public static string Run(Phone phone, params string[] commands)
+        {
+            string screen = null;
+            foreach (var command in commands)
+            {
+                screen = phone.Run(command);
+                Assert.DoesNotContain("!! ", screen);
+            }
+            return screen;
+        }
+
+        /// <summary>
+        /// From the start to the login form: on the first start the login screen opens the (empty) server list.
+        /// </summary>
+        public static string StartToLoginForm(Phone phone)
+        {
+            var screen = phone.Start();
+            if (screen.Contains("{ProfileSelectorFragment}"))
+            {
+                screen = Run(phone, "dialog Close", "back");
+            }
+            return screen;
+        }
+
+        /// <summary>
+        /// Starts the app and logs in to the demo farm (server demo, user demo); returns the main screen.
+        /// </summary>
+        public static string DemoLogin(Phone phone)
+        {
+            TestApp.Disconnect();
+            var screen = StartToLoginForm(phone);
+            if (!screen.Contains("#login_txt_server \"demo\""))
+            {
+                screen = Run(phone, "tap login_txt_server", "dialog Close", "tap ProfileSelector_Menu_Add",
+                    "type profile_editor_txt_server demo", "tap ProfileEditor_Menu_Save", "back");
+                Assert.Contains("#login_txt_server \"demo\"", screen);
+            }
+            return Run(phone, "type login_txt_username demo", "type login_txt_password any", "tap login_btn_login");
         }
     }
 

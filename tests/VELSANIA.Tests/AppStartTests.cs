@@ -1,6 +1,7 @@
 using System;
 using AndroidHost;
 using Xunit;
+using static VELSANIA.Tests.TestPhone;
 
 namespace VELSANIA.Tests
 {
@@ -14,29 +15,6 @@ namespace VELSANIA.Tests
         public AppStartTests()
         {
             TestApp.Disconnect();
-        }
-
-        // Runs the commands; returns the last screen.
-        static string Run(Phone phone, params string[] commands)
-        {
-            string screen = null;
-            foreach (var command in commands)
-            {
-                screen = phone.Run(command);
-                Assert.DoesNotContain("!! ", screen);
-            }
-            return screen;
-        }
-
-        // From the start to the login form: on the first start the login screen opens the (empty) server list.
-        static string StartToLoginForm(Phone phone)
-        {
-            var screen = phone.Start();
-            if (screen.Contains("{ProfileSelectorFragment}"))
-            {
-                screen = Run(phone, "dialog Close", "back");
-            }
-            return screen;
         }
 
         [Fact]
@@ -58,16 +36,7 @@ namespace VELSANIA.Tests
         {
             using (var phone = new Phone())
             {
-                StartToLoginForm(phone);
-                var screen = Run(phone, "tap login_txt_server", "dialog Close", "tap ProfileSelector_Menu_Add",
-                    "type profile_editor_txt_server demo", "tap ProfileEditor_Menu_Save", "back");
-                Assert.Contains("#login_txt_server \"demo\"", screen);
-
-                screen = Run(phone, "type login_txt_username demo", "type login_txt_password any", "tap login_btn_login");
-                for (int i = 0; i < 20 && !screen.Contains("{AboutFragment}"); i++)
-                {
-                    screen = Run(phone, "wait 0.5");
-                }
+                var screen = DemoLogin(phone);
                 Assert.Contains("{AboutFragment}", screen);
 
                 screen = Run(phone, "menu left");
