@@ -1,6 +1,7 @@
 // The phone's screen print: the activity's visible view tree, then the open windows above it (dialogs, popups), then what
 // came up since the last print (toasts, intents for other apps, crashes). One view a line, indented by depth:
 //   Type #id-name "text" hint "hint" [x] 3/10 (disabled) {Fragment}
+// A plot shows its title, its number of series and each series' title and number of points.
 // Plain layouts and images without an id are left out (their children are shown in their place); Gone and invisible
 // views are left out with their children; list and recycler rows are prefixed [i], a pager shows its current page.
 using System;
@@ -148,6 +149,10 @@ namespace AndroidHost {
                     break;
                 case OxyPlot.Xamarin.Android.PlotView plot when plot.Model != null:
                     sb.Append( ' ' ).Append( Quote( plot.Model.Title ?? "" ) ).Append( ' ' ).Append( plot.Model.Series.Count ).Append( " series" );
+                    foreach( var series in plot.Model.Series.OfType<OxyPlot.Series.DataPointSeries>() ) {
+                        sb.Append( ' ' ).Append( Quote( series.Title ?? "" ) ).Append( ' ' )
+                            .Append( series.ItemsSource?.Cast<object>().Count() ?? series.Points.Count ).Append( " points" );
+                    }
                     break;
                 default:
                     if( id == null && view.Owner == null && plain.Contains( view.GetType() ) ) {
