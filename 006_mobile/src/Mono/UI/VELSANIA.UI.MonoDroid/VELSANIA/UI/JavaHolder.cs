@@ -1,4 +1,4 @@
-namespace VELSANIA.UI
+namespace VELSANIA
 {
 	/// <summary>
 	/// A .NET object held in a Java object (a view's Tag, an adapter's item).

@@ -1,4 +1,4 @@
-namespace VELSANIA.UI
+namespace VELSANIA
 {
 	/// <summary>
 	/// Puts .NET objects where Android takes Java objects, and gets them back.
