@@ -695,7 +695,10 @@ namespace VELSANIA.UI.Common.Controls
 			Unknown,
 			DateOnly,
 			TimeOnly,
-			DateTime
+			DateTime,
+
+			// A registration's date and time
+			UpdateInput = DateTime
 		}
 
 		public override string GetNewValue()

@@ -796,7 +796,10 @@ namespace VELSANIA.UI.Common.Controls
             Unknown = 0,
             DateOnly = 1,
             TimeOnly = 2,
-            DateTime = 3
+            DateTime = 3,
+
+            // The history interval's from and to
+            FronAndTo = DateTime
         }
     }
 }

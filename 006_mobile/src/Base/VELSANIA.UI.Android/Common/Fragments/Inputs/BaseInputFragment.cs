@@ -71,6 +71,8 @@ namespace VELSANIA.UI.Common.Controls
 
 		public bool AllowOfflineEditing { get; set; }
 
+		public event EventHandler<SetpointEventArgs> SaveClicked;
+
 		public int SavedEventListenerId { get; set; }
 
 		public bool IsLoading
@@ -148,8 +150,10 @@ namespace VELSANIA.UI.Common.Controls
 			{
 				return;
 			}
+			var args = new SetpointEventArgs(GetNewValue(), GetNewDisplayValue());
+			SaveClicked?.Invoke(this, args);
 			var listener = FragmentsEventManager.Instance.GetListenerFragment(SavedEventListenerId) as IBaseInputListener;
-			listener?.OnSaveClicked(this, new SetpointEventArgs(GetNewValue(), GetNewDisplayValue()));
+			listener?.OnSaveClicked(this, args);
 		}
 
 		protected virtual void UpdateUiIsValid()

@@ -429,7 +429,7 @@ namespace VELSANIA.UI.Common.Controls
 		}
 
 		public static NumericInputFragment NewInstance(decimal defaultValue, decimal? min, decimal? max, string unitSymbol,
-			bool unitPrefix, decimal value, int accuracy, decimal stepPoint, bool showSlider)
+			bool unitPrefix, decimal value, int accuracy, decimal stepPoint = 1, bool showSlider = false)
 		{
 			var fragment = new NumericInputFragment();
 			fragment.DefaultValue = defaultValue;
