@@ -32,17 +32,17 @@ namespace VELSANIA.Tests
         }
 
         [Fact]
-        public void DemoLogin_ShowsAbout_AndTheLeftMenuRows()
+        public void DemoLogin_ShowsTheFirstPluginsScreen_AndTheLeftMenuRows()
         {
             using (var phone = new Phone())
             {
                 var screen = DemoLogin(phone);
-                Assert.Contains("{AboutFragment}", screen);
+                Assert.Contains("{HistoryFragment}", screen);
 
                 screen = Run(phone, "menu left");
                 Assert.Contains("#left_menu_txt_farm_name \"Demo Farm\"", screen);
                 Assert.Contains("#left_menu_txt_connection_state \"Connected\"", screen);
-                foreach (var row in new[] { "About", "Settings", "Logout" })
+                foreach (var row in new[] { "Trending", "About", "Settings", "Logout" })
                 {
                     Assert.Contains("#left_menu_text \"" + row + "\"", screen);
                 }

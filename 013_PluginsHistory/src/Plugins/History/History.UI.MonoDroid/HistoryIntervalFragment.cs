@@ -12,7 +12,6 @@ using Android.Graphics;
 using VELSANIA.UI.Main;
 using VELSANIA.UI.Common.Controls;
 using VELSANIA.UI.Common.Controls.ViewPagerIndicator;
-using VELSANIA.UI.Common.Controls.Adapters;
 using Android.Support.V4.View;
 using Android.Support.V4.Content;
 using android.slidingmenu.lib;
@@ -114,7 +113,7 @@ namespace VELSANIA.Plugins.History.UI
             mIsVelraRix = CoreManager.Instance.IsVelraRixApp();
             if (mIsVelraRix || (!mHasBatch))
             {
-                mController.Settings.HistoryMode = (int)HistoryController.HistoryMode.Interval;
+                mController.Settings.HistoryMode = (int)HistoryMode.Interval;
             }
 
             mPager.SetCurrentItem(mController.Settings.HistoryMode, false);
@@ -151,7 +150,7 @@ namespace VELSANIA.Plugins.History.UI
 
         private void OnSaveInputClicked(object sender, EventArgs e)
         {
-            if (mController.Settings.HistoryMode == (int)HistoryController.HistoryMode.CurrentBatch)
+            if (mController.Settings.HistoryMode == (int)HistoryMode.CurrentBatch)
             {
                 if (mController.Settings.HistoryType == (int)HistoryController.RangeType.CUSTOM)
                 {

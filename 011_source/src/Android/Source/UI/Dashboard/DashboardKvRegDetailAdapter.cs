@@ -11,7 +11,6 @@ using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 using VELSANIA.Plugins.Common.KeyValues.Core.Resources.Strings;
 using VELSANIA.Core.Main.Security.Controller;
 using VELSANIA.UI;
-using VELSANIA.Plugins.Common.KeyValues.Core.Resources.Strings.Values;
 using VELSANIA.Core.Resources.ValueObjects;
 using VELSANIA.Core.Resources.Strings;
 

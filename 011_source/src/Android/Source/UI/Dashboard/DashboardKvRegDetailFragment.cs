@@ -12,12 +12,9 @@ using Android.Widget;
 using VELSANIA.UI;
 using VELSANIA.UI.Main;
 using VELSANIA.Core.Resources.Strings;
-using VELSANIA.Core.Resources.Values;
 using VELSANIA.Plugins.Common.KeyValues.Core.Controller;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
-using VELSANIA.Plugins.Common.KeyValues.Core.Model.Constants;
 using VELSANIA.Plugins.Common.KeyValues.Core.Resources.Strings;
-using VELSANIA.Plugins.Common.KeyValues.Core.Resources.Strings.Values;
 using VELSANIA.Core;
 
 namespace VELSANIA.Plugins.Common.KeyValues.UI

@@ -23,7 +23,12 @@ namespace VELSANIA.Plugins.Common.KeyValues.UI
             None,
             SurveySummary,
             SurveyDetail,
-            History
+            History,
+
+            // The names the Survey screens use
+            Summary = SurveySummary,
+            Detail = SurveyDetail,
+            SURVEY = SurveyDetail
         }
 
         private static KeyInfoLevel sKeyInfoLevel = KeyInfoLevel.None;
@@ -57,7 +62,7 @@ namespace VELSANIA.Plugins.Common.KeyValues.UI
         {
         }
 
-        public KeyInfoListFragment(KeyInfoType type, string pluginName, string categoryName, string categoryDisplayName, string groupDisplayName)
+        public KeyInfoListFragment(KeyInfoType type, string pluginName, string categoryName = null, string categoryDisplayName = null, string groupDisplayName = null)
         {
             mFilterValueType = new Dictionary<KeyInfoType, string[]>()
             {
@@ -66,7 +71,7 @@ namespace VELSANIA.Plugins.Common.KeyValues.UI
                 {KeyInfoType.History, new string[]{"None","Historized" } }
             };
             HasLeftMenu = false;
-            HasRightMenu = false;
+            HasRightMenu = true;
             HasOverflowMenu = true;
             HasTitle = true;
             IsContentFragment = true;
@@ -158,6 +163,20 @@ namespace VELSANIA.Plugins.Common.KeyValues.UI
             menu.SetShowAdvancedCheckboxState(sShowAdvancedState);
             menu.OnShowAdvancedCheckedChange += OnShowAdvancedCheckedChange;
             menu.Show(TitleBarView.FindViewById(Resource.Id.action_bar_right_indicator_image));
+        }
+
+        public override Android.Support.V4.App.Fragment GetRightMenuFragment()
+        {
+            return new KeyInfoRightMenuFragment();
+        }
+
+        protected override void OnRightMenuShowing(Android.Support.V4.App.Fragment rightMenuFragment)
+        {
+            var menu = (KeyInfoRightMenuFragment)rightMenuFragment;
+            menu.OnShowAdvancedCheckedChange -= OnShowAdvancedCheckedChange;
+            menu.SetShowAdvancedChecked(sKeyInfoLevel == KeyInfoLevel.I_II);
+            menu.SetShowAdvancedCheckboxState(sShowAdvancedState);
+            menu.OnShowAdvancedCheckedChange += OnShowAdvancedCheckedChange;
         }
 
         public override void OnPause()

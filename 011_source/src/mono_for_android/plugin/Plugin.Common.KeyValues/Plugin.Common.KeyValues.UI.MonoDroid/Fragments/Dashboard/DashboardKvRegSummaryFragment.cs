@@ -13,7 +13,6 @@ using System.Collections.ObjectModel;
 using Android.Graphics;
 using Android.Content;
 
-using VELSANIA.UI.AdapterView.Click;
 using VELSANIA.Core.Resources.Strings;
 using VELSANIA.Plugins.Common.KeyValues.Core;
 using VELSANIA.Plugins.Common.KeyValues.Core.Controller;

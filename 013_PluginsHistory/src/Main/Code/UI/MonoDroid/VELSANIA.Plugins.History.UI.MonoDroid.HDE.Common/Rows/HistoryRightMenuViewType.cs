@@ -5,6 +5,12 @@ namespace VELSANIA.Plugins.History.UI
 		Header,
 		MenuRow,
 		MenuToggleRow,
-		MenuLocationRow
+		MenuLocationRow,
+
+		// The names the History right menu uses
+		HistoryRightMenuNonSelectedHeader = Header,
+		RightMenuRow = MenuRow,
+		RightMenuRowToggle = MenuToggleRow,
+		RightMenuLocationRowToggle = MenuLocationRow
 	}
 }
