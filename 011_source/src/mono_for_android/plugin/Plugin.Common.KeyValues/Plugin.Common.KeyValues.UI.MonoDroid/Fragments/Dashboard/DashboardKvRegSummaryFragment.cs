@@ -96,6 +96,7 @@ namespace VELSANIA.Plugins.Common.KeyValues.UI
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             mView = CreateView(inflater, container, savedInstanceState, Resource.Layout.dashboard_reg_summary_view);
+            mListView = null;
 
 			mDisplayKeyValue = mView.FindViewById<TextView>(Resource.Id.dashboard_reg_summary_keyvalue);
 			mDisplayValue = mView.FindViewById<TextView>(Resource.Id.dashboard_reg_summary_value);
