@@ -186,7 +186,7 @@ namespace AndroidHost {
         static View FindShown( View[] roots, Func<View, bool> match ) =>
             roots.Where( r => r != null ).Select( r => r.Find( v => match( v ) && Shown( v ) ) ).FirstOrDefault( v => v != null );
 
-        bool ShowsWork() => TopDialog() is Dialog dialog ? !dialog.cancelable : FindShown( TopRoots(), v => v is ProgressBar ) != null;
+        bool ShowsWork() => TopDialog() is Dialog dialog ? !dialog.cancelable : FindShown( TopRoots(), v => v is ProgressBar && !( v is AbsSeekBar ) ) != null;
 
         // The window that takes touches: the last popup, else the last dialog, else the activity.
         View[] TopRoots() {
