@@ -695,7 +695,9 @@ namespace VELSANIA.UI.Common.Controls
 			Unknown,
 			DateOnly,
 			TimeOnly,
-			DateTime
+			DateTime,
+			// KeyValues' registration time: a date and a time
+			UpdateInput = DateTime
 		}
 
 		public override string GetNewValue()

@@ -796,7 +796,9 @@ namespace VELSANIA.UI.Common.Controls
             Unknown = 0,
             DateOnly = 1,
             TimeOnly = 2,
-            DateTime = 3
+            DateTime = 3,
+            // History's custom interval: from and to, each a date and a time
+            FronAndTo = DateTime
         }
     }
 }

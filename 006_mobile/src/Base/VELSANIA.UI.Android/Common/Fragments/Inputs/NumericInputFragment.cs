@@ -429,7 +429,7 @@ namespace VELSANIA.UI.Common.Controls
 		}
 
 		public static NumericInputFragment NewInstance(decimal defaultValue, decimal? min, decimal? max, string unitSymbol,
-			bool unitPrefix, decimal value, int accuracy, decimal stepPoint, bool showSlider)
+			bool unitPrefix, decimal value, int accuracy, decimal stepPoint = DEFAULT_STEP_POINT, bool showSlider = true)
 		{
 			var fragment = new NumericInputFragment();
 			fragment.DefaultValue = defaultValue;
