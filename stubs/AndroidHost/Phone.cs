@@ -2,7 +2,8 @@
 // (IntPtr, JniHandleOwnership) constructor and calls OnCreate, starts the MainLauncher activity (OnCreate, OnStart,
 // OnResume) on the main thread of the Android stand-in — then acts on text commands as a user would:
 //   tap <id-name or text> | type <id-name> <text> (a final \n presses the keyboard's action key) | item <list id-name> <index>
-//   dialog <button or item text, or a date / time for a picker dialog> | back | menu left|right | wait <seconds> | screen | quit
+//   drag <list id-name> <from> <to> (the finger holds row `from` by the part that takes touches and lets go at place `to`)
+//   dialog <button or item text, or a date / time for the picker in the dialog> | back | menu left|right | wait <seconds> | screen | quit
 // After each command it lets the main queue run until it stays quiet (background work may still post back) and
 // returns the screen (see Screen.cs). One phone at a time: the stand-in's main thread and windows are process-wide.
 using System;
@@ -108,6 +109,11 @@ namespace AndroidHost {
                 case "item":
                     var args = rest.Split( ' ', StringSplitOptions.RemoveEmptyEntries );
                     error = args.Length == 2 && int.TryParse( args[1], out int index ) ? OnMain( () => Item( args[0], index ) ) : "?? usage: item <list id-name> <index>";
+                    break;
+                case "drag":
+                    var rows = rest.Split( ' ', StringSplitOptions.RemoveEmptyEntries );
+                    error = rows.Length == 3 && int.TryParse( rows[1], out int from ) && int.TryParse( rows[2], out int to )
+                        ? OnMain( () => Drag( rows[0], from, to ) ) : "?? usage: drag <list id-name> <from> <to>";
                     break;
                 case "dialog":
                     error = OnMain( () => DialogCommand( rest ) );
@@ -256,6 +262,19 @@ namespace AndroidHost {
             }
         }
 
+        string Drag( string id, int from, int to ) {
+            if( !( FindOnTop( id, byText: false ) is RecyclerView list ) ) {
+                return $"?? no list '{id}' on the {TopName()}";
+            }
+            var row = list.GetChildAt( from );
+            if( row == null ) {
+                return $"?? '{id}' has no item {from} (it has {list.ChildCount})";
+            }
+            bool moved = false;
+            Touch( row.Find( v => v.TakesTouches ) ?? row, () => moved = list.TouchHelper?.DragTo( to ) == true );
+            return moved ? null : $"?? item {from} of '{id}' does not move";
+        }
+
         string DialogCommand( string text ) {
             var dialog = TopDialog();
             if( dialog == null ) {
@@ -266,11 +285,11 @@ namespace AndroidHost {
                 dialog.Click( button.Key );
                 return null;
             }
-            if( dialog.Content is DatePicker date && DateTime.TryParse( text, CultureInfo.InvariantCulture, DateTimeStyles.None, out var day ) ) {
+            if( FindShown( TopRoots(), v => v is DatePicker ) is DatePicker date && DateTime.TryParse( text, CultureInfo.InvariantCulture, DateTimeStyles.None, out var day ) ) {
                 date.Pick( day );
                 return null;
             }
-            if( dialog.Content is TimePicker time && TimeSpan.TryParse( text, CultureInfo.InvariantCulture, out var at ) ) {
+            if( FindShown( TopRoots(), v => v is TimePicker ) is TimePicker time && TimeSpan.TryParse( text, CultureInfo.InvariantCulture, out var at ) ) {
                 time.Hour = at.Hours;
                 time.Minute = at.Minutes;
                 return null;
@@ -321,13 +340,21 @@ namespace AndroidHost {
             return null;
         }
 
-        // A finger on the view: through the activity's DispatchTouchEvent when the view is in the activity's window.
-        void Touch( View view ) {
+        // A finger on the view: through the activity's DispatchTouchEvent when the view is in the activity's window; `held`
+        // runs while the finger is down.
+        void Touch( View view, Action held = null ) {
             var root = view;
             while( root.ParentGroup != null ) {
                 root = root.ParentGroup;
             }
-            MotionEvent.Tap( view, root == Activity.Decor ? Activity.DispatchTouchEvent : e => e.Deliver() );
+            Func<MotionEvent, bool> dispatch = root == Activity.Decor ? Activity.DispatchTouchEvent : e => e.Deliver();
+            MotionEvent.Tap( view, e => {
+                bool handled = dispatch( e );
+                if( e.Action == MotionEventActions.Down ) {
+                    held?.Invoke();
+                }
+                return handled;
+            } );
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the Android platform (Xamarin.Android's Mono.Android and support libraries) so the app runs headless on .NET:
 // RecyclerView lays out every item (GetItemViewType, OnCreateViewHolder, OnBindViewHolder, reusing holders of the same
-// type) on the next turn of the main queue after SetAdapter / Notify*; the item views are its children. Layout managers,
-// decorations and the touch helper keep their settings only.
+// type) on the next turn of the main queue after SetAdapter / Notify*; the item views are its children. Layout managers
+// and decorations keep their settings only; the touch helper moves a row whose drag the app started (the phone's drag).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -46,6 +46,8 @@ namespace Android.Support.V7.Widget {
         }
 
         internal Adapter CurrentAdapter => adapter;
+        internal Helper.ItemTouchHelper TouchHelper { get; set; }
+        internal ViewHolder HolderAt( int position ) => position >= 0 && position < holders.Count ? holders[position] : null;
 
         public virtual void AddItemDecoration( ItemDecoration decor ) { }
         public virtual int ComputeHorizontalScrollOffset() => ScrollX;
@@ -62,7 +64,7 @@ namespace Android.Support.V7.Widget {
         }
 
         // Without a layout manager nothing is laid out, as on Android.
-        void Populate() {
+        internal void Populate() {
             pending = false;
             var pool = holders.ToList();
             holders.Clear();
@@ -175,10 +177,37 @@ namespace Android.Support.V7.Widget {
 
 namespace Android.Support.V7.Widget.Helper {
     public class ItemTouchHelper : RecyclerView.ItemDecoration {
-        public ItemTouchHelper( Callback callback ) { }
-        public virtual void AttachToRecyclerView( RecyclerView recyclerView ) { }
-        public virtual void StartDrag( RecyclerView.ViewHolder viewHolder ) { }
+        readonly Callback callback;
+        RecyclerView recycler;
+        RecyclerView.ViewHolder dragged;
 
-        public abstract class Callback : Java.Lang.Object { }
+        public ItemTouchHelper( Callback callback ) { this.callback = callback; }
+
+        public virtual void AttachToRecyclerView( RecyclerView recyclerView ) {
+            recycler = recyclerView;
+            recyclerView.TouchHelper = this;
+        }
+
+        public virtual void StartDrag( RecyclerView.ViewHolder viewHolder ) { dragged = viewHolder; }
+
+        // The finger, holding the dragged row, passes over the rows up to `to` (OnMove for each), then lets go (ClearView).
+        internal bool DragTo( int to ) {
+            if( dragged == null ) {
+                return false;
+            }
+            for( int at = dragged.AdapterPosition; at != to && recycler.HolderAt( at + Math.Sign( to - at ) ) is RecyclerView.ViewHolder next; at += Math.Sign( to - at ) ) {
+                callback.OnMove( recycler, recycler.HolderAt( at ), next );
+                recycler.Populate();
+            }
+            callback.ClearView( recycler, recycler.HolderAt( to ) ?? dragged );
+            dragged = null;
+            return true;
+        }
+
+        public abstract class Callback : Java.Lang.Object {
+            public abstract bool OnMove( RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder, RecyclerView.ViewHolder target );
+            public abstract void OnSwiped( RecyclerView.ViewHolder viewHolder, int direction );
+            public virtual void ClearView( RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder ) { }
+        }
     }
 }

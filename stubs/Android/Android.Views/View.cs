@@ -83,6 +83,7 @@ namespace Android.Views {
         }
 
         public virtual void SetOnTouchListener( IOnTouchListener l ) { touchListener = l; }
+        internal bool TakesTouches => touchListener != null || Touch != null;
 
         public virtual bool PerformClick() {
             if( click == null && clickListener == null ) {

@@ -4,7 +4,8 @@ using Android.Support.V7.Widget.Helper;
 namespace VELSANIA.UI.Common.Controls.RecycleView.Gesture
 {
     /// <summary>
-    /// Drag and swipe of a list's rows, handed on to its adapter: a row moved (reorder) or swiped away.
+    /// Drag and swipe of a list's rows, handed on to its adapter: a row moved (reorder) or swiped away, and the
+    /// row let go.
     /// </summary>
     public class SimpleItemTouchHelperCallback : ItemTouchHelper.Callback
     {
@@ -15,14 +16,19 @@ namespace VELSANIA.UI.Common.Controls.RecycleView.Gesture
             mAdapter = adapter;
         }
 
-        public bool OnMove(RecyclerView recyclerView, RecyclerView.ViewHolder source, RecyclerView.ViewHolder target)
+        public override bool OnMove(RecyclerView recyclerView, RecyclerView.ViewHolder source, RecyclerView.ViewHolder target)
         {
             return mAdapter.OnItemMove(source.AdapterPosition, target.AdapterPosition);
         }
 
-        public void OnSwiped(RecyclerView.ViewHolder viewHolder, int direction)
+        public override void OnSwiped(RecyclerView.ViewHolder viewHolder, int direction)
         {
             mAdapter.OnItemDismiss(viewHolder.AdapterPosition);
+        }
+
+        public override void ClearView(RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder)
+        {
+            (viewHolder as IItemTouchHelperViewHolder)?.OnItemClear();
         }
     }
 }
