@@ -147,6 +147,7 @@ namespace VELSANIA.UI.RichObject.KeyInfoSelector
             fragment.TitleBarTitle = title;
             fragment.Controller = controller;
             fragment.IsRoot = true;
+            fragment.HasOverflowMenu = controller.ShowBasicAdvancedSelection;
             return fragment;
         }
 
@@ -157,6 +158,7 @@ namespace VELSANIA.UI.RichObject.KeyInfoSelector
             fragment.Controller = controller;
             fragment.IsRoot = false;
             fragment.TreeNodes = treeNodes;
+            fragment.HasOverflowMenu = controller.ShowBasicAdvancedSelection;
             return fragment;
         }
 
