@@ -5,6 +5,8 @@ using android.slidingmenu.lib;
 using AndroidHost;
 using VELSANIA.Core;
 using VELSANIA.Core.Error;
+using VELSANIA.Core.Main;
+using VELSANIA.Core.Main.ChangeLog;
 using VELSANIA.Core.ResourcesData.Controller;
 using VELSANIA.Core.ResourcesData.Model;
 using VELSANIA.UI;
@@ -15,6 +17,7 @@ using VELSANIA.UI.RichObject.Detail;
 using VELSANIA.UI.RichObject.InlineDetail.Inputs;
 using VELSANIA.UI.RichObject.KeyInfoReorder;
 using VELSANIA.UI.RichObject.KeyInfoSelector;
+using VELSANIA.UI.RichObject.PropertyDetail;
 using Xunit;
 using static VELSANIA.Tests.TestPhone;
 
@@ -137,7 +140,7 @@ namespace VELSANIA.Tests
         }
 
         [Fact]
-        public void SetpointHelper_OpensTheInputOfTheValueType_AndRefusesValuesItCannotRead()
+        public void SetpointHelpers_OpenTheInputOfTheValueType_AndRefuseValuesTheyCannotRead()
         {
             TestApp.ConnectToDemoFarm();
             Assert.IsType<StringInputFragment>(Setpoint("String", "House", "2", "5", null));
@@ -157,6 +160,16 @@ namespace VELSANIA.Tests
                 Assert.Null(Setpoint(type, value, min, "2024-05-31", null, helper));
                 Assert.Equal((int)error, helper.ErrData.Code);
             }
+
+            var change = new MasterChangesTable { Id = 3, NewValue = "21.5", LastUpdate = "2024-05-10T08:30:00Z" };
+            var properties = new BaseObjProperty<MasterChangesTable>[] { new ChangeLogNewValueProperty(), new ChangeLogLastUpdateProperty() };
+            foreach (var property in properties)
+            {
+                property.Initialize();
+                property.Obj = change;
+            }
+            Assert.IsType<StringInputFragment>(new PropertySetpointHelper<MasterChangesTable>(false).GetSetPointFragment(properties[0], 0));
+            Assert.IsType<DateTimeInputFragment>(new PropertySetpointHelper<MasterChangesTable>(false).GetSetPointFragment(properties[1], 0));
             TestApp.Disconnect();
         }
 
