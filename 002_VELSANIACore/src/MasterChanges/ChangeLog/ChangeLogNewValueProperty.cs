@@ -13,7 +13,7 @@ namespace VELSANIA.Core.Main
         {
             Metadata = new ObjMetadata
             {
-                Id = "details/newvalue",
+                Id = "detail/newvalue",
                 Category = "details",
                 Name = "newvalue",
                 DisplayCategory = Strings.ChangeLogPropertyCategory_Details,

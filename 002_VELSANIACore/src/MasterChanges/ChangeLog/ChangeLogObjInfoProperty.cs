@@ -13,7 +13,7 @@ namespace VELSANIA.Core.Main
         {
             Metadata = new ObjMetadata
             {
-                Id = "details/objinfo",
+                Id = "detail/objinfo",
                 Category = "details",
                 Name = "objinfo",
                 DisplayCategory = Strings.ChangeLogPropertyCategory_Details,

@@ -13,7 +13,7 @@ namespace VELSANIA.Core.Main
         {
             Metadata = new ObjMetadata
             {
-                Id = "details/oldvalue",
+                Id = "detail/oldvalue",
                 Category = "details",
                 Name = "oldvalue",
                 DisplayCategory = Strings.ChangeLogPropertyCategory_Details,
