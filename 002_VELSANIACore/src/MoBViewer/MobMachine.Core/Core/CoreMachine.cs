@@ -40,12 +40,21 @@ namespace VELSANIA.Core
 			if (e.CurrentState.Name == SystemCoreState.CsConnectedOnline && e.PreviousState.Name == SystemCoreState.CsDataLoading)
 			{
 				RestartUserInactivityTimer();
+				SetLoggedIn(true);
 			}
 			else if (e.CurrentState.Name == SystemCoreState.CsDisconnecting)
 			{
 				EndSession();
+				SetLoggedIn(false);
 			}
 			base.OnStateChanged(e);
+		}
+
+		// Logged in until the session ends: the app logs in again when it starts, or when the phone has booted.
+		void SetLoggedIn(bool isLoggedIn)
+		{
+			CoreManager.Instance.AppSettings.IsLoggedIn = isLoggedIn;
+			CoreManager.Instance.AppSettings.Update();
 		}
 
 		void EndSession()

@@ -1,0 +1,72 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using Android.Content;
+using FarmServerStandIn;
+using VELSANIA.Core;
+using VELSANIA.Core.Main.Profile.Controller;
+using VELSANIA.Core.Main.Profile.Model;
+using VELSANIA.Core.States;
+using VELSANIA.UI;
+using Xunit;
+
+namespace VELSANIA.Tests
+{
+    /// <summary>
+    /// After the phone boots, Android hands the boot broadcast to the app's BootBroadcastReceiver (J11): a user who was
+    /// logged in to the farm server of the selected profile when the phone went off is logged in again.
+    /// </summary>
+    [Collection("app")]
+    public class BootTests : IDisposable
+    {
+        readonly FarmServer mServer;
+        readonly ServerProfileTable mProfile;
+
+        public BootTests()
+        {
+            TestApp.Disconnect();
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            mServer = new FarmServer(port, "farmer", "secret");
+            mServer.Start();
+            var profiles = new ServerProfileController();
+            mProfile = new ServerProfileTable { Uri = "http://127.0.0.1:" + port, Username = "farmer", Password = "secret", SaveAuth = true };
+            mProfile.Id = profiles.Add(mProfile);
+            profiles.SetSelectedProfile(mProfile);
+        }
+
+        public void Dispose()
+        {
+            TestApp.Disconnect();
+            new ServerProfileController().Delete(mProfile);
+            mServer.Dispose();
+        }
+
+        static void Boot()
+        {
+            new BootBroadcastReceiver().OnReceive(null, new Intent(Intent.ActionBootCompleted));
+        }
+
+        [Fact]
+        public void Boot_LogsInAgainWithTheSelectedProfile_UnlessTheUserHadLoggedOut()
+        {
+            var machine = TestApp.Machine;
+            machine.Connect(mProfile.Uri, "farmer", "secret", null, false);
+            Assert.True(TestApp.WaitFor(() => machine.State.Name == SystemCoreState.CsConnectedOnline), "state: " + machine.State.Name);
+            Assert.True(CoreManager.Instance.AppSettings.IsLoggedIn);
+
+            TestApp.Disconnect();
+            Assert.False(CoreManager.Instance.AppSettings.IsLoggedIn);
+            Boot();
+            Assert.False(TestApp.WaitFor(() => machine.State.Name != SystemCoreState.CsIdle, 1));
+
+            // the phone went off while the user was logged in: the session never ended
+            CoreManager.Instance.AppSettings.IsLoggedIn = true;
+            Boot();
+            Assert.True(TestApp.WaitFor(() => machine.State.Name == SystemCoreState.CsConnectedOnline), "state: " + machine.State.Name);
+            Assert.Equal("Stand-in Farm Server", CoreManager.Instance.ServerSettings.ServerName);
+        }
+    }
+}
