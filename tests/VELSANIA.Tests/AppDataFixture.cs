@@ -1,7 +1,10 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using AndroidHost;
+using FarmServerStandIn;
 using VELSANIA.Core;
 using VELSANIA.Core.DataProvider.Mock;
 using VELSANIA.Core.States;
@@ -49,6 +52,21 @@ namespace VELSANIA.Tests
                 Thread.Sleep(20);
             }
             return true;
+        }
+
+        /// <summary>
+        /// Starts the farm server stand-in (user farmer, password secret) on a free port of this machine.
+        /// </summary>
+        public static FarmServer StartFarmServer(out string uri)
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var server = new FarmServer(port, "farmer", "secret");
+            server.Start();
+            uri = "http://127.0.0.1:" + port;
+            return server;
         }
 
         public static void Disconnect()

@@ -1,6 +1,4 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using Android.Content;
 using FarmServerStandIn;
 using VELSANIA.Core;
@@ -25,14 +23,9 @@ namespace VELSANIA.Tests
         public BootTests()
         {
             TestApp.Disconnect();
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            mServer = new FarmServer(port, "farmer", "secret");
-            mServer.Start();
+            mServer = TestApp.StartFarmServer(out string uri);
             var profiles = new ServerProfileController();
-            mProfile = new ServerProfileTable { Uri = "http://127.0.0.1:" + port, Username = "farmer", Password = "secret", SaveAuth = true };
+            mProfile = new ServerProfileTable { Uri = uri, Username = "farmer", Password = "secret", SaveAuth = true };
             mProfile.Id = profiles.Add(mProfile);
             profiles.SetSelectedProfile(mProfile);
         }

@@ -1,6 +1,4 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using FarmServerStandIn;
 using VELSANIA.Core;
 using VELSANIA.Core.DataProvider;
@@ -23,13 +21,7 @@ namespace VELSANIA.Tests
         public FarmServerLoginTests()
         {
             TestApp.Disconnect();
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            mServer = new FarmServer(port, "farmer", "secret");
-            mServer.Start();
-            mUri = "http://127.0.0.1:" + port;
+            mServer = TestApp.StartFarmServer(out mUri);
         }
 
         public void Dispose()
