@@ -42,8 +42,10 @@ namespace Android.App {
             lock( Showing ) {
                 was = Showing.Remove( this );
             }
-            if( was ) {
-                Dismissed?.Invoke( this );
+            // As on Android, the dismiss listener gets a message on the main queue: what the click's handler posts runs first.
+            var dismissed = Dismissed;
+            if( was && dismissed != null ) {
+                Looper.Post( () => dismissed( this ) );
             }
         }
 
