@@ -157,7 +157,9 @@ namespace Android.App {
     }
 
     public class NotificationManager : Java.Lang.Object {
+        public virtual void Notify( int id, Notification notification ) { }
         public virtual void Cancel( int id ) { }
+        public virtual void CancelAll() { }
         public virtual void CreateNotificationChannel( NotificationChannel channel ) { }
     }
 

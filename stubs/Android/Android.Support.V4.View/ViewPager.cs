@@ -213,6 +213,7 @@ namespace Android.Support.V4.App {
             public virtual Builder SetWhen( long when ) => this;
             public virtual Builder SetContentTitle( string title ) => this;
             public virtual Builder SetContentText( string text ) => this;
+            public virtual Builder SetTicker( string tickerText ) => this;
             public virtual Builder SetPriority( int pri ) => this;
             public virtual Builder SetColor( int argb ) => this;
             public virtual Android.App.Notification Build() => new Android.App.Notification();
