@@ -32,12 +32,12 @@ namespace VELSANIA.Tests
         }
 
         [Fact]
-        public void DemoLogin_ShowsAbout_AndTheLeftMenuRows()
+        public void DemoLogin_ShowsTheFirstPluginsScreen_AndTheLeftMenuRows()
         {
             using (var phone = new Phone())
             {
                 var screen = DemoLogin(phone);
-                Assert.Contains("{AboutFragment}", screen);
+                Assert.Contains("{AlarmSummaryFragment}", screen);
 
                 screen = Run(phone, "menu left");
                 Assert.Contains("#left_menu_txt_farm_name \"Demo Farm\"", screen);

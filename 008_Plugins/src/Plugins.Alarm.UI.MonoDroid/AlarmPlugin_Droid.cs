@@ -14,7 +14,6 @@ using VELSANIA.Plugins.Alarm.Core.Resources.Strings;
 using VELSANIA.Plugins.Alarm.UI.Helper;
 using VELSANIA.Plugins.Alarm.UI.Services;
 using VELSANIA.UI;
-using VELSANIA.UI.Helper;
 using VELSANIA.UI.Plugins;
 using android.slidingmenu.lib;
 
@@ -244,7 +243,7 @@ namespace VELSANIA.Plugins.Alarm.UI
 			DateTime now = DateTime.Now;
 			if (alarmController.Settings != null)
 			{
-				alarmController.Settings.LastAlarmTimestamp = Common.Helper.DateTimeHelper.ParseToWebAccessFormat(now);
+				alarmController.Settings.LastAlarmTimestamp = global::Common.Helper.DateTimeHelper.ParseToWebAccessFormat(now);
 				alarmController.Settings.Update();
 			}
 		}

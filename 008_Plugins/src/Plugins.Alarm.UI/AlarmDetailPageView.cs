@@ -18,6 +18,7 @@ using VELSANIA.Plugins.Alarm.Core.Resources.Strings;
 using Android.Support.V4.Content;
 using android.slidingmenu.lib;
 using VELSANIA.UI;
+using AlarmHelper = VELSANIA.Plugins.Survey.UI.DashboardSurveyAlarmHelper;
 
 namespace VELSANIA.Plugins.Alarm.UI
 {
@@ -486,7 +487,7 @@ namespace VELSANIA.Plugins.Alarm.UI
 			{
 				switch (e.State)
 				{
-					case Common.Data.ResultState.Succeed:
+					case global::Common.Data.ResultState.Succeed:
 						Alarm = e.Alarm;
 						AlarmHelper.FixResourcePath(Alarm);
 
@@ -497,7 +498,7 @@ namespace VELSANIA.Plugins.Alarm.UI
 
 						break;
 
-					case Common.Data.ResultState.Failed:
+					case global::Common.Data.ResultState.Failed:
 						Post(() =>
 							{
 								AlarmErrorHelper errorHelper = new AlarmErrorHelper();

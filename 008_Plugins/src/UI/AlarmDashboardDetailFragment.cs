@@ -19,6 +19,7 @@ using VELSANIA.Core.Resources.Strings;
 using VELSANIA.Plugins.Alarm.Core.Controller;
 using VELSANIA.Plugins.Alarm.Core.Model;
 using VELSANIA.Plugins.Alarm.Core.Resources.Strings;
+using AlarmHelper = VELSANIA.Plugins.Survey.UI.DashboardSurveyAlarmHelper;
 
 namespace VELSANIA.Plugins.Alarm.UI
 {

@@ -12,6 +12,7 @@ using VELSANIA.UI.Main;
 using VELSANIA.Core;
 using VELSANIA.Plugins.Alarm.Core.Model;
 using Java.Lang;
+using AlarmHelper = VELSANIA.Plugins.Survey.UI.DashboardSurveyAlarmHelper;
 
 namespace VELSANIA.Plugins.Alarm.UI.Helper
 {

@@ -11,6 +11,7 @@ using VELSANIA.Plugins.Alarm.Core.Model;
 
 namespace VELSANIA.Plugins.Survey.UI
 {
+#if SURVEY_UI
     public class DashboardAlarmItemAdapter : RecyclerView.Adapter
     {
         List<DashboardAlarmDetailView> mItems;
@@ -81,6 +82,7 @@ namespace VELSANIA.Plugins.Survey.UI
         }
 
     }
+#endif
 
     public static class DashboardSurveyAlarmHelper
     {

@@ -13,7 +13,7 @@ namespace VELSANIA.Plugins.Alarm.UI
         }
     }
 
-    public class AlarmErrorHelper : CommonErrorHelper
+    public class AlarmErrorHelper : VELSANIA.UI.CommonErrorHelper
     {
         public AlarmErrorHelper()
         {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Android.Views;
 using Android.Widget;
+using VELSANIA.UI;
 
 namespace VELSANIA.Plugins.Alarm.UI
 {

@@ -15,6 +15,7 @@ using VELSANIA.Core.States;
 using VELSANIA.Core.Main.Setting;
 using VELSANIA.Core.Resources.Strings;
 using VELSANIA.UI;
+using AlarmHelper = VELSANIA.Plugins.Survey.UI.DashboardSurveyAlarmHelper;
 
 namespace VELSANIA.Plugins.Alarm.UI
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using VELSANIA.Core;
 using VELSANIA.Plugins.Alarm.Core.FeatureVersionControl;
 using VELSANIA.Core.Resources.Strings;
+using VELSANIA.UI;
 using VELSANIA.UI.Common.Controls;
 using VELSANIA.UI.Main.RightMenu;
 
