@@ -408,7 +408,7 @@ namespace VELSANIA.Plugins.Alarm.UI
 						};
 
 						AppState.Instance.CurrentActivity.CreateAndShowAlert(VELSANIA.Core.Resources.Strings.Strings.App_Dialog_Confirmation, 
-						                                                     AlarmStrings.AlarmDetail_AcknowledgeAlarmConfirm_Message, 
+						                                                     string.Format(AlarmStrings.AlarmDetail_AcknowledgeAlarmConfirm_Message, Alarm.DisplayName), 
 						                                                     VELSANIA.Core.Resources.Strings.Strings.App_Dialog_Yes, 
 						                                                     handlerPositiveButton, 
 						                                                     VELSANIA.Core.Resources.Strings.Strings.App_Dialog_No, handlerNegativeButton, null, null);
@@ -488,8 +488,8 @@ namespace VELSANIA.Plugins.Alarm.UI
 				switch (e.State)
 				{
 					case global::Common.Data.ResultState.Succeed:
+						AlarmHelper.FixResourcePath(e.Alarm);
 						Alarm = e.Alarm;
-						AlarmHelper.FixResourcePath(Alarm);
 
 						if (AlarmAcknowledged != null)
 						{

@@ -211,7 +211,7 @@ namespace VELSANIA.Plugins.Alarm.UI
             {
                 ParentActivity.CreateAndShowAlert
                     ("FarmOnline Explorer",
-                     AlarmStrings.AlarmDetail_AcknowledgeAlarmConfirm_Message,
+                     string.Format(AlarmStrings.AlarmDetail_AcknowledgeAlarmConfirm_Message, string.Join(", ", mAlarmData.Where(d => d.IsSelected).Select(d => d.AlarmDetailView.DisplayName))),
                      Strings.App_Dialog_Yes,
                         (ss, ee) =>
                         {
@@ -257,7 +257,7 @@ namespace VELSANIA.Plugins.Alarm.UI
                 () =>
                 {
                     string text = AlarmStrings.AlarmSummary_AlarmCount_Text;
-                    mTxtAlarmCount.Text = string.Format(text, fixedAlarms.Count<Core.Model.AlarmDetailView>());
+                    mTxtAlarmCount.Text = string.Format(text, AlarmSummaryFragment.GetAlarmCounts(fixedAlarms));
                     UpdateAlarmDataList(fixedAlarms);
                     mAdapter.SetData(mAlarmData);
                     if (mStateListSelectionFromTop != STATE_UNSAVED)
