@@ -92,6 +92,12 @@ namespace VELSANIA.Plugins.Alarm.UI
 
         private void PositiveEventHandler(object sender, DialogClickEventArgs e)
         {
+            if (string.IsNullOrEmpty(PinCode))
+            {
+                Toast.MakeText(Activity, AlarmStrings.AlarmAckPin_Pin_Required, ToastLength.Short).Show();
+                return;
+            }
+
             if (OnAcknowledgeAlarmPinCode != null)
             {
                 OnAcknowledgeAlarmPinCode(PinCode);
