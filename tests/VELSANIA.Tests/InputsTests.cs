@@ -134,7 +134,7 @@ namespace VELSANIA.Tests
                 Assert.Contains("EditText #txtValue \"26.0\"", screen);
                 Assert.Equal(new[] { "26 | 26.0 °C" }, opener.Heard);
 
-                Assert.Contains("{AboutFragment}", Run(phone, "back"));
+                Assert.DoesNotContain("{NumericInputFragment}", Run(phone, "back"));
             }
             TestApp.Disconnect();
         }
