@@ -103,7 +103,7 @@ namespace Android.Content.Res {
     public class Resources : Java.Lang.Object {
         internal static readonly Resources System = new Resources();
         readonly Configuration configuration = new Configuration();
-        readonly Android.Util.DisplayMetrics metrics = new Android.Util.DisplayMetrics { Density = 2f, WidthPixels = 720 };
+        readonly Android.Util.DisplayMetrics metrics = new Android.Util.DisplayMetrics { Density = 2f, WidthPixels = 720, HeightPixels = 1280 };
 
         public virtual float GetDimension( int id ) => AppResources.Dimension( id );
 

@@ -68,6 +68,23 @@ namespace Android.Graphics {
         BoldItalic = 3
     }
 
+    // Reads only the size of a PNG or JPEG image (pixels stay blank); other data is no image (null), as on a phone.
+    public static class BitmapFactory {
+        public static Bitmap DecodeByteArray( byte[] data, int offset, int length ) {
+            var b = data.AsSpan( offset, length ).ToArray();
+            int Int( int at, int size ) => size == 4 ? b[at] << 24 | b[at + 1] << 16 | b[at + 2] << 8 | b[at + 3] : b[at] << 8 | b[at + 1];
+            if( length > 24 && b[0] == 0x89 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G' ) {
+                return Bitmap.CreateBitmap( new int[Int( 16, 4 ) * Int( 20, 4 )], Int( 16, 4 ), Int( 20, 4 ), Bitmap.Config.Argb8888 );
+            }
+            for( int at = 2; length > 4 && b[0] == 0xFF && b[1] == 0xD8 && at + 9 < length && b[at] == 0xFF; at += 2 + Int( at + 2, 2 ) ) {
+                if( b[at + 1] >= 0xC0 && b[at + 1] <= 0xC3 ) {
+                    return Bitmap.CreateBitmap( new int[Int( at + 7, 2 ) * Int( at + 5, 2 )], Int( at + 7, 2 ), Int( at + 5, 2 ), Bitmap.Config.Argb8888 );
+                }
+            }
+            return null;
+        }
+    }
+
     public sealed class Bitmap : Java.Lang.Object {
         readonly int[] pixels;
 

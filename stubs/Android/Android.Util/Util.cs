@@ -14,6 +14,7 @@ namespace Android.Util {
     public class DisplayMetrics : Java.Lang.Object {
         public float Density { get; set; }
         public int WidthPixels { get; set; }
+        public int HeightPixels { get; set; }
     }
 
     public enum ComplexUnitType {

@@ -95,6 +95,7 @@ namespace Android.Webkit {
         internal string Data { get; private set; }
 
         public virtual void LoadDataWithBaseURL( string baseUrl, string data, string mimeType, string encoding, string historyUrl ) { Data = data; }
+        public virtual void LoadUrl( string url, System.Collections.Generic.IDictionary<string, string> additionalHttpHeaders ) { Data = url; }
 
         sealed class Defaults : WebSettings {
             public override string DefaultTextEncodingName { get; set; } = "UTF-8";
