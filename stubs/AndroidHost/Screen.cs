@@ -1,8 +1,9 @@
 // The phone's screen print: the activity's visible view tree, then the open windows above it (dialogs, popups), then what
 // came up since the last print (toasts, intents for other apps, crashes). One view a line, indented by depth:
 //   Type #id-name "text" hint "hint" [x] 3/10 (disabled) {Fragment}
-// Plain layouts and images without an id are left out (their children are shown in their place); Gone and invisible
-// views are left out with their children; list and recycler rows are prefixed [i], a pager shows its current page.
+// Plain layouts and images without an id are left out (their children are shown in their place); an image's description
+// is its text; Gone and invisible views are left out with their children; list and recycler rows are prefixed [i], a pager
+// shows its current page.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -143,6 +144,9 @@ namespace AndroidHost {
                 case TimePicker time:
                     sb.Append( $" {time.Hour:00}:{time.Minute:00}" );
                     break;
+                case ImageView image when image.ContentDescription != null:
+                    sb.Append( ' ' ).Append( Quote( image.ContentDescription ) );
+                    break;
                 case Android.Webkit.WebView web when web.Data != null:
                     sb.Append( ' ' ).Append( Quote( web.Data.Length > 60 ? web.Data.Substring( 0, 60 ) + "..." : web.Data ) );
                     break;
@@ -208,7 +212,7 @@ namespace AndroidHost {
             var roots = TopRoots();
             int id = AppResources.Id( "Id", target );
             View Search( Func<View, bool> match ) => FindShown( roots, match );
-            bool Labelled( View v ) => v is TextView t && t.Text == target;
+            bool Labelled( View v ) => v is TextView t && t.Text == target || v is ImageView && v.ContentDescription == target;
             return (id != 0 ? Search( v => v.Id == id ) : null)
                 ?? (byText ? Search( v => Labelled( v ) && v.Clickable ) ?? Search( Labelled ) : null);
         }
