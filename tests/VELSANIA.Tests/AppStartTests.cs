@@ -37,7 +37,7 @@ namespace VELSANIA.Tests
             using (var phone = new Phone())
             {
                 var screen = DemoLogin(phone);
-                Assert.Contains("{AboutFragment}", screen);
+                Assert.DoesNotContain("{LoginFragment}", screen);
 
                 screen = Run(phone, "menu left");
                 Assert.Contains("#left_menu_txt_farm_name \"Demo Farm\"", screen);

@@ -4,6 +4,7 @@ using System.Linq;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
+using VELSANIA.UI;
 using VELSANIA.UI.Main;
 using ServiceAccessUIPlugin = VELSANIA.Plugins.ServiceAccess.UI.ServiceAccessUIPlugin;
 using Controller = VELSANIA.Plugins.ServiceAccess.Core.Controller;

@@ -1,0 +1,8 @@
+namespace VELSANIA.Plugins.ServiceAccess.UI
+{
+    public enum ServiceAccessSummaryRightMenuViewType : int
+    {
+        Header,
+        MenuRow,
+    }
+}
