@@ -117,9 +117,9 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
             if (mController == null)
             {
                 mController = new ServiceAccessMainController();
-                mController.OnControllersData += HandleOnControllersData;
-                mController.OnControllersDataLoading += HandleOnControllersDataLoading;
             }
+            mController.OnControllersData += HandleOnControllersData;
+            mController.OnControllersDataLoading += HandleOnControllersDataLoading;
             RunOnUiThread(() =>
             {
                 if (IsResumed && mListView != null)
@@ -246,7 +246,6 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
             {
                 mController.OnControllersData -= HandleOnControllersData;
                 mController.OnControllersDataLoading -= HandleOnControllersDataLoading;
-                mController = null;
             }
         }
 
