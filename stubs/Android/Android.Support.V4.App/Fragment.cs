@@ -66,7 +66,15 @@ namespace Android.Support.V4.App {
         public virtual void SetTargetFragment( Fragment fragment, int requestCode ) { TargetFragment = fragment; }
 
         public virtual void StartActivity( Intent intent ) => Activity.StartActivity( intent );
-        public virtual void StartActivityForResult( Intent intent, int requestCode ) => Activity.StartActivity( intent );
+        // The system's ringtone picker answers here; other apps are only launched.
+        public virtual void StartActivityForResult( Intent intent, int requestCode ) {
+            if( intent.Action == Android.Media.RingtoneManager.ActionRingtonePicker ) {
+                Android.Media.RingtoneManager.Pick( Activity, intent, ( result, data ) => OnActivityResult( requestCode, (int)result, data ) );
+            }
+            else {
+                Activity.StartActivity( intent );
+            }
+        }
 
         // State changes come first, then the callback (IsResumed is true inside OnResume); child fragments follow their parent.
         internal void MoveTo( int target ) {

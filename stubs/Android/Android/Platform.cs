@@ -53,6 +53,19 @@ namespace Android.Media {
         public const string ExtraRingtoneShowDefault = "android.intent.extra.ringtone.SHOW_DEFAULT";
         public const string ExtraRingtoneTitle = "android.intent.extra.ringtone.TITLE";
         public const string ExtraRingtoneType = "android.intent.extra.ringtone.TYPE";
+
+        // The system's ringtone picker, as a dialog of a few tones: OK answers the checked tone's uri (None: no uri), Cancel nothing.
+        internal static void Pick( Android.Content.Context context, Android.Content.Intent intent, System.Action<Android.App.Result, Android.Content.Intent> answer ) {
+            var fallback = intent.GetParcelableExtra( ExtraRingtoneDefaultUri ) ?? Android.Provider.Settings.System.DefaultNotificationUri;
+            var uris = new[] { fallback.ToString(), null, "content://media/internal/audio/media/1", "content://media/internal/audio/media/2" };
+            var existing = intent.GetParcelableExtra( ExtraRingtoneExistingUri )?.ToString();
+            int chosen = existing == Android.Provider.Settings.System.DefaultNotificationUri.ToString() ? 0 : System.Array.IndexOf( uris, existing );
+            new Android.App.AlertDialog.Builder( context ).SetTitle( intent.GetStringExtra( ExtraRingtoneTitle ) )
+                .SetSingleChoiceItems( new[] { "Default", "None", "Chime", "Bell" }, chosen, ( s, e ) => chosen = e.Which )
+                .SetPositiveButton( "OK", ( s, e ) => answer( Android.App.Result.Ok, new Android.Content.Intent().PutExtra( ExtraRingtonePickedUri,
+                    chosen == 1 ? null : Android.Net.Uri.Parse( uris[System.Math.Max( chosen, 0 )] ) ) ) )
+                .SetNegativeButton( "Cancel", ( s, e ) => answer( Android.App.Result.Canceled, null ) ).Show();
+        }
     }
 
     [System.Flags]
