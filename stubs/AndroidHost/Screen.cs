@@ -1,6 +1,6 @@
 // The phone's screen print: the activity's visible view tree, then the open windows above it (dialogs, popups), then what
 // came up since the last print (toasts, intents for other apps, crashes). One view a line, indented by depth:
-//   Type #id-name "text" hint "hint" [x] 3/10 (disabled) {Fragment}
+//   Type #id-name "text" hint "hint" [x] 3/10 (picture 150x150) (disabled) {Fragment}
 // Plain layouts and images without an id are left out (their children are shown in their place); Gone and invisible
 // views are left out with their children; list and recycler rows are prefixed [i], a pager shows its current page.
 using System;
@@ -145,6 +145,9 @@ namespace AndroidHost {
                     break;
                 case Android.Webkit.WebView web when web.Data != null:
                     sb.Append( ' ' ).Append( Quote( web.Data.Length > 60 ? web.Data.Substring( 0, 60 ) + "..." : web.Data ) );
+                    break;
+                case ImageView image when image.Bitmap != null:
+                    sb.Append( $" (picture {image.Bitmap.Width}x{image.Bitmap.Height})" );
                     break;
                 case OxyPlot.Xamarin.Android.PlotView plot when plot.Model != null:
                     sb.Append( ' ' ).Append( Quote( plot.Model.Title ?? "" ) ).Append( ' ' ).Append( plot.Model.Series.Count ).Append( " series" );

@@ -141,9 +141,11 @@ namespace Android.Widget {
 
     public class ImageView : View {
         public ImageView( Context context ) : base( context ) { }
-        public virtual void SetImageResource( int resId ) { }
-        public virtual void SetImageDrawable( Android.Graphics.Drawables.Drawable drawable ) { }
-        public virtual void SetImageBitmap( Android.Graphics.Bitmap bm ) { }
+        // A picture drawn by the app (a QR code...) is kept for the phone's screen print; resources are blank art.
+        internal Android.Graphics.Bitmap Bitmap { get; private set; }
+        public virtual void SetImageResource( int resId ) { Bitmap = null; }
+        public virtual void SetImageDrawable( Android.Graphics.Drawables.Drawable drawable ) { Bitmap = null; }
+        public virtual void SetImageBitmap( Android.Graphics.Bitmap bm ) { Bitmap = bm; }
         public virtual void SetColorFilter( Android.Graphics.Color color ) { }
         public virtual void SetScaleType( ScaleType scaleType ) { }
 
