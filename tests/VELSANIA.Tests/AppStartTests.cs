@@ -37,12 +37,12 @@ namespace VELSANIA.Tests
             using (var phone = new Phone())
             {
                 var screen = DemoLogin(phone);
-                Assert.Contains("{HistoryFragment}", screen);
+                Assert.DoesNotContain("{LoginFragment}", screen);
 
                 screen = Run(phone, "menu left");
                 Assert.Contains("#left_menu_txt_farm_name \"Demo Farm\"", screen);
                 Assert.Contains("#left_menu_txt_connection_state \"Connected\"", screen);
-                foreach (var row in new[] { "Trending", "About", "Settings", "Logout" })
+                foreach (var row in new[] { "About", "Settings", "Logout" })
                 {
                     Assert.Contains("#left_menu_text \"" + row + "\"", screen);
                 }

@@ -24,7 +24,7 @@ namespace VELSANIA.Tests
         {
             using (var phone = new Phone())
             {
-                DemoLogin(phone);
+                HistoryUITests.OpenHistory(phone);
                 try
                 {
                     var screen = Run(phone, "menu right", "tap Select values");
@@ -54,7 +54,7 @@ namespace VELSANIA.Tests
         {
             using (var phone = new Phone())
             {
-                DemoLogin(phone);
+                HistoryUITests.OpenHistory(phone);
                 var screen = Run(phone, "menu right", "tap Select values", "item KeyInfo_Lv_List 0", "item KeyInfo_Lv_List 0");
                 Assert.Contains("#action_bar_txt_title \"Feed and water\"", screen);
                 Assert.DoesNotContain("\"Water per bird\"", screen);

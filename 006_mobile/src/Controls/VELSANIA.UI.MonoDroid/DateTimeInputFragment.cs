@@ -696,8 +696,7 @@ namespace VELSANIA.UI.Common.Controls
 			DateOnly,
 			TimeOnly,
 			DateTime,
-
-			// A registration's date and time
+			// KeyValues' registration time: a date and a time
 			UpdateInput = DateTime
 		}
 

@@ -57,7 +57,6 @@ namespace VELSANIA.Core.States.Wp
 			Machine.TaskScheduler = taskScheduler;
 			Machine.PreloadManager.Start();
 			Machine.ChangesManager.Start();
-			taskScheduler.Bind(core.GetPluginsNameSpace());
 
 			Machine.State = new WpConnectedOnlineState(Machine);
 		}

@@ -797,8 +797,7 @@ namespace VELSANIA.UI.Common.Controls
             DateOnly = 1,
             TimeOnly = 2,
             DateTime = 3,
-
-            // The history interval's from and to
+            // History's custom interval: from and to, each a date and a time
             FronAndTo = DateTime
         }
     }
