@@ -124,6 +124,15 @@ namespace VELSANIA.Tests
         /// </summary>
         public static string DemoLogin(Phone phone)
         {
+            StartToDemoLoginForm(phone);
+            return Run(phone, "type login_txt_username demo", "type login_txt_password any", "tap login_btn_login");
+        }
+
+        /// <summary>
+        /// Starts the app to the login form with the demo server selected.
+        /// </summary>
+        public static string StartToDemoLoginForm(Phone phone)
+        {
             TestApp.Disconnect();
             var screen = StartToLoginForm(phone);
             if (!screen.Contains("#login_txt_server \"demo\""))
@@ -132,7 +141,7 @@ namespace VELSANIA.Tests
                     "type profile_editor_txt_server demo", "tap ProfileEditor_Menu_Save", "back");
                 Assert.Contains("#login_txt_server \"demo\"", screen);
             }
-            return Run(phone, "type login_txt_username demo", "type login_txt_password any", "tap login_btn_login");
+            return screen;
         }
     }
 

@@ -51,6 +51,19 @@ namespace VELSANIA.Tests
         }
 
         [Fact]
+        public void EmptyUserName_IsNoDemoLogin_AndTheServerNameThatDoesNotResolve_ShowsTheConnectionError()
+        {
+            using (var phone = new Phone())
+            {
+                StartToDemoLoginForm(phone);
+                var screen = Run(phone, "type login_txt_password any", "tap login_btn_login");
+
+                Assert.Contains("{LoginFragment}", screen);
+                Assert.Contains("== AlertDialog {AlertDialogFragment} \"C0000004\"\n  \"Connection error\"", screen);
+            }
+        }
+
+        [Fact]
         public void EmptyServer_ShowsItsError()
         {
             using (var phone = new Phone())

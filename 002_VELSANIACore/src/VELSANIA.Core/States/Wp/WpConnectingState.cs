@@ -56,7 +56,9 @@ namespace VELSANIA.Core.States.Wp
 		internal override void Enter (BaseCoreState oldState)
 		{
 			Machine.Connection.OnConnectionNotify += HandleOnConnectionNotify;
-            Machine.Connection.Start(CoreManager.Instance.AppSettings.IsLoggedIn);
+            // Started off this call: a server name that doesn't resolve fails at once, and its state change must follow this one
+            var isAutoLogin = CoreManager.Instance.AppSettings.IsLoggedIn;
+            System.Threading.Tasks.Task.Run(() => Machine.Connection.Start(isAutoLogin));
 		}
 
 		internal override void Exit (BaseCoreState newState)
