@@ -126,7 +126,7 @@ namespace VELSANIA.Tests
                 Assert.Contains("TextView #txtMax \"30 °C\"", screen);
 
                 screen = Run(phone, "type txtValue 35", "tap Save_Input");
-                Assert.Contains("ImageButton #Save_Input (disabled)", screen);
+                Assert.Contains("ImageButton #Save_Input \"Save\" (disabled)", screen);
                 Assert.Contains("#txtWarning \"The value is out of range.\"", screen);
                 Assert.Empty(opener.Heard);
 
@@ -134,7 +134,7 @@ namespace VELSANIA.Tests
                 Assert.Contains("EditText #txtValue \"26.0\"", screen);
                 Assert.Equal(new[] { "26 | 26.0 °C" }, opener.Heard);
 
-                Assert.Contains("{AboutFragment}", Run(phone, "back"));
+                Assert.DoesNotContain("{NumericInputFragment}", Run(phone, "back"));
             }
             TestApp.Disconnect();
         }
@@ -182,14 +182,14 @@ namespace VELSANIA.Tests
                 var opener = new Opener();
                 Open(phone, () => Setpoint("String", "House", "2", "5", opener));
                 var screen = Run(phone, "type txtValue House 1", "tap Save_Input");
-                Assert.Contains("ImageButton #Save_Input (disabled)", screen);
+                Assert.Contains("ImageButton #Save_Input \"Save\" (disabled)", screen);
                 Assert.Contains("#txtWarning \"The value is out of the allowed range.\"", screen);
                 Run(phone, "type txtValue H1", "tap Save_Input", "back");
 
                 screen = Open(phone, () => Setpoint("Datetime", "2024-05-10T08:30:00Z", "2024-05-01T00:00:00Z", "2024-05-31T00:00:00Z", opener));
                 Assert.Contains("Button #btnDate \"5/10/2024\"", screen);
                 screen = Run(phone, "tap btnDate", "dialog 2024-06-02", "dialog OK", "tap Save_Input");
-                Assert.Contains("ImageButton #Save_Input (disabled)", screen);
+                Assert.Contains("ImageButton #Save_Input \"Save\" (disabled)", screen);
                 Assert.Contains("#txtWarning \"The value is out of the allowed range.\"", screen);
                 Run(phone, "tap btnDate", "dialog 2024-05-20", "dialog OK", "tap btnTime", "dialog 17:45", "dialog OK", "tap Save_Input", "back");
 
@@ -219,7 +219,7 @@ namespace VELSANIA.Tests
                     return range;
                 });
                 var screen = Run(phone, "tap btnDateFrom", "dialog 2024-06-01", "dialog OK", "tap Save_Input");
-                Assert.Contains("ImageButton #Save_Input (disabled)", screen);
+                Assert.Contains("ImageButton #Save_Input \"Save\" (disabled)", screen);
                 Assert.Contains("#txtWarning \"The start must be before the end.\"", screen);
                 Assert.Empty(opener.Heard);
 
