@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Common.Plugins;
 using VELSANIA.Core;
 using VELSANIA.Core.Plugins;
 using VELSANIA.Plugins.Climate.Core;
@@ -23,31 +22,11 @@ namespace VELSANIA.Tests
     [Collection("app")]
     public class ClimateCoreTests
     {
-        /// <summary>
-        /// Stands in for the Climate UI plugin (003's UI joins the build with 006): the demo farm serves the climate
-        /// key infos only while a plugin named "Climate" is there.
-        /// </summary>
-        [Plugin(Name = "Climate", CategoryName = "Menu")]
-        public class ClimateMenuStandIn : BasePlugin
-        {
-            public override string Name { get; set; }
-            public override string Category { get; set; }
-            public override PluginSupportedState SupportedState { get; set; }
-            public override void OnCreated(PluginsHost host, object userParam, bool toInitialize) { }
-            public override void OnDestroyed(PluginsHost host) { }
-            public override void OnReset(PluginsHost host) { }
-            public override void OnClearData(PluginsHost host, PluginClearReason reason) { }
-            public override void OnPreparePreload(PluginsHost host) { }
-            public override PluginSupportedState GetPluginSupportedState() { return PluginSupportedState.Supported; }
-            public override void UpdateLocale(string localeString) { }
-        }
-
         const string Setpoint = "ClimateCategory/TemperatureSetpoint";
 
         public ClimateCoreTests()
         {
             TestApp.ConnectToDemoFarm();
-            CoreManager.Instance.PluginHost.Create(typeof(ClimateMenuStandIn), null);
         }
 
         internal static T Wait<T>(Action<Action<T>> request) where T : BaseEventArgs

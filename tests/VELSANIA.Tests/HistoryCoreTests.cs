@@ -77,7 +77,7 @@ namespace VELSANIA.Tests
             var locations = pages.HistoryKeyValues.Locations;
             Assert.Equal(new[] { "Demo Farm 1.H0", "Demo Farm 1.H1", "Demo Farm 1.H2" }, locations.Select(l => l.LocationId));
             Assert.Equal("House", locations[0].LocationType);
-            Assert.Equal(new[] { "BroilerProdCategory/FeedTotalPerDay", "LayerProdCategory/EggsPerDay" },
+            Assert.Equal(new[] { "BroilerProdCategory/FeedTotalPerDay", "ClimateCategory/Humidity", "ClimateCategory/InsideTemperature", "LayerProdCategory/EggsPerDay" },
                          locations[1].KeyValues.Select(k => k.KeyInfoCategory + "/" + k.KeyInfoName).OrderBy(k => k));
         }
 

@@ -62,7 +62,7 @@ namespace VELSANIA.Tests
             Assert.True(TestApp.WaitFor(() => all != null));
 
             var categories = all.KeyInfoData.Categories;
-            Assert.Equal(new[] { "Broiler production", "Cameras", "Layer production" }, categories.Select(c => c.DisplayName));
+            Assert.Equal(new[] { "Broiler production", "Cameras", "Climate", "Layer production" }, categories.Select(c => c.DisplayName));
             var broiler = categories[0].Groups;
             Assert.Equal(new[] { "Feed and water", "Production" }, broiler.Select(g => g.DisplayName));
             Assert.Equal(new[] { "Feed per bird", "Feed per day" }, broiler[0].KeyInfos.Select(k => k.DisplayName));

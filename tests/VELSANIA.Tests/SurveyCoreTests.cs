@@ -68,7 +68,7 @@ namespace VELSANIA.Tests
 
             var data = GetData(mSurvey.Summary, true);
 
-            Assert.Equal(new[] { "Location", "Birds alive", "Average weight", "Mortality", "Target weight", "Feed per bird", "Camera", "Laying rate", "Feed per hen", "Feed per day" },
+            Assert.Equal(new[] { "Location", "Birds alive", "Average weight", "Mortality", "Target weight", "Feed per bird", "Camera", "Temperature setpoint", "Outside temperature", "Laying rate", "Feed per hen", "Feed per day" },
                          data.Columns.Select(c => c.DisplayName));
             var rows = data.VisibleRows.ToList();
             Assert.Equal(new[] { "House 1", "House 2", "House 3" }, rows.Select(r => r.Cells["Location"].Text));
@@ -98,7 +98,7 @@ namespace VELSANIA.Tests
 
             Select(mSurvey.Summary);
             var cached = GetData(mSurvey.Summary, false);
-            Assert.Equal(10, cached.Columns.Count());
+            Assert.Equal(12, cached.Columns.Count());
             Assert.Equal("0.8", cached.VisibleRow(2).Cells[Mortality].Text);
         }
 
@@ -143,10 +143,10 @@ namespace VELSANIA.Tests
             var data = getData();
 
             Assert.Equal("House 2", dashboard.GetLocationName(dashboard.LocationId));
-            Assert.Equal(new[] { "BroilerGroupWeightAsHatched", "FeedTotalPerDay", "WaterPerAnimalYesterday", "BroilerGroupMortalityAsHatched", "BirdsAliveAsHatched" },
+            Assert.Equal(new[] { "BroilerGroupWeightAsHatched", "Humidity", "FeedTotalPerDay", "WaterPerAnimalYesterday", "BroilerGroupMortalityAsHatched", "BirdsAliveAsHatched" },
                          data.Select(k => k.KeyInfoName));
             Assert.All(data, k => Assert.Equal("Demo Farm 1.H1", k.LocationGuid));
-            Assert.Equal(new[] { "19,850", null }, new[] { data[4].Value, data[4].PreviousValue });
+            Assert.Equal(new[] { "19,850", null }, new[] { data[5].Value, data[5].PreviousValue });
             Assert.All(widgets(), w => Assert.Equal("default", w.KeyCategory));
 
             var search = Wait<KeyInfoEventArgs>(h => dashboard.OnKeyInfo += h, () => dashboard.GetAllKeyInfo(KeyInfoLevel.Description, new[] { "Actual", "None" }));

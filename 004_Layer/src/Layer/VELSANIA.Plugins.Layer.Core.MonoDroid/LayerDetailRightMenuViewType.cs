@@ -5,6 +5,10 @@ namespace VELSANIA.Plugins.Layer.UI
         Header = 0,
         MenuRow,
         MenuToggleRow,
-        MenuLocationRow
+        MenuLocationRow,
+        EmptyRow = Header,
+        Toggle = MenuToggleRow,
+        Normal = MenuRow,
+        Toggle2 = MenuLocationRow
     }
 }

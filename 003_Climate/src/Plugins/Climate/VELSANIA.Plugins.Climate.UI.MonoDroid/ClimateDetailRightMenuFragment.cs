@@ -22,6 +22,9 @@ namespace VELSANIA.Plugins.Climate.UI
     /// </summary>
     class ClimateDetailRightMenuFragment:BaseRightMenuFragment<ClimateDetailRightMenuViewType>
     {
+        const int HeaderViewType = (int)ClimateDetailRightMenuViewType.Header;
+        const int HeaderViewTypeNone = -1;
+
         private ClimateDetailFragment mParent;
 
 		public event Action<bool> RightMenuShowAdvancedSwitchValueChanged;

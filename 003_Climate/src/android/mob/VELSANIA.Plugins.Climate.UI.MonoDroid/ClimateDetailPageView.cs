@@ -512,6 +512,18 @@ namespace VELSANIA.Plugins.Climate.UI
                 });
         }
 
+        public void OnSaveClicked(object sender, BaseInputFragment.SetpointEventArgs e)
+        {
+            var keyValuesController = new KeyValuesController();
+            keyValuesController.OnSaveKeyValuesActual += KeyValuesController_OnSaveKeyValuesActual;
+            keyValuesController.SetKeyValuesActual(new KeyValuesActualData
+            {
+                Id = mEditKeyValue.Id, Display = e.NewDisplayValue, Value = e.NewValue, Unit = mEditKeyValue.UnitId,
+                Precision = mEditKeyValue.Precision, ReadOnly = mCurrentSetPointReadOnly, ValueDataType = mSetPointDataType
+            });
+            mParent.ParentActivity.PopBackStack();
+        }
+
         private void KeyValuesController_OnSaveKeyValuesActual(object sender, KeyValuesActualEventArgs e)
         {
             mParent.ManualLoadClimateData();

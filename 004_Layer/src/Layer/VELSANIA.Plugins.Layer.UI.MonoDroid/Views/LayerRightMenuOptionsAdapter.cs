@@ -57,7 +57,7 @@ namespace VELSANIA.Plugins.Layer.UI
 
         public override Java.Lang.Object GetItem(int position)
         {
-            return JavaTypeConverter.ToJavaObject(mMainParent.IsShowAdvanced);
+            return JavaTypeConverter.ToJavaObject(mMainParent != null ? mMainParent.IsShowAdvanced : mDetailParent.IsShowAdvanced);
         }
 
         public override long GetItemId(int position)

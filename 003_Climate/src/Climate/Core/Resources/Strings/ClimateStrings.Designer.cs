@@ -63,5 +63,11 @@ namespace VELSANIA.Plugins.Climate.Core.Resources.Strings {
                 return ResourceManager.GetString("Climate_UnableToConnect_Text", resourceCulture);
             }
         }
+        
+        public static string Climate_Plugin_DisplayName {
+            get {
+                return ResourceManager.GetString("Climate_Plugin_DisplayName", resourceCulture);
+            }
+        }
     }
 }

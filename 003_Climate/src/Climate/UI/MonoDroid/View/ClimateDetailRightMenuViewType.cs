@@ -6,5 +6,8 @@ namespace VELSANIA.Plugins.Climate.UI
 		MenuRow,
 		MenuToggleRow,
 		MenuLocationRow,
+		PM25SwitchLotItem = MenuToggleRow,
+		PM25NormalLotItem = MenuRow,
+		PM25LocationLotItem = MenuLocationRow,
 	}
 }

@@ -63,5 +63,11 @@ namespace VELSANIA.Plugins.Layer.Core.Resources.Strings {
                 return ResourceManager.GetString("Layer_UnableToConnect_Text", resourceCulture);
             }
         }
+        
+        public static string Layer_Plugin_DisplayName {
+            get {
+                return ResourceManager.GetString("Layer_Plugin_DisplayName", resourceCulture);
+            }
+        }
     }
 }

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Android.App;
 using android.slidingmenu.lib;
-using VELSANIA.Plugins.Common.KeyValues.Core.Resources;
-using VELSANIA.Plugins.History.Core.Resources;
+using VELSANIA.Plugins.Common.KeyValues.Core.Resources.Strings;
+using VELSANIA.Plugins.History.Core.Resources.Strings;
 using VELSANIA.Plugins.Layer.Core.Model;
 using VELSANIA.UI;
 using VELSANIA.UI.Common.Controls;
@@ -168,7 +168,7 @@ namespace VELSANIA.Plugins.Layer.UI
 
         void HandleLocationRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowToggleInfo<LayerRowData>> e)
         {
-            mParent.JumpToPage(e.Position);
+            mParent.JumpToPage(e.RowIndex);
             ((BaseSlidingActivity)AppState.Instance.CurrentActivity).RightMenu.ShowAbove();
         }
 

@@ -8,7 +8,6 @@ using Android.Views;
 using Android.Views.Animations;
 using Android.Database;
 using VELSANIA.Core.ResourcesData.Model;
-using VELSANIA.Core.CustomViews;
 using VELSANIA.Plugins.Common.KeyValues.Core.Controller;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 using VELSANIA.Plugins.History.Core.Model;
@@ -18,19 +17,17 @@ using VELSANIA.Plugins.History.UI;
 using VELSANIA.Plugins.Layer.Core.Resources.Strings;
 using VELSANIA.Plugins.Layer.Core.Controller;
 using VELSANIA.Plugins.Layer.Core.Model;
-using VELSANIA.Plugins.Layer.UI.Adapter;
 using VELSANIA.UI.Common.Controls;
-using VELSANIA.Core.Main.Errors.Model;
 using VELSANIA.Core.Resources.Strings;
 using VELSANIA.Core.ResourcesData.Controller;
 using VELSANIA.Core.ResourcesData.Controller.SimpleObject;
 using VELSANIA.UI.Main;
-using VELSANIA.UI.AppState;
+using VELSANIA.UI;
+using static VELSANIA.UI.AppState;
 using VELSANIA.UI.RichObject.Detail;
 using android.slidingmenu.lib;
 using VELSANIA.Core.Main.Security.Controller;
 using VELSANIA.Core;
-using VELSANIA.Core.Main.Network.Controller;
 using OxyPlot;
 using OxyPlot.Axes;
 using OxyPlot.Series;
@@ -38,7 +35,6 @@ using OxyPlot.Xamarin.Android;
 using OxyPlot.Annotations;
 using Common.Util;
 using Common.Data;
-using VELSANIA.Core.Plugins.Model;
 using AndroidConstant = Android.Content.Res.Orientation;
 
 namespace VELSANIA.Plugins.Layer.UI
@@ -455,6 +451,18 @@ namespace VELSANIA.Plugins.Layer.UI
 						
 				AppState.Instance.CurrentActivity.CreateAndShowAlert(Strings.App_Dialog_Error_Title, message, Strings.App_Dialog_Ok, cellClick, null, null, null, null);
 			});
+		}
+
+		public void OnSaveClicked(object sender, BaseInputFragment.SetpointEventArgs e)
+		{
+			var keyValuesController = new KeyValuesController();
+			keyValuesController.OnSaveKeyValuesActual += KeyValuesController_OnSaveKeyValuesActual;
+			keyValuesController.SetKeyValuesActual(new KeyValuesActualData
+			{
+				Id = mEditKeyValue.Id, Display = e.NewDisplayValue, Value = e.NewValue, Unit = mEditKeyValue.UnitId,
+				Precision = mEditKeyValue.Precision, ReadOnly = mCurrentSetPointReadOnly, ValueDataType = mSetPointDataType
+			});
+			mParent.ParentActivity.PopBackStack();
 		}
 
 		void KeyValuesController_OnSaveKeyValuesActual(object sender, KeyValuesActualEventArgs e)
