@@ -83,7 +83,7 @@ namespace VELSANIA.Tests
             Disconnect();
             Assert.Null(new MockDataManager().Initialize(Path.Combine(AppContext.BaseDirectory, "Assets"), "reset"));
             Machine.Connect("demo", "demo", "any");
-            Assert.True(WaitFor(() => Machine.State.Name == SystemCoreState.CsConnectedOnline), "state: " + Machine.State.Name);
+            Assert.True(WaitFor(() => Machine.State.Name == SystemCoreState.CsConnectedOnline && CoreManager.Instance.TaskScheduler.Tasks != null), "state: " + Machine.State.Name);
         }
     }
 
