@@ -61,21 +61,21 @@ namespace VELSANIA.Tests
                 {
                     Assert.Contains("{HistoryFragment}", screen);
                     Assert.Contains("TextView \"Demo Farm 1 - House 1\"", screen);
-                    Assert.Contains("2 series \"Eggs per day\" 100 points \"Feed per day\" 100 points", screen);
+                    Assert.Contains("4 series \"Eggs per day\" 100 points \"Inside temperature\" 100 points \"Humidity\" 100 points \"Feed per day\" 100 points", screen);
 
                     screen = Run(phone, Today);
-                    Assert.Contains("PlotView #HistoryPage_PlotView \"Eggs per day, Feed per day (Day ", screen);
+                    Assert.Contains("PlotView #HistoryPage_PlotView \"Eggs per day, Inside temperature, Humidity, Feed per day (Day ", screen);
                     Assert.InRange(DaysShown(phone), 1, 1.1);
 
                     screen = Run(phone, "menu right", "tap Select History Range", "item HistoryInterval_Pager 1", "tap Last week", "tap Save_Input");
                     Assert.Contains("{HistoryFragment}", screen);
-                    Assert.Contains("PlotView #HistoryPage_PlotView \"Eggs per day, Feed per day\" 2 series", screen);
+                    Assert.Contains("PlotView #HistoryPage_PlotView \"Eggs per day, Inside temperature, Humidity, Feed per day\" 4 series", screen);
                     Assert.InRange(DaysShown(phone), 6, 7.2);
 
                     screen = Run(phone, "menu right", "tap Demo Farm 1 - House 2");
                     Assert.Contains("TextView \"Demo Farm 1 - House 2\"", screen);
                     Assert.Contains("[page 1/3]", screen);
-                    Assert.Contains("\"Eggs per day, Feed per day\" 2 series", screen);
+                    Assert.Contains("\"Eggs per day, Inside temperature, Humidity, Feed per day\" 4 series", screen);
                 }
                 finally
                 {
@@ -98,7 +98,7 @@ namespace VELSANIA.Tests
                     var plot = ShownPlot(phone);
                     var today = new HistoryController().GetCurrentBatch("Demo Farm 1.H0").DayNo;
                     var days = Assert.IsType<BatchDayAxis>(plot.Axes.Single(a => a.Position == AxisPosition.Bottom));
-                    Assert.Equal(2, plot.Series.Count);
+                    Assert.Equal(4, plot.Series.Count);
                     Assert.All(plot.Series.Cast<XYAxisSeries>(), s => Assert.Same(days, s.XAxis));
                     Assert.InRange(days.ActualMaximum - days.ActualMinimum, today, today + 3);
                     Assert.Equal(today.ToString(), days.FormatValue(DateTimeAxis.ToDouble(DateTime.Now)));

@@ -39,7 +39,7 @@ namespace VELSANIA.Tests
                     Assert.Contains("\"Broiler production\"\n          TextView #key_info_list_row_txt_description \"Feed per day,Average weight\"", screen);
 
                     screen = Run(phone, "back");
-                    Assert.Contains("3 series \"Eggs per day\" 100 points \"Average weight\" ", screen);
+                    Assert.Contains("5 series \"Eggs per day\" 100 points \"Inside temperature\" 100 points \"Humidity\" 100 points \"Average weight\" ", screen);
                 }
                 finally
                 {
