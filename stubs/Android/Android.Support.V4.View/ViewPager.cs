@@ -1,6 +1,7 @@
 // Stand-in for the Android platform (Xamarin.Android's Mono.Android and support libraries) so the app runs headless on .NET:
 // ViewPager keeps the current page and its neighbours instantiated through the adapter (populated on the next turn of
-// the main queue after the adapter is set, at once on a page change) and tells its listeners of page changes.
+// the main queue after the adapter is set, at once on a page change) and tells its listeners of page changes; an adapter
+// tells its registered DataSetObservers when its data changes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -157,7 +158,13 @@ namespace Android.Support.V4.View {
 
         public abstract int Count { get; }
         public abstract bool IsViewFromObject( Android.Views.View view, Java.Lang.Object @object );
-        public virtual void NotifyDataSetChanged() => Pager?.DataSetChanged();
+        readonly List<Android.Database.DataSetObserver> observers = new List<Android.Database.DataSetObserver>();
+
+        public virtual void NotifyDataSetChanged() {
+            Pager?.DataSetChanged();
+            observers.ToList().ForEach( o => o.OnChanged() );
+        }
+        public virtual void RegisterDataSetObserver( Android.Database.DataSetObserver observer ) => observers.Add( observer );
         public virtual Java.Lang.Object InstantiateItem( ViewGroup container, int position ) => throw new NotSupportedException( "Required method instantiateItem was not overridden" );
         public virtual void DestroyItem( ViewGroup container, int position, Java.Lang.Object @object ) => throw new NotSupportedException( "Required method destroyItem was not overridden" );
         public virtual int GetItemPosition( Java.Lang.Object @object ) => PositionUnchanged;

@@ -33,7 +33,13 @@ namespace Android {
 
 namespace Android.Animation { internal static class Placeholder { } }
 namespace Android.Annotation { internal static class Placeholder { } }
-namespace Android.Database { internal static class Placeholder { } }
+namespace Android.Database {
+    // Told by an adapter when its data changes.
+    public abstract class DataSetObserver : Java.Lang.Object {
+        public virtual void OnChanged() { }
+        public virtual void OnInvalidated() { }
+    }
+}
 namespace Android.InputMethodServices { internal static class Placeholder { } }
 namespace Android.Locations { internal static class Placeholder { } }
 namespace Android.OS.Storage { internal static class Placeholder { } }
