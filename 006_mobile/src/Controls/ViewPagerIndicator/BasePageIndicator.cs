@@ -7,7 +7,7 @@ namespace VELSANIA.UI.Common.Controls.ViewPagerIndicator
 {
     /// <summary>
     /// An indicator of a pager's pages (titles from its ITitleProvider adapter): it follows the pager's page changes and
-    /// hands them on to its own listener.
+    /// its adapter's data, and hands the page changes on to its own listener.
     /// </summary>
     public abstract class BasePageIndicator : LinearLayout, IPageIndicator
     {
@@ -36,6 +36,7 @@ namespace VELSANIA.UI.Common.Controls.ViewPagerIndicator
             Pager?.RemoveOnPageChangeListener(this);
             Pager = view;
             Pager.AddOnPageChangeListener(this);
+            Pager.Adapter.RegisterDataSetObserver(new AdapterObserver(this));
             NotifyDataSetChanged();
         }
 
@@ -64,6 +65,21 @@ namespace VELSANIA.UI.Common.Controls.ViewPagerIndicator
         {
             NotifyDataSetChanged();
             mListener?.OnPageSelected(position);
+        }
+
+        private class AdapterObserver : Android.Database.DataSetObserver
+        {
+            private readonly BasePageIndicator mIndicator;
+
+            public AdapterObserver(BasePageIndicator indicator)
+            {
+                mIndicator = indicator;
+            }
+
+            public override void OnChanged()
+            {
+                mIndicator.NotifyDataSetChanged();
+            }
         }
     }
 }
