@@ -25,6 +25,7 @@ namespace VELSANIA.Tests
 
                 screen = Run(phone, "item ClimateMain_List 1", "item ClimateDetail_List 0");
                 Assert.Contains("#action_bar_txt_title \"Temperature\"", screen);
+                Assert.Contains("TitlePageIndicator #ClimateDetail_TitleIndicator\n        TextView \"House 1\"", screen);
                 Assert.Contains("[page 0/3] ClimateDetailPageView", screen);
                 Assert.Contains("TextView #ClimateDetailRow_Name_Text \"Outside temperature\"", screen);
                 Assert.Contains("PlotView #ClimateDetail_PlotView \"Inside temperature (Day ", screen);
@@ -36,6 +37,11 @@ namespace VELSANIA.Tests
                 screen = Run(phone, "type txtValue 23.5", "tap Save_Input");
                 Assert.Contains("{ClimateDetailFragment}", screen);
                 Assert.Contains("TextView #ClimateDetailCell_Txt_Content \"23.5 °C\"", screen);
+                screen = Run(phone, "menu right", "tap Refresh");
+                Assert.Contains("TextView #ClimateDetailCell_Txt_Content \"23.5 °C\"", screen);
+
+                Assert.Contains("{HistoryIntervalFragment}", Run(phone, "menu right", "tap Select History Range"));
+                Run(phone, "back");
 
                 screen = Run(phone, "menu right", "tap Demo Farm 1 - House 3");
                 Assert.Contains("[page 2/3] ClimateDetailPageView", screen);

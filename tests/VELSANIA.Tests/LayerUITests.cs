@@ -36,5 +36,34 @@ namespace VELSANIA.Tests
             }
             TestApp.Disconnect();
         }
+
+        [Fact]
+        public void EggsPerDay_OpensItsRegistrations_WithTheirTotals_AndAnAddedRegistrationCanBeDeleted()
+        {
+            using (var phone = new Phone())
+            {
+                DemoLogin(phone);
+                var screen = Run(phone, "menu left", "tap Layer", "item LayerMain_List 0", "tap LayerDetailRow_Btn_Edit");
+                Assert.Contains("{KeyValueRegistrationListFragment}", screen);
+                Assert.Contains("#Registration_Value \"140\"", screen);
+                Assert.Contains("#Registration_Value \"17910\"", screen);
+
+                screen = Run(phone, "tap Registration_Menu_ShowInfo");
+                Assert.Contains("#RegistrationInfo_TopInfoSection \"Today\"", screen);
+                Assert.Contains("#RegistrationInfo_Key \"Collected\"\n          TextView #RegistrationInfo_Value \"1209350 eggs\"", screen);
+
+                screen = Run(phone, "back", "tap Registration_Menu_AddNew", "tap RegistrationAddEdit_Add_Btn_Registration", "dialog Rejected", "dialog OK",
+                             "type RegistrationAddEdit_Add_Txt_Value 25", "tap Registration_Menu_Save");
+                Assert.Contains("#Registration_Value \"25\"", screen);
+
+                screen = Run(phone, "item Registration_List 0");
+                Assert.Contains("#RegistrationAddEdit_Add_Lbl_EdtRegistration \"Rejected\"", screen);
+                Assert.Contains("#RegistrationAddEdit_Add_Lbl_EdtValue \"25\"", screen);
+                screen = Run(phone, "tap Registration_Menu_Save");
+                Assert.Contains("{KeyValueRegistrationListFragment}", screen);
+                Assert.DoesNotContain("\"25\"", screen);
+            }
+            TestApp.Disconnect();
+        }
     }
 }
