@@ -48,7 +48,7 @@ namespace VELSANIA.Tests
             var machine = TestApp.Machine;
             machine.Connect(mProfile.Uri, "farmer", "secret", null, false);
             Assert.True(TestApp.WaitFor(() => machine.State.Name == SystemCoreState.CsConnectedOnline), "state: " + machine.State.Name);
-            Assert.True(CoreManager.Instance.AppSettings.IsLoggedIn);
+            Assert.True(TestApp.WaitFor(() => CoreManager.Instance.AppSettings.IsLoggedIn));
 
             TestApp.Disconnect();
             Assert.False(CoreManager.Instance.AppSettings.IsLoggedIn);
