@@ -79,7 +79,7 @@ namespace Android.Widget {
 
     public class AutoCompleteTextView : EditText {
         public AutoCompleteTextView( Context context ) : base( context ) { }
-        public virtual IListAdapter Adapter { get; }
+        public virtual IListAdapter Adapter { get; set; }
         public event EventHandler<AdapterView.ItemClickEventArgs> ItemClick;
     }
 
