@@ -65,6 +65,8 @@ namespace VELSANIA.Core.ResourcesData.Controller
         ContainerGroup = Node,
         Unknown = Invalid,
         Link = Invalid + 1,
-        Url = Link
+        Url = Link,
+        // The Survey page's name of the numeric type above (a value holding true/false is edited as a Boolean)
+        Int = Numeric
     }
 }
