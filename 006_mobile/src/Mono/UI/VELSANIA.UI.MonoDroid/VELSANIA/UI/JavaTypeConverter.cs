@@ -5,7 +5,7 @@ namespace VELSANIA.UI
 	/// </summary>
 	public static class JavaTypeConverter
 	{
-		public static Java.Lang.Object ToJavaObject<T>(T value)
+		public static Java.Lang.Object ToJavaObject<T>(this T value)
 		{
 			if (value == null)
 			{

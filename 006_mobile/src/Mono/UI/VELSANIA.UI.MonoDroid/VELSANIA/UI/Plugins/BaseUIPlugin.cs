@@ -1,7 +1,9 @@
 using System;
 using Android.OS;
 using android.slidingmenu.lib;
+using Common.Helper;
 using Common.Plugins;
+using VELSANIA.Core;
 
 namespace VELSANIA.UI.Plugins
 {
@@ -88,6 +90,14 @@ namespace VELSANIA.UI.Plugins
 		/// </summary>
 		public virtual void HandleNotificationIntent(Bundle bundle)
 		{
+		}
+
+		/// <summary>
+		/// The plugin's cached data expires after the refresh rate the user set (a manual refresh rate: never).
+		/// </summary>
+		protected void UpdateCacheDuration(CacheManager cacheManager)
+		{
+			cacheManager.CacheDuration = TimeSpan.FromMilliseconds(CoreManager.Instance.AppSettings.RefreshRateInterval).TotalMinutes;
 		}
 
 		/// <summary>
