@@ -5,6 +5,7 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
+using VELSANIA.UI;
 
 namespace VELSANIA.Plugins.Survey.UI
 {

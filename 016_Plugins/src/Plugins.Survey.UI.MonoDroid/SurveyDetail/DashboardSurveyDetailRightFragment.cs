@@ -2,7 +2,6 @@ using Android.OS;
 using Android.Views;
 using android.slidingmenu.lib;
 using VELSANIA.UI;
-using VELSANIA.Plugins.Survey.UI.Resources.Layout;
 using VELSANIA.UI.Main;
 using VELSANIA.UI.Main.RightMenu;
 using System.Collections.Generic;

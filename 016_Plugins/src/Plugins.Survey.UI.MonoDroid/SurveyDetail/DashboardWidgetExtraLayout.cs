@@ -3,7 +3,6 @@ using Android.Content;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using VELSANIA.Plugins.Survey.UI.Resources.Layout;
 using VELSANIA.Plugins.Survey.Core.Model;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 using System.Linq;

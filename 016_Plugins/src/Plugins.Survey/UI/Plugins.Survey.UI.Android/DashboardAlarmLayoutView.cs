@@ -11,7 +11,6 @@ using Android.Widget;
 using android.slidingmenu.lib;
 using VELSANIA.Plugins.Alarm.Core.Controller;
 using VELSANIA.Plugins.Alarm.Core.Model;
-using VELSANIA.Plugins.Alarm.Core.Resources.Constants;
 using VELSANIA.Plugins.Alarm.Core.Resources.Strings;
 using VELSANIA.UI;
 using VELSANIA.Plugins.Alarm.UI;

@@ -9,7 +9,6 @@ namespace VELSANIA.Plugins.Survey.UI
 	using Android.Support.V4.View;
 	using Android.Views;
 	using Android.Widget;
-	using VELSANIA.Core.Logs;
 	using VELSANIA.Plugins.Alarm.Core.Controller;
 	using VELSANIA.Plugins.Common.KeyValues.Core.Controller;
 	using VELSANIA.Plugins.Common.KeyValues.Core.Model;

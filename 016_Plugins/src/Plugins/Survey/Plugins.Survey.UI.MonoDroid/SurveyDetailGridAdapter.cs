@@ -4,11 +4,9 @@ namespace VELSANIA.Plugins.Survey.UI
 	using Android.Graphics;
 	using Android.Views;
 	using Android.Widget;
-	using VELSANIA.Core.Logs;
 	using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 	using VELSANIA.Plugins.Survey.Core.Model;
 	using VELSANIA.Core.Main.Security.Controller;
-	using VELSANIA.Plugins.Common.KeyValues.Core.StringHandlers;
 	using Plugins.Survey.Core.Resources.Strings;
 	using System;
 	using System.Linq;

@@ -6,7 +6,6 @@ using Android.Content;
 
 // Project
 using Common.Helper;
-using Common.Logging;
 using Common.Plugins; 
 using VELSANIA.Core;
 using VELSANIA.Core.Resources.Strings;
@@ -19,7 +18,6 @@ using VELSANIA.Plugins.Survey.Core;
 using VELSANIA.Plugins.Survey.Core.Controller;
 using VELSANIA.Plugins.Survey.Core.Database;
 using VELSANIA.Plugins.Survey.Core.Resources.Strings;
-using VELSANIA.UI.Main.SlidingMenu;
 using VELSANIA.UI.Plugins;
 
 namespace VELSANIA.Plugins.Survey.UI

@@ -1,5 +1,4 @@
 using System;
-using Common.Logging;
 using VELSANIA.Core;
 using VELSANIA.Core.Resources.Strings;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
@@ -12,8 +11,6 @@ using VELSANIA.Plugins.Survey.Core.Model;
 using VELSANIA.Plugins.Survey.Core.Resources.Strings;
 using VELSANIA.UI;
 using VELSANIA.UI.Common.Controls;
-using VELSANIA.UI.Common.Helper;
-using VELSANIA.UI.Dialog;
 using VELSANIA.UI.Main;
 using VELSANIA.UI.Main.LeftMenu;
 // Android

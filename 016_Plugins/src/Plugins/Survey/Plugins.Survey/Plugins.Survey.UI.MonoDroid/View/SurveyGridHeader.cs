@@ -12,6 +12,7 @@ using Android.Widget;
 // Project - Plugins
 using VELSANIA.Plugins.Survey.Core.Model;
 using VELSANIA.Plugins.Survey.Core.Resources.Strings;
+using VELSANIA.UI;
 
 namespace VELSANIA.Plugins.Survey.UI
 {

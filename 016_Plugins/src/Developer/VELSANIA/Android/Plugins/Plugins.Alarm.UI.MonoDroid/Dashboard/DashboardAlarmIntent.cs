@@ -3,8 +3,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using VELSANIA.Core;
-using VELSANIA.Core.Application.Interface;
-using VELSANIA.Core.Common;
 
 namespace VELSANIA.Plugins.Survey.UI
 {

@@ -7,11 +7,8 @@ using VELSANIA.Core;
 using VELSANIA.Plugins.Survey.UI;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 using static Android.Views.View;
-using VELSANIA.Core.Application.Interface;
-using VELSANIA.Plugins.Alarm.Core.Helper;
 using VELSANIA.Plugins.Alarm.Core.Model;
 using VELSANIA.Plugins.Survey.Core.Model;
-using VELSANIA.Framework;
 using static Android.Bluetooth.BluetoothClass;
 
 namespace VELSANIA.Plugins.Survey.UI

@@ -7,12 +7,9 @@ using VELSANIA.Core;
 using VELSANIA.Plugins.Survey.UI;
 
 using static Android.Views.View;
-using VELSANIA.Core.Application.Interface;
 using VELSANIA.Plugins.Survey.Core.Model;
 using VELSANIA.Plugins.Common.KeyValues.UI;
-using VELSANIA.Plugins.Survey.Core.Helper;
 using static Android.Bluetooth.BluetoothClass;
-using VELSANIA.Framework;
 
 namespace VELSANIA.Plugins.Survey.UI
 {
@@ -21,6 +18,7 @@ namespace VELSANIA.Plugins.Survey.UI
 		Header,
 		MenuRow,
 		MenuToggleRow,
-		MenuLocationRow
+		MenuLocationRow,
+		LocationItem = MenuLocationRow
 	}
 }

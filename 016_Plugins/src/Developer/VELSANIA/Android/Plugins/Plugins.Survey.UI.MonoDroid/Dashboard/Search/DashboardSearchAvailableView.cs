@@ -7,7 +7,6 @@ using Android.Util;
 using Android.Content;
 
 using VELSANIA.Core;
-using VELSANIA.Framework;
 using VELSANIA.Plugins.Survey.UI;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
 using System.Linq;
