@@ -372,9 +372,9 @@ namespace VELSANIA.Plugins.Survey.UI
             var rowData = surveySummaryList.Adapter.GetItem(position).ToNetObject<SurveyRowData>();
 
             if(CoreManager.Instance.IsBDPigApp() || CoreManager.Instance.IsBDPoultryApp() || CoreManager.Instance.IsBDLayerApp())
-            	ParentActivity.SwitchContent(new SurveyDetailFragment(locId: rowData.LocationId), BaseSlidingActivity.EChangeFragmentType.Again);
+            	ParentActivity.SwitchContent(new SurveyDetailFragment(locationId: rowData.LocationId), BaseSlidingActivity.EChangeFragmentType.Again);
 			else
-            	ParentActivity.SwitchContent(new SurveyDetailFragment(locId: rowData.LocationId), BaseSlidingActivity.EChangeFragmentType.Again);
+            	ParentActivity.SwitchContent(new DashboardSurveyDetailFragment(locationId: rowData.LocationId), BaseSlidingActivity.EChangeFragmentType.Again);
         }
 
         public void ManualLoadSurveySummaryData()
