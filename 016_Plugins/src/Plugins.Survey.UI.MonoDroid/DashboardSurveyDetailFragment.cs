@@ -251,6 +251,17 @@ namespace VELSANIA.Plugins.Survey.UI
             mDashboardController.KeyValue = Keys.ToArray();
             mDashboardController.GetData(true);
 
+            // The views of the last time go (a refresh or a resume makes them again)
+            if (mAlarmLayout != null)
+            {
+                mAlarmLayout.CancelRequest();
+                mSubLayout.RemoveView(mAlarmLayout);
+            }
+            foreach (var widgetLayout in new[] { mWidget1Layout, mWidget2Layout, mWidget3Layout, mWidget4Layout, mWidget5Layout, mWidget6Layout })
+            {
+                widgetLayout.RemoveAllViews();
+            }
+
             mAlarmLayout = new DashboardAlarmLayoutView(this.Context, null);
             mAlarmLayout.InitAlarm(this, mInitialLocationID);
             mSubLayout.AddView(mAlarmLayout);
@@ -392,6 +403,8 @@ namespace VELSANIA.Plugins.Survey.UI
             }
             else
             {
+                // The groups shown before go (each data load shows them all)
+                RunOnUiThread(new System.Action(() => this.mExtraWidgetAddPanelLayout.RemoveAllViews()), "");
                 foreach (DashboardSurveyDetailView kvGroup in mCustomKeysGroup)
                 {
                     DashboardWidgetExtraLayoutView itemGroupView = new DashboardWidgetExtraLayoutView(this.Context, null);
