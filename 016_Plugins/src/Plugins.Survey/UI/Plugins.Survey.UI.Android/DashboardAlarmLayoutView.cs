@@ -133,6 +133,8 @@ namespace VELSANIA.Plugins.Survey.UI
 
             List<DashboardAlarmDetailView> viewAlarms = new List<DashboardAlarmDetailView>();
             int totalAlarm = activeAlarms.Count();
+            // The counter's active / all warnings and alarms
+            var counts = new object[] { activeAlarms.Count(x => x.Type == "Warning"), activeAlarms.Count(x => x.Type != "Warning"), displayAlarms.Count(x => x.Type == "Warning"), displayAlarms.Count(x => x.Type != "Warning") };
             int HasShowActiveHeader = 0;
             int HasShowAcknowledgeHeader = 0; 
             int HasShowCeasedHeader = 0;
@@ -176,7 +178,7 @@ namespace VELSANIA.Plugins.Survey.UI
                 {
                     DashboardSurveyAlarmHelper.FixResourcePath(item);
                 }
-                InitAlarmItemsView(viewAlarms, totalAlarm);
+                InitAlarmItemsView(viewAlarms, counts);
             }
             else if (activeAlarms.Count() == 1)
             {
@@ -221,12 +223,12 @@ namespace VELSANIA.Plugins.Survey.UI
             return view;
         }
 
-        void InitAlarmItemsView(List<DashboardAlarmDetailView> alarmList, int totalAlarm)
+        void InitAlarmItemsView(List<DashboardAlarmDetailView> alarmList, object[] counts)
         {
             mParent.RunOnUiThread(() =>
             {
                 mAlarmPanel.Visibility = ViewStates.Visible;
-                mActiveAlarm.Text = string.Format(mAlarmCounter, totalAlarm);
+                mActiveAlarm.Text = string.Format(mAlarmCounter, counts);
                 if (mAlarmItemAdapter == null)
                 {
                     mAlarmItemAdapter = new DashboardAlarmItemAdapter(alarmList, mLocationId, mParent);
