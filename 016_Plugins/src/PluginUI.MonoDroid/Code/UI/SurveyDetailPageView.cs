@@ -467,6 +467,23 @@ namespace VELSANIA.Plugins.Survey.UI
 			});
 		}
 		
+		public void OnSaveClicked(object sender, BaseInputFragment.SetpointEventArgs e)
+		{
+			var keyValuesController = new KeyValuesController();
+			keyValuesController.OnSaveKeyValuesActual += KeyValuesController_OnSaveKeyValuesActual;
+			keyValuesController.SetKeyValuesActual(new KeyValuesActualData
+				{
+					Id = mEditKeyValue.Id,
+					Display = e.NewDisplayValue,
+					Value = e.NewValue,
+					Unit = mEditKeyValue.UnitSymbol,
+					Precision = mEditKeyValue.Precision,
+					ReadOnly = mCurrentSetPointReadOnly,
+					ValueDataType = mSetPointDataType
+				});
+			AppState.Instance.CurrentActivity.PopBackStack();
+		}
+
 		void KeyValuesController_OnSaveKeyValuesActual(object sender, KeyValuesActualEventArgs e)
 		{
 			//DB Modified -> Reload DetailData
