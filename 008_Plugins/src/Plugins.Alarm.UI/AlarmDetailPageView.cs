@@ -18,6 +18,7 @@ using VELSANIA.Plugins.Alarm.Core.Resources.Strings;
 using Android.Support.V4.Content;
 using android.slidingmenu.lib;
 using VELSANIA.UI;
+using AlarmHelper = VELSANIA.Plugins.Survey.UI.DashboardSurveyAlarmHelper;
 
 namespace VELSANIA.Plugins.Alarm.UI
 {
@@ -407,7 +408,7 @@ namespace VELSANIA.Plugins.Alarm.UI
 						};
 
 						AppState.Instance.CurrentActivity.CreateAndShowAlert(VELSANIA.Core.Resources.Strings.Strings.App_Dialog_Confirmation, 
-						                                                     AlarmStrings.AlarmDetail_AcknowledgeAlarmConfirm_Message, 
+						                                                     string.Format(AlarmStrings.AlarmDetail_AcknowledgeAlarmConfirm_Message, Alarm.DisplayName), 
 						                                                     VELSANIA.Core.Resources.Strings.Strings.App_Dialog_Yes, 
 						                                                     handlerPositiveButton, 
 						                                                     VELSANIA.Core.Resources.Strings.Strings.App_Dialog_No, handlerNegativeButton, null, null);
@@ -486,9 +487,9 @@ namespace VELSANIA.Plugins.Alarm.UI
 			{
 				switch (e.State)
 				{
-					case Common.Data.ResultState.Succeed:
+					case global::Common.Data.ResultState.Succeed:
+						AlarmHelper.FixResourcePath(e.Alarm);
 						Alarm = e.Alarm;
-						AlarmHelper.FixResourcePath(Alarm);
 
 						if (AlarmAcknowledged != null)
 						{
@@ -497,7 +498,7 @@ namespace VELSANIA.Plugins.Alarm.UI
 
 						break;
 
-					case Common.Data.ResultState.Failed:
+					case global::Common.Data.ResultState.Failed:
 						Post(() =>
 							{
 								AlarmErrorHelper errorHelper = new AlarmErrorHelper();

@@ -4,6 +4,7 @@ using System.Linq;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
+using VELSANIA.UI;
 using VELSANIA.UI.Main;
 using ServiceAccessUIPlugin = VELSANIA.Plugins.ServiceAccess.UI.ServiceAccessUIPlugin;
 using Controller = VELSANIA.Plugins.ServiceAccess.Core.Controller;
@@ -116,9 +117,9 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
             if (mController == null)
             {
                 mController = new ServiceAccessMainController();
-                mController.OnControllersData += HandleOnControllersData;
-                mController.OnControllersDataLoading += HandleOnControllersDataLoading;
             }
+            mController.OnControllersData += HandleOnControllersData;
+            mController.OnControllersDataLoading += HandleOnControllersDataLoading;
             RunOnUiThread(() =>
             {
                 if (IsResumed && mListView != null)
@@ -245,7 +246,6 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
             {
                 mController.OnControllersData -= HandleOnControllersData;
                 mController.OnControllersDataLoading -= HandleOnControllersDataLoading;
-                mController = null;
             }
         }
 
