@@ -31,6 +31,15 @@ namespace VELSANIA.Tests
             new HistoryController().RemoveAllLocalKeyInfo();
         }
 
+        /// <summary>
+        /// Logs in to the demo farm and opens the History screen from the left menu.
+        /// </summary>
+        internal static string OpenHistory(Phone phone)
+        {
+            DemoLogin(phone);
+            return Run(phone, "menu left", "tap Trending");
+        }
+
         static PlotModel ShownPlot(Phone phone)
         {
             return phone.Activity.FindViewById<PlotView>(Resource.Id.HistoryPage_PlotView).Model;
@@ -47,7 +56,7 @@ namespace VELSANIA.Tests
         {
             using (var phone = new Phone())
             {
-                var screen = DemoLogin(phone);
+                var screen = OpenHistory(phone);
                 try
                 {
                     Assert.Contains("{HistoryFragment}", screen);
@@ -81,7 +90,7 @@ namespace VELSANIA.Tests
         {
             using (var phone = new Phone())
             {
-                DemoLogin(phone);
+                OpenHistory(phone);
                 try
                 {
                     Run(phone, "menu right", "tap Select History Range", "item HistoryInterval_Pager 0", "tap history_interval_batch_entirebatch", "tap Save_Input");

@@ -37,6 +37,8 @@ namespace VELSANIA.Core.States.Wp
 
 		internal override void Enter (BaseCoreState oldState)
 		{
+			// The plugins' tasks start once the machine is online (their first run checks it), before the state change is told
+			Machine.TaskScheduler.Bind(CoreManager.Instance.GetPluginsNameSpace());
 			Machine.Connection.OnConnectionNotify += HandleOnConnectionNotify;
 		}
 
