@@ -11,7 +11,6 @@ using VELSANIA.Plugins.Alarm.Core.Model;
 
 namespace VELSANIA.Plugins.Survey.UI
 {
-#if SURVEY_UI
     public class DashboardAlarmItemAdapter : RecyclerView.Adapter
     {
         List<DashboardAlarmDetailView> mItems;
@@ -82,7 +81,6 @@ namespace VELSANIA.Plugins.Survey.UI
         }
 
     }
-#endif
 
     public static class DashboardSurveyAlarmHelper
     {
