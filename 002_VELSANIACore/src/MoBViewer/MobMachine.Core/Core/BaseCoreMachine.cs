@@ -50,7 +50,11 @@ namespace VELSANIA.Core
 		{
 			get
 			{
-				return mState;
+				// A state is read once it has been entered (its Enter binds the plugins' tasks)
+				lock(this)
+				{
+					return mState;
+				}
 			}
 
 			set
