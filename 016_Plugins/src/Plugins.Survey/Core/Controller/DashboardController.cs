@@ -84,7 +84,10 @@ namespace VELSANIA.Plugins.Survey.Core.Controller
                             KeyInfoCategory = keyInfo.Category,
                             KeyInfoName = keyInfo.Name,
                             Value = keyValue.Value,
-                            PreviousValue = keyValue.PreviousValue
+                            PreviousValue = keyValue.PreviousValue,
+                            Guid = keyValue.Guid,
+                            DisplayName = keyInfo.DisplayName,
+                            HasRegistrations = keyValue.HasRegistrations
                         });
                 }
             }

@@ -8,5 +8,8 @@ namespace VELSANIA.Plugins.Survey.Core.Model
         public string KeyInfoName { get; set; }
         public string Value { get; set; }
         public string PreviousValue { get; set; }
+        public string Guid { get; set; }
+        public string DisplayName { get; set; }
+        public bool HasRegistrations { get; set; }
     }
 }

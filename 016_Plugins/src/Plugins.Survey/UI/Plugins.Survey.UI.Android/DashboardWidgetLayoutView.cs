@@ -6,6 +6,8 @@ using Android.Util;
 using VELSANIA.Plugins.Survey.Core.Model;
 using Android.Graphics;
 using System.Globalization;
+using android.slidingmenu.lib;
+using VELSANIA.Plugins.Common.KeyValues.UI;
 
 namespace VELSANIA.Plugins.Survey.UI
 {
@@ -177,6 +179,13 @@ namespace VELSANIA.Plugins.Survey.UI
                 case MotionEventActions.Cancel:
                     this.mParent.ExtraWidgetClosing();
                     break;
+            }
+            // A tap on a value with registrations shows them (the dashboard's registration summary)
+            if (e.Action == MotionEventActions.Up && mKeyValueDateSet != null && mKeyValueDateSet.HasRegistrations)
+            {
+                var fragment = new DashboardKvRegSummaryFragment();
+                fragment.Initialize(mKeyValueDateSet.Guid, mKeyValueDateSet.DisplayName, mKeyValueDateSet.Value);
+                ((BaseSlidingActivity)mParent.ParentActivity).SwitchContent(fragment, BaseSlidingActivity.EChangeFragmentType.RightToLeft);
             }
             return true;
         }
