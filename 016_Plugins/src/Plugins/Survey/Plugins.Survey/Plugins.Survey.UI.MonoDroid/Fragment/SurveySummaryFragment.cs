@@ -1,5 +1,4 @@
 using System;
-using Common.Logging;
 using VELSANIA.Core;
 using VELSANIA.Core.Resources.Strings;
 using VELSANIA.Plugins.Common.KeyValues.Core.Model;
@@ -12,8 +11,6 @@ using VELSANIA.Plugins.Survey.Core.Model;
 using VELSANIA.Plugins.Survey.Core.Resources.Strings;
 using VELSANIA.UI;
 using VELSANIA.UI.Common.Controls;
-using VELSANIA.UI.Common.Helper;
-using VELSANIA.UI.Dialog;
 using VELSANIA.UI.Main;
 using VELSANIA.UI.Main.LeftMenu;
 // Android
@@ -375,9 +372,9 @@ namespace VELSANIA.Plugins.Survey.UI
             var rowData = surveySummaryList.Adapter.GetItem(position).ToNetObject<SurveyRowData>();
 
             if(CoreManager.Instance.IsBDPigApp() || CoreManager.Instance.IsBDPoultryApp() || CoreManager.Instance.IsBDLayerApp())
-            	ParentActivity.SwitchContent(new SurveyDetailFragment(locId: rowData.LocationId), BaseSlidingActivity.EChangeFragmentType.Again);
+            	ParentActivity.SwitchContent(new SurveyDetailFragment(locationId: rowData.LocationId), BaseSlidingActivity.EChangeFragmentType.Again);
 			else
-            	ParentActivity.SwitchContent(new SurveyDetailFragment(locId: rowData.LocationId), BaseSlidingActivity.EChangeFragmentType.Again);
+            	ParentActivity.SwitchContent(new DashboardSurveyDetailFragment(locationId: rowData.LocationId), BaseSlidingActivity.EChangeFragmentType.Again);
         }
 
         public void ManualLoadSurveySummaryData()
