@@ -42,6 +42,27 @@ namespace VELSANIA.Tests
         }
 
         [Fact]
+        public void SortValues_MovesADraggedColumn_AndTheSummaryKeepsTheOrder()
+        {
+            using (var phone = new Phone())
+            {
+                OpenSummary(phone);
+                try
+                {
+                    var screen = Run(phone, "menu right", "tap Sort values", "drag KeyInfoReorder_ListView 0 2");
+                    Assert.Contains("[2] LinearLayout\n          TextView #KeyInfoReorderListRow_Txt_Name \"Birds alive\"", screen);
+
+                    screen = Run(phone, "back", "tap Survey");
+                    Assert.Matches("\"Average weight\"\n.*\"Mortality\"\n.*\"Birds alive\"", screen);
+                }
+                finally
+                {
+                    new SurveyController().Summary.RemoveAllLocalKeyInfo();
+                }
+            }
+        }
+
+        [Fact]
         public void DashboardSearch_AddsAWidgetGroupToTheDashboard()
         {
             using (var phone = new Phone())
