@@ -87,8 +87,9 @@ namespace VELSANIA.Tests
                 screen = Run(phone, "tap login_txt_server", "tap profile_selector_btn_delete", "dialog Yes");
                 Assert.DoesNotContain("Home barn", screen);
                 Assert.Contains("\"farm.example\" [ ]", screen);
-                screen = Run(phone, "back");
-                Assert.Contains("#login_txt_server \"No server selected\"", screen);
+                Assert.Null(profiles.GetSelectedProfile());
+                screen = Run(phone, "tap farm.example", "back");
+                Assert.Contains("#login_txt_server \"farm.example\"", screen);
             }
         }
 

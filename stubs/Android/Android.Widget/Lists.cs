@@ -85,6 +85,7 @@ namespace Android.Widget {
                     now.Changed += RequestLayout;
                 }
                 checkedItems.Clear();
+                rowTypes.Clear(); // as Android, a new adapter gets no rows of the old one to recycle
                 RequestLayout();
             }
         }
@@ -109,7 +110,7 @@ namespace Android.Widget {
             rowTypes.Clear();
             for( int i = 0; i < (adapter?.Count ?? 0); i++ ) {
                 int type = adapter.GetItemViewType( i );
-                var convert = i < old.Count && oldTypes[i] == type ? old[i] : null;
+                var convert = i < oldTypes.Count && oldTypes[i] == type ? old[i] : null;
                 AddView( adapter.GetView( i, convert, this ), -1, null );
                 rowTypes.Add( type );
             }
