@@ -16,3 +16,6 @@ while( (line = Console.ReadLine()) != null ) {
         break;
     }
 }
+// As a phone that is turned off: the app's process ends with the phone, whatever threads it still has.
+phone.Dispose();
+Environment.Exit( 0 );
