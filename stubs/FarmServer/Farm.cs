@@ -1,5 +1,5 @@
-// Stand-in for the VELSANIA farm server: its farm (farm.json: a farm with three houses, their key values, alarms,
-// batches, cameras and controllers) and the answers of its Web Access API, in the shapes the app's parsers read.
+// Stand-in for the VELSANIA farm server: its farm (farm.json: a farm with three houses, key infos, registrations, alarms and controllers;
+// each house's key values, history, batch and camera are made here) and the answers of its Web Access API, in the shapes the app's parsers read.
 // What PUT, POST and DELETE send is kept, so a later GET shows it.
 using System;
 using System.Collections.Generic;

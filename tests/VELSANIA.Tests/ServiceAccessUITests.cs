@@ -60,7 +60,7 @@ namespace VELSANIA.Tests
         }
 
         [Fact]
-        public void FarmServer_TouchAndActivate_ReachTheController()
+        public void FarmServer_TouchAndActivate_ReachTheController_AndTheWebRemoteOpensItsAddress()
         {
             using (var server = ServerLoginTests.StartServer(out string uri))
             {
@@ -73,6 +73,10 @@ namespace VELSANIA.Tests
 
                     Assert.Contains("ImageButton \"Deactivate Service Access\"", screen);
                     Assert.DoesNotContain("== AlertDialog", screen);
+
+                    Assert.Contains("\"Enter Password\"", Run(phone, "back", "item ServiceAccess_List 5"));
+                    screen = Run(phone, "type ServiceAccessRemote_txt_password secret", "dialog OK");
+                    Assert.Contains("WebView #ServiceAccessRemote_WebView \"" + uri + "/sa/controllers/ctrl2\"", screen);
                 }
                 var http = new HttpClient();
                 http.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", System.Convert.ToBase64String(Encoding.UTF8.GetBytes("farmer:secret")));
