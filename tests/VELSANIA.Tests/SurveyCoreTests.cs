@@ -134,6 +134,18 @@ namespace VELSANIA.Tests
         }
 
         [Fact]
+        public void ASummaryLoadEndingAfterALogout_ShowsTheCachedRowsWithoutAlarms()
+        {
+            Select(mSurvey.Summary, Weight);
+            GetData(mSurvey.Summary, true);
+            TestApp.Disconnect();
+
+            var rows = GetData(mSurvey.Summary, false).VisibleRows.ToList();
+
+            Assert.Equal(new[] { false, false, false }, rows.Select(r => r.HasAlarm));
+        }
+
+        [Fact]
         public void Dashboard_ShowsTheFixedWidgetsAndTheHeaderValue_AndTheWidgetsAddedBySearch()
         {
             var dashboard = new DashboardController { LocationId = "Demo Farm 1.H1", KeyValue = new[] { "BirdsAliveAsHatched" } };
