@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using VELSANIA.Core;
 using VELSANIA.Core.DataProvider;
 using VELSANIA.Core.Main.Session.Model;
+using VELSANIA.Core.Main.TaskScheduler;
 using VELSANIA.Core.States;
 using Xunit;
 
@@ -14,13 +16,41 @@ namespace VELSANIA.Tests
     {
         readonly ICoreMachine mMachine = TestApp.Machine;
 
+        // As the app's scheduler, whose Unbind (at a logout) waits for its thread, while a task reads the machine's state
+        class SchedulerWhoseThreadReadsTheState : ITaskScheduler
+        {
+            readonly ICoreMachine mMachine;
+            readonly ITaskScheduler mScheduler;
+            public SystemCoreState? SeenOnUnbind;
+
+            public SchedulerWhoseThreadReadsTheState(ICoreMachine machine)
+            {
+                mMachine = machine;
+                mScheduler = machine.TaskScheduler;
+                machine.GetType().GetProperty("TaskScheduler").SetValue(machine, this);
+            }
+
+            public Dictionary<string, ITask> Tasks => mScheduler.Tasks;
+            public void Bind(string nameSpace) => mScheduler.Bind(nameSpace);
+            public void ResetExpiry() => mScheduler.ResetExpiry();
+
+            public void Unbind()
+            {
+                var task = new Thread(() => SeenOnUnbind = mMachine.State.Name);
+                task.Start();
+                task.Join(5000);
+                mScheduler.Unbind();
+                mMachine.GetType().GetProperty("TaskScheduler").SetValue(mMachine, mScheduler);
+            }
+        }
+
         public MachineTests()
         {
             TestApp.Disconnect();
         }
 
         [Fact]
-        public void DemoLogin_LoadsTheFarm_StartsThePlugins_AndDisconnectReturnsToIdle()
+        public void DemoLogin_LoadsTheFarm_StartsThePlugins_AndDisconnectReturnsToIdle_WhileTheTaskThreadReadsTheState()
         {
             TestApp.ConnectToDemoFarm();
 
@@ -32,7 +62,9 @@ namespace VELSANIA.Tests
             Assert.Equal("Demo Farm", CoreManager.Instance.ServerSettings.ServerName);
             Assert.NotNull(CoreManager.Instance.PluginHost);
 
+            var scheduler = new SchedulerWhoseThreadReadsTheState(mMachine);
             TestApp.Disconnect();
+            Assert.Equal(SystemCoreState.CsDisconnecting, scheduler.SeenOnUnbind);
             Assert.Null(CoreManager.Instance.PluginHost);
             Assert.Null(mMachine.Connection);
         }

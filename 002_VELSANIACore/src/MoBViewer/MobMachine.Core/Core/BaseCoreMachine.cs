@@ -26,7 +26,7 @@ namespace VELSANIA.Core
 
 		#region Fields
 
-		BaseCoreState mState;
+		BaseCoreState mState, mEnteredState;
 		#endregion
 
 		#region Properties
@@ -50,11 +50,9 @@ namespace VELSANIA.Core
 		{
 			get
 			{
-				// A state is read once it has been entered (its Enter binds the plugins' tasks)
-				lock(this)
-				{
-					return mState;
-				}
+				// Another thread reads a state once it has been entered (its Enter binds the plugins' tasks), without waiting
+				// for the change: a logout's waits for the task thread, whose tasks read the state
+				return System.Threading.Monitor.IsEntered(this) ? mState : mEnteredState;
 			}
 
 			set
@@ -76,6 +74,7 @@ namespace VELSANIA.Core
 							D.LogD("Entering state: {0}", newState.Name);
 
 							mState.Enter(oldState);
+							mEnteredState = mState;
 
 							if (mState.Name == SystemCoreState.CsConnectedOnline)
 							{
@@ -127,7 +126,7 @@ namespace VELSANIA.Core
 
 		public BaseCoreMachine()
 		{
-			mState = new NullState(this);
+			mState = mEnteredState = new NullState(this);
 		}
 		
 		protected virtual void OnStateChanged(CoreStateChangedEventArgs e)
