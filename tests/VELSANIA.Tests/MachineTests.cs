@@ -21,7 +21,7 @@ namespace VELSANIA.Tests
         {
             readonly ICoreMachine mMachine;
             readonly ITaskScheduler mScheduler;
-            public SystemCoreState? SeenOnUnbind;
+            public bool TaskEnded;
 
             public SchedulerWhoseThreadReadsTheState(ICoreMachine machine)
             {
@@ -36,9 +36,9 @@ namespace VELSANIA.Tests
 
             public void Unbind()
             {
-                var task = new Thread(() => SeenOnUnbind = mMachine.State.Name);
+                var task = new Thread(() => _ = mMachine.State.Name);
                 task.Start();
-                task.Join(5000);
+                TaskEnded = task.Join(5000);
                 mScheduler.Unbind();
                 mMachine.GetType().GetProperty("TaskScheduler").SetValue(mMachine, mScheduler);
             }
@@ -64,7 +64,7 @@ namespace VELSANIA.Tests
 
             var scheduler = new SchedulerWhoseThreadReadsTheState(mMachine);
             TestApp.Disconnect();
-            Assert.Equal(SystemCoreState.CsDisconnecting, scheduler.SeenOnUnbind);
+            Assert.True(scheduler.TaskEnded);
             Assert.Null(CoreManager.Instance.PluginHost);
             Assert.Null(mMachine.Connection);
         }

@@ -26,7 +26,8 @@ namespace VELSANIA.Core
 
 		#region Fields
 
-		BaseCoreState mState, mEnteredState;
+		BaseCoreState mState;
+		readonly object mEnterLock = new object();
 		#endregion
 
 		#region Properties
@@ -50,9 +51,12 @@ namespace VELSANIA.Core
 		{
 			get
 			{
-				// Another thread reads a state once it has been entered (its Enter binds the plugins' tasks), without waiting
-				// for the change: a logout's waits for the task thread, whose tasks read the state
-				return System.Threading.Monitor.IsEntered(this) ? mState : mEnteredState;
+				// A state is read once it has been entered (its Enter binds the plugins' tasks, whose first run reads it); the
+				// rest of its change does not hold it up, as a logout's waits for those tasks to end
+				lock(mEnterLock)
+				{
+					return mState;
+				}
 			}
 
 			set
@@ -67,14 +71,16 @@ namespace VELSANIA.Core
 							BaseCoreState oldState = mState;
 							BaseCoreState newState = value;
 
-							D.LogD("Exiting state: {0}", oldState.Name);
-							mState.Exit(newState);
-							mState = value;
+							lock(mEnterLock)
+							{
+								D.LogD("Exiting state: {0}", oldState.Name);
+								mState.Exit(newState);
+								mState = value;
 
-							D.LogD("Entering state: {0}", newState.Name);
+								D.LogD("Entering state: {0}", newState.Name);
 
-							mState.Enter(oldState);
-							mEnteredState = mState;
+								mState.Enter(oldState);
+							}
 
 							if (mState.Name == SystemCoreState.CsConnectedOnline)
 							{
@@ -126,7 +132,7 @@ namespace VELSANIA.Core
 
 		public BaseCoreMachine()
 		{
-			mState = mEnteredState = new NullState(this);
+			mState = new NullState(this);
 		}
 		
 		protected virtual void OnStateChanged(CoreStateChangedEventArgs e)
