@@ -58,7 +58,7 @@ namespace VELSANIA.Plugins.Survey.Core.Controller
         protected override void AddCommands(BackgroundThreadRequestParam param, List<LocalKeyInfosView> keyInfos)
         {
             // The grid shows which locations have alarms, and the camera cells link to the location's cameras
-            if (mIsSummary && CoreManager.Instance.PluginHost != null && CoreManager.Instance.PluginHost.IsSupportedPlugin(AppPlugin.ALARM_CORE))
+            if (mIsSummary && CoreManager.Instance.PluginHost?.IsSupportedPlugin(AppPlugin.ALARM_CORE) == true)
             {
                 param.AddCommand(RefreshType.Force, "GetActiveAlarmsCommand", new GetActiveAlarmsCommand());
             }
@@ -104,7 +104,7 @@ namespace VELSANIA.Plugins.Survey.Core.Controller
             var dbAccess = CoreManager.Instance.ServerDb.DbAccess;
             var keyValues = dbAccess.GetAllItems<SurveyKeyValuesCacheTable>();
             var cameras = dbAccess.GetAllItems<CamerasCacheTable>();
-            var alarmLocations = CoreManager.Instance.PluginHost == null || !CoreManager.Instance.PluginHost.IsSupportedPlugin(AppPlugin.ALARM_CORE) ? new List<string>() :
+            var alarmLocations = CoreManager.Instance.PluginHost?.IsSupportedPlugin(AppPlugin.ALARM_CORE) != true ? new List<string>() :
                 dbAccess.GetAllItems<AlarmsCacheTable>().Where(a => !a.IsAcknowledged && !a.IsCeased).Select(a => a.Location).ToList();
 
             var columns = new List<IKeyValuesColumnData>();
