@@ -44,13 +44,19 @@ namespace Common
             {
                 int xTag = 0, yTag = 0;
 
-                if (int.TryParse(x, out xTag) && int.TryParse(y, out yTag))
+                bool xOk = int.TryParse(x, out xTag);
+                bool yOk = int.TryParse(y, out yTag);
+                if (xOk && yOk)
                 {
                     return xTag.CompareTo(yTag);
                 }
+                else if (xOk || yOk)
+                {
+                    return xOk ? -LESS_THAN : LESS_THAN;
+                }
                 else
                 {
-                    return LESS_THAN;
+                    return string.Compare(x, y);
                 }
             }
         }
@@ -61,13 +67,19 @@ namespace Common
             {
                 float xTag = 0, yTag = 0;
 
-                if (float.TryParse(x, out xTag) && float.TryParse(y, out yTag))
+                bool xOk = float.TryParse(x, out xTag);
+                bool yOk = float.TryParse(y, out yTag);
+                if (xOk && yOk)
                 {
                     return xTag.CompareTo(yTag);
                 }
+                else if (xOk || yOk)
+                {
+                    return xOk ? -LESS_THAN : LESS_THAN;
+                }
                 else
                 {
-                    return LESS_THAN;
+                    return string.Compare(x, y);
                 }
             }
         }
@@ -78,13 +90,19 @@ namespace Common
             {
                 DateTime xTag, yTag;
 
-                if (DateTime.TryParse(x, out xTag) && DateTime.TryParse(y, out yTag))
+                bool xOk = DateTime.TryParse(x, out xTag);
+                bool yOk = DateTime.TryParse(y, out yTag);
+                if (xOk && yOk)
                 {
                     return xTag.CompareTo(yTag);
                 }
+                else if (xOk || yOk)
+                {
+                    return xOk ? -LESS_THAN : LESS_THAN;
+                }
                 else
                 {
-                    return LESS_THAN;
+                    return string.Compare(x, y);
                 }
             }
         }
@@ -93,7 +111,7 @@ namespace Common
         {
             public int Compare(string x, string y)
             {
-                return x.CompareTo(y);
+                return string.Compare(x, y);
             }
         }
     }
