@@ -62,6 +62,8 @@ namespace Common.Helper
 
         public static String ParseToWebAccessFormat(this DateTime dateTime)
         {
+            if (dateTime.Kind == DateTimeKind.Utc)
+                return new DateTimeOffset(dateTime).ToString(WEB_ACCESS_DATE_TIME_FORMAT, CultureInfo.InvariantCulture);
             return dateTime.ToString(WEB_ACCESS_DATE_TIME_FORMAT, CultureInfo.InvariantCulture);
         }
 
