@@ -106,6 +106,7 @@ namespace Common.System
                 if (removeItem != null)
                 {
                     mWorkQueue.Remove(removeItem);
+                    removeItem.CancelWork();
                     return true;
                 }
             }
@@ -126,6 +127,10 @@ namespace Common.System
         {
             lock (mWorkQueue)
             {
+                foreach (var item in this.mWorkQueue)
+                {
+                    item.CancelWork();
+                }
                 mWorkQueue.Clear();
             }
 
