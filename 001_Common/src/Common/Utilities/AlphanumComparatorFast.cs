@@ -78,9 +78,7 @@ namespace Common.Helper
                 // Otherwise, if we have strings, compare them alphabetically.
                 if (char.IsDigit(space1[0]) && char.IsDigit(space2[0]))
                 {
-                    int thisNumericChunk = int.Parse(str1);
-                    int thatNumericChunk = int.Parse(str2);
-                    result = thisNumericChunk.CompareTo(thatNumericChunk);
+                    result = CompareNumeric(str1, str2);
                 }
                 else
                 {
@@ -93,6 +91,17 @@ namespace Common.Helper
                 }
             }
             return len1 - len2;
+        }
+
+        private static int CompareNumeric(string a, string b)
+        {
+            a = a.TrimEnd('\0').TrimStart('0');
+            b = b.TrimEnd('\0').TrimStart('0');
+            if (a.Length != b.Length)
+            {
+                return a.Length.CompareTo(b.Length);
+            }
+            return string.CompareOrdinal(a, b);
         }
     }
 }
