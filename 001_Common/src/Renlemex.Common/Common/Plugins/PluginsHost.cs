@@ -254,6 +254,7 @@ namespace Common.Plugins
                 }
             }
 
+            currentWizard = 0;
             foreach (var p in plugins)
             {
                 IPlugin pp = p.Value;
