@@ -268,7 +268,7 @@ namespace VELSANIA.Core.Database
 					D.LogC("SQL Connection not available.");
 					return entry;
 				}
-				entry = mSqlConnection.Table<T>().ElementAt(0);
+				entry = mSqlConnection.Table<T>().FirstOrDefault();
 			}
 			finally
 			{
@@ -394,7 +394,7 @@ namespace VELSANIA.Core.Database
 				var insert = false;
 				object pkValue = null;
 				pkValue = map.PK.GetValue(obj);
-				if (pkValue != null)
+				if (pkValue != null && !(map.HasAutoIncPK && Convert.ToInt64(pkValue) == 0))
 					insert = true;
 				if (insert)
 				{
@@ -445,7 +445,7 @@ namespace VELSANIA.Core.Database
 						if (isInsertOrReplace)
 						{
 							pkValue = map.PK.GetValue(item);
-							if (pkValue != null)
+							if (pkValue != null && !(map.HasAutoIncPK && Convert.ToInt64(pkValue) == 0))
 								insert = true;
 						}
 						if (insert)
@@ -469,6 +469,11 @@ namespace VELSANIA.Core.Database
 					}
 					mSqlConnection.Commit();
 				}
+			}
+			catch
+			{
+				mSqlConnection.Rollback();
+				throw;
 			}
 			finally
 			{
@@ -605,6 +610,11 @@ namespace VELSANIA.Core.Database
 				}
 				mSqlConnection.Commit();
 			}
+			catch
+			{
+				mSqlConnection.Rollback();
+				throw;
+			}
 			finally
 			{
 				sDbMutex.ReleaseMutex();
@@ -635,6 +645,11 @@ namespace VELSANIA.Core.Database
 				}
 				mSqlConnection.Commit();
 			}
+			catch
+			{
+				mSqlConnection.Rollback();
+				throw;
+			}
 			finally
 			{
 				sDbMutex.ReleaseMutex();
@@ -659,6 +674,11 @@ namespace VELSANIA.Core.Database
 					Execute(queryString, item.Args.ToArray());
 				}
 				mSqlConnection.Commit();
+			}
+			catch
+			{
+				mSqlConnection.Rollback();
+				throw;
 			}
 			finally
 			{
@@ -758,6 +778,11 @@ namespace VELSANIA.Core.Database
 					}
 				}
 				mSqlConnection.Commit();
+			}
+			catch
+			{
+				mSqlConnection.Rollback();
+				throw;
 			}
 			finally
 			{
