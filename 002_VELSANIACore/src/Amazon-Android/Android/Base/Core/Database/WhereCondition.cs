@@ -42,7 +42,7 @@ namespace VELSANIA.Core.Database
 		{
 			WhereClause = new List<string>();
 			Args = new List<string>();
-			string whereString = column + GetExpressionSql(exprType) + "?";
+			string whereString = column + GetExpressionSql(exprType) + "?" + GetEndingExpressionSql(exprType);
 			WhereClause.Add(whereString);
 			Args.Add(value);
 			IsAndType = true;
