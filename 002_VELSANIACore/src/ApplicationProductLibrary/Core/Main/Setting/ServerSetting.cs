@@ -129,7 +129,7 @@ public class ServerSetting : BaseSetting, IRequestRespond
     public static int GetDBVersion()
     {
         int ver = -1;
-        PropertyInfo pi = typeof(ApplicationSetting).GetProperty("DBVersion");
+        PropertyInfo pi = typeof(ServerSetting).GetProperty("DBVersion");
         D.Assert(pi != null);
         object[] listAttributes = pi.GetCustomAttributes(true);
         D.Assert(listAttributes.Length != 0 && listAttributes[0] is SettingAttribute);
