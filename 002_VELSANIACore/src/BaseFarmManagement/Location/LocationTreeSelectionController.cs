@@ -142,7 +142,8 @@ namespace VELSANIA.Core.Main.Location
 
                     for (int i = 0; i < subLocations.Count(); i++)
                     {
-                        PrepareDisplayLocations(index + 1 + i, subLocations.ElementAt(i), ref displayLocations);
+                        var subLocation = subLocations.ElementAt(i);
+                        PrepareDisplayLocations(displayLocations.FindIndex(x => x.Guid == subLocation.Guid), subLocation, ref displayLocations);
                     }
                 }
                 else if (!targetLocation.IsExpanded || 
