@@ -206,7 +206,10 @@ namespace VELSANIA.Core.ResourcesData.Controller
         public static bool CheckStringMinMax(string value, string strMin, string strMax)
         {
             int max = 0;
-            int.TryParse(strMax, out max);
+            if (!int.TryParse(strMax, out max))
+            {
+                max = int.MaxValue;
+            }
 
             int min = 0;
             int.TryParse(strMin, out min);
