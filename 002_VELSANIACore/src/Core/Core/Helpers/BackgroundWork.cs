@@ -48,7 +48,7 @@ namespace VELSANIA.Core.Helpers
                 , System.Globalization.CultureInfo.InvariantCulture, out checkValue))
             {
                 JTokenWriter jWriter = new JTokenWriter();
-                jWriter.WriteRawValue(value);
+                jWriter.WriteRawValue(checkValue.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 jRoot.Add(key, jWriter.Token);
             }
         }
