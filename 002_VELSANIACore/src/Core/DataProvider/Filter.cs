@@ -30,6 +30,7 @@ namespace VELSANIA.Core.DataProvider
 			: this()
 		{
 			Match match = Regex.Match(path, @"^\d+(/\d+)*");
+			Path = match.Value;
 			match = new Regex("\\[.*\\]").Match(path);
 			match = new Regex(":\\(.*\\)").Match(path);
 
@@ -45,6 +46,7 @@ namespace VELSANIA.Core.DataProvider
 			{
 				language = language.Substring(2);
 				language = language.Substring(0, language.Length - 1);
+				Language = language;
 			}
 		}
 	}
