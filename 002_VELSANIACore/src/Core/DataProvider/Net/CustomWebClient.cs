@@ -15,6 +15,8 @@ namespace VELSANIA.Core.DataProvider.Net
         protected override WebRequest GetWebRequest(Uri address)
         {
             var w = base.GetWebRequest(address);
+            if (w != null && ConnectionTimeout > 0)
+                w.Timeout = ConnectionTimeout;
             return w;
         }
 	}
