@@ -95,10 +95,15 @@ namespace VELSANIA.Core.Main.ChangeLog.Summary
 
         private void GetDataAction(BackgroundThreadRequestParam param)
         {
-            if(OnLoading != null)
-            {
-                OnLoading(this);
-            }
+            this.BeginInvokeOnRespondThread(
+                    () =>
+                    {
+                        if(OnLoading != null)
+                        {
+                            OnLoading(this);
+                        }
+                    }
+                );
 
             EnsureMetadataAvailable();
             EnsureSettingsAvailable();
@@ -161,7 +166,7 @@ namespace VELSANIA.Core.Main.ChangeLog.Summary
         protected bool EnsureMetadataAvailable()
         {
             int c = CoreManager.Instance.ServerDb.DbAccess.GetItemsCount<TSelectedMetadatasTable>();
-            bool changed = c <= 1;
+            bool changed = c < 1;
             if (changed)
             {
                 CoreManager.Instance.ServerDb.DbAccess.ClearTable<TSelectedMetadatasTable>();
