@@ -714,6 +714,7 @@ namespace VELSANIA.Core.ResourcesData.Model
 			NodeType = objKv.NodeType;
 			NodeParent = objKv.NodeParent;
 			ReadOnlyFlag = objKv.ReadOnlyFlag;
+			Status = objKv.Status;
 		}
 
 		//  Fake clone method. We want to populate another ObjKeyValueData instance with the same references as this one.
