@@ -272,6 +272,11 @@ namespace VELSANIA.Core.ResourcesData.Model
         {
             string sectionCaption = string.Empty;
 
+            if (!keyInfos.Any())
+            {
+                return sectionCaption;
+            }
+
             if (string.IsNullOrEmpty(kiGroup))
             {
                 sectionCaption = keyInfos.First().DisplayCategory;
