@@ -75,6 +75,8 @@ namespace VELSANIA.Core.Main.Notification
         public void UpdateIsRead(int id, bool isRead)
         {
             var notification = CoreManager.Instance.ServerDb.DbAccess.Find<NotificationsTable>(id);
+            if (notification == null)
+                return;
             notification.IsRead = isRead;
             CoreManager.Instance.ServerDb.DbAccess.Update(notification);
 
