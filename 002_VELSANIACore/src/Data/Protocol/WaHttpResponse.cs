@@ -66,9 +66,9 @@ namespace VELSANIA.Core.DataProvider.Net
         { 
             get
             {
-                if(mData == null && DataString != null)
+                if(mData == null && mDataString != null)
                 {
-                    mData = Encoding.UTF8.GetBytes(DataString);
+                    mData = Encoding.UTF8.GetBytes(mDataString);
                 }
                 return mData;
             }
