@@ -305,6 +305,10 @@ namespace VELSANIA.Core.Main.Session.Parser
                 application.Origin = item.GetTokenString("origin","");
 
                 var locations = item.SelectToken("locations") as JArray;
+                if (locations == null)
+                {
+                    continue;
+                }
                 var locationValues = locations.Values();
 
                 foreach(var location in locationValues)
