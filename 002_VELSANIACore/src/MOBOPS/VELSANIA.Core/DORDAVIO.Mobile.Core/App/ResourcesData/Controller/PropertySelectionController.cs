@@ -102,12 +102,15 @@ namespace VELSANIA.Core.ResourcesData.Controller
 
         var selectedDetailedMetadataItems = new List<TSelectedMetadataTable>();
         var sortOrder = 0;
-        selectedDetailedMetadataItems.Add(new TSelectedMetadataTable()
+        if (currentDetailedMetadata != null)
         {
-          Id = currentDetailedMetadata.Id,
-          SortOrder = sortOrder++,
-          IsSearchableColumn = currentSearchableItems.Count > 0 ? currentDetailedMetadata.IsSearchableColumn : true
-        });
+          selectedDetailedMetadataItems.Add(new TSelectedMetadataTable()
+          {
+            Id = currentDetailedMetadata.Id,
+            SortOrder = sortOrder++,
+            IsSearchableColumn = currentSearchableItems.Count > 0 ? currentDetailedMetadata.IsSearchableColumn : true
+          });
+        }
         foreach(var id in selectedMetadataIds)
         {
           var item = detailedMetadataItems.Where(p => p.Id == id).FirstOrDefault();
