@@ -103,7 +103,7 @@ namespace VELSANIA.Core.ResourcesData.Controller
       }
       else
       {
-        return string.IsNullOrEmpty(Value);
+        return this.EnumValue == null;
       }
     }
     #endregion
