@@ -20,7 +20,8 @@ namespace VELSANIA.Core.Main.Session
 		{
 			var localServerTimestamp = DateTimeOffset.UtcNow.Ticks;
 			var remoteServerTimestamp = localServerTimestamp;
-			long.TryParse(Result.Value.DataString.Replace("\"", string.Empty), out remoteServerTimestamp);
+			if (!long.TryParse(Result.Value.DataString.Replace("\"", string.Empty), out remoteServerTimestamp))
+				remoteServerTimestamp = localServerTimestamp;
 
 			CoreManager.Instance.Machine.ServerTimeDifference = remoteServerTimestamp - localServerTimestamp;
 		}
