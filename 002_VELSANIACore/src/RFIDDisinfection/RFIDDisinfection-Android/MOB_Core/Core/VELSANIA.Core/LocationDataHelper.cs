@@ -351,7 +351,7 @@ namespace VELSANIA.Core
         {
             List<LocationsCacheTable> list = new List<LocationsCacheTable>();
 
-            List<LocationsCacheTable> masterParents = mFullLocationList.Where(p => p.Type == "Farm").ToList();
+            List<LocationsCacheTable> masterParents = GetFullLocationList().Where(p => p.Type == "Farm").ToList();
             foreach (LocationsCacheTable parent in masterParents)
             {
                 list.Add(parent);
