@@ -13,7 +13,7 @@ namespace VELSANIA.Core.Main.Security.DataProvider.Entity
         {
             get
             {
-                VersionManager.VersionHolder serverVersion = CoreManager.Instance.VersionManager.GetServerPluginVersion(Plugins.ServerPluginList.ALARM);
+                VersionManager.VersionHolder serverVersion = CoreManager.Instance.VersionManager.GetServerPluginVersion(Plugins.ServerPluginList.SECURITY);
 
                 if (CoreManager.Instance.Machine.IsMock == false)
                 {
