@@ -56,12 +56,12 @@ namespace VELSANIA.Core.States.Wp
 			
 		internal override object HandleRequest(String path, String parameters, AsyncCallback callback, object userState, bool isUriWithVersion = true)
 		{
-			return Machine.Connection.Request(path, parameters, callback, userState, isUriWithVersion);
+			return Machine.Connection?.Request(path, parameters, callback, userState, isUriWithVersion);
 		}
 		
 		internal override object HandleUpload(String method, String path, String data, AsyncCallback callback, object userState)
 		{
-			return Machine.Connection.UploadObject(method, path, data, callback, userState);
+			return Machine.Connection?.UploadObject(method, path, data, callback, userState);
 		}
 		
 		internal override void HandleCancelRequest(object handler)
