@@ -87,7 +87,7 @@ namespace VELSANIA.Core.States.Wp
 				uri = uri.Substring(0, uri.LastIndexOf("/wa/"));
 			}
 			uri = uri.TrimEnd('/');
-			if (!uri.EndsWith("wa"))
+			if (!uri.EndsWith("/wa") || uri.EndsWith("://wa"))
 			{
 				uri += "/wa";
 			}
