@@ -72,6 +72,7 @@ namespace VELSANIA.Core.Database
         {
             mSQLiteDbAccess.ClearTable<ServerSettingsTable>();
             mSQLiteDbAccess.ClearTable<LocationsCacheTable>();
+            mSQLiteDbAccess.ClearTable<LocationProductionTypeTable>();
             mSQLiteDbAccess.ClearTable<ServerSupportedPluginsTable>();
             mSQLiteDbAccess.ClearTable<UnitsTable>();
             mSQLiteDbAccess.ClearTable<EnumsTable>();
@@ -80,6 +81,7 @@ namespace VELSANIA.Core.Database
             mSQLiteDbAccess.ClearTable<ChangeLogSummarySelectedMetadatasTable>();
             mSQLiteDbAccess.ClearTable<CulturesTable>();
             mSQLiteDbAccess.ClearTable<NotificationsTable>();
+            mSQLiteDbAccess.ClearTable<SecurityTable>();
             mSQLiteDbAccess.ClearTable<ApplicationsTable>();
             mSQLiteDbAccess.ClearTable<LocationsEquipmentTable>();
         }
