@@ -68,7 +68,7 @@ namespace VELSANIA.Core.ResourcesData.Parser.V2
                     var jKeyValueArray = jObjectToken.SelectToken(KeyValueJson.ROOT) as JArray;
 
                     TObject obj;
-                    foreach (var jKeyValueToken in jKeyValueArray)
+                    foreach (var jKeyValueToken in jKeyValueArray ?? new JArray())
                     {
                         var keyValue = ParseKeyValueToken<TObjKeyValue>(jKeyValueToken, id, postKeyValueParsingAction);
 
@@ -116,7 +116,7 @@ namespace VELSANIA.Core.ResourcesData.Parser.V2
 
                     foreach (var jKeyValueToken in jKeyValueArray)
                     {
-                        var keyValue = ParseKeyValueToken<TObjKeyValue>(jKeyValueToken, string.Empty, postKeyValueParsingAction);
+                        var keyValue = ParseKeyValueToken<TObjKeyValue>(jKeyValueToken, jObjectToken.GetTokenString(RichedObjectJson.ID), postKeyValueParsingAction);
 
                         list.Add(keyValue);
                     }
