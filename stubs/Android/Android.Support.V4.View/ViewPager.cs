@@ -150,7 +150,7 @@ namespace Android.Support.V4.View {
 
     public abstract class PagerAdapter : Java.Lang.Object {
         public const int PositionNone = -2;
-        internal const int PositionUnchanged = -1;
+        public const int PositionUnchanged = -1;
 
         public PagerAdapter() { }
 

@@ -86,6 +86,7 @@ namespace VELSANIA.Plugins.Climate.UI
     {
       this.mPagesData.Clear();
       this.DestroyAllItems();
+      this.mPages.Clear();
 
       NotifyDataSetChanged();
     }
@@ -170,6 +171,14 @@ namespace VELSANIA.Plugins.Climate.UI
     public override bool IsViewFromObject(View view, Java.Lang.Object obj)
     {
       return (object)view == (object)obj;
+    }
+
+    /// <summary>
+    /// Pages no longer tracked in the page map are rebuilt by the pager
+    /// </summary>
+    public override int GetItemPosition(Java.Lang.Object obj)
+    {
+      return mPages.ContainsValue(obj as ClimateDetailPageView) ? PositionUnchanged : PositionNone;
     }
 
     /// <summary>
