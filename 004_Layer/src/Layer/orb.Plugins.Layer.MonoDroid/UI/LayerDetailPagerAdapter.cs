@@ -42,6 +42,7 @@ namespace VELSANIA.Plugins.Layer.UI
 			mPagesData.Clear();
 
 			DestroyAllItems();
+			mPages.Clear();
 
 			NotifyDataSetChanged();
 		}
@@ -85,6 +86,11 @@ namespace VELSANIA.Plugins.Layer.UI
 		public override bool IsViewFromObject(Android.Views.View view, Java.Lang.Object obj)
 		{
 			return (object)view == (object)obj;
+		}
+
+		public override int GetItemPosition(Java.Lang.Object obj)
+		{
+			return mPages.ContainsValue(obj as LayerDetailPageView) ? PositionUnchanged : PositionNone;
 		}
 
 		public override int Count
