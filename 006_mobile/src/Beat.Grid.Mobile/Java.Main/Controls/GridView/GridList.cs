@@ -257,7 +257,7 @@ namespace VELSANIA.UI.Common.Controls.GridView
         private void HandleRowClick(object sender, EventArgs e)
         {
             GridListRowHolder viewHolder = ((sender as View).Tag as GridListRowHolder);
-            OnItemClicked(viewHolder.RowIndex);
+            OnItemClicked?.Invoke(viewHolder.RowIndex);
         }
 
         private class GridListRowHolder : BaseAdapterItemHolder
