@@ -81,17 +81,22 @@ namespace Android.Support.V4.View {
         public virtual void AddOnPageChangeListener( IOnPageChangeListener listener ) => listeners.Add( listener );
         public virtual void RemoveOnPageChangeListener( IOnPageChangeListener listener ) => listeners.Remove( listener );
 
+        public virtual bool IsFakeDragging { get; private set; }
+
         // A fake drag of more than half the screen turns the page; less springs back.
         public virtual bool BeginFakeDrag() {
             drag = 0;
+            IsFakeDragging = true;
             Each( l => l.OnPageScrollStateChanged( ScrollStateDragging ) );
             return true;
         }
 
         public virtual void FakeDragBy( float xOffset ) { drag += xOffset; }
 
-        public virtual void EndFakeDrag() =>
+        public virtual void EndFakeDrag() {
+            IsFakeDragging = false;
             SetCurrentItem( Math.Abs( drag ) > Resources.DisplayMetrics.WidthPixels / 2 ? current - Math.Sign( drag ) : current, true );
+        }
 
         public const int ScrollStateIdle = 0;
         public const int ScrollStateDragging = 1;

@@ -401,11 +401,12 @@ namespace VELSANIA.UI.Main.ChangeLog.Detail
 				if(IsPageRemoving)
 				{
 					mPagerAdapter.Remove(mPageToRemove);
-					mPager.EndFakeDrag();
+					bool wasFakeDragging = mPager.IsFakeDragging;
+					if (wasFakeDragging) mPager.EndFakeDrag();
 					mPager.SetCurrentItem(mPageAfterRemove, false);
 					mPagerAdapter.CurrentPage = mPageAfterRemove;
 					HandlePageSelected(mPageAfterRemove);
-					mPageChangeEvent.PageSelected += HandlePageSelected;
+					if (wasFakeDragging) mPageChangeEvent.PageSelected += HandlePageSelected;
 
 					mPageAfterRemove = -1;
 					mPageToRemove = -1;
@@ -466,8 +467,9 @@ namespace VELSANIA.UI.Main.ChangeLog.Detail
 			// Already have personal list
 			if (fragment.Obj != null && fragment.Position >= 0 && fragment.Position < mObjectList.Count)
 			{
-				mObjectList[fragment.Position] = fragment.Obj;
-				ObjectId = mObjectList[fragment.Position].Id == null ? -1 : mObjectList[fragment.Position].Id.Value;
+				var key = mObjectList.ElementAt(fragment.Position).Key;
+				mObjectList[key] = fragment.Obj;
+				ObjectId = mObjectList[key].Id == null ? -1 : mObjectList[key].Id.Value;
 			}
 
 			///////////////////////////////////////////////////////////////////////////
@@ -741,7 +743,8 @@ namespace VELSANIA.UI.Main.ChangeLog.Detail
 				ObjectList.Remove(objId);
 				if (ObjectList != null && ObjectList.Count > CurrentPage)
 				{
-					ObjectId = mObjectList[CurrentPage].Id == null ? -1 : mObjectList[CurrentPage].Id.Value;
+					var current = ObjectList.ElementAt(CurrentPage).Value;
+					ObjectId = current.Id == null ? -1 : current.Id.Value;
 				}
 
 				RemoveObjectByPage(page);
