@@ -139,6 +139,9 @@ namespace VELSANIA.UI.Main.ChangeLog.Summary
 
         private void HandleRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowInfo<Options>> e)
         {
+			if (mParent == null)
+				return;
+
 			switch (e.RowData.Value)
 			{
 				case Options.SelectKeyValues:
