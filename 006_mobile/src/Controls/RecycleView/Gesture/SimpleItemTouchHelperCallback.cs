@@ -28,6 +28,7 @@ namespace VELSANIA.UI.Common.Controls.RecycleView.Gesture
 
         public override void ClearView(RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder)
         {
+            base.ClearView(recyclerView, viewHolder);
             (viewHolder as IItemTouchHelperViewHolder)?.OnItemClear();
         }
     }
