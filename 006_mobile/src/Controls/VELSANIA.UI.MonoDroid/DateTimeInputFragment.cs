@@ -35,12 +35,12 @@ namespace VELSANIA.UI.Common.Controls
 
 			public DateTimeOffset UtcToSelectedTimeZone(DateTimeOffset dateTime)
 			{
-				return new DateTimeOffset(dateTime.UtcDateTime, mSelectedTimeZone.BaseUtcOffset);
+				return TimeZoneInfo.ConvertTime(dateTime, mSelectedTimeZone);
 			}
 
 			public DateTimeOffset SelectedTimeZoneToUtc(DateTimeOffset dateTime)
 			{
-				return new DateTimeOffset(dateTime.UtcDateTime, mSelectedTimeZone.BaseUtcOffset);
+				return dateTime.ToUniversalTime();
 			}
 		}
 
@@ -156,7 +156,7 @@ namespace VELSANIA.UI.Common.Controls
 			}
 			set
 			{
-				if (mDefaultValue != value)
+				if (!mDefaultValue.EqualsExact(value))
 				{
 					mDefaultValue = value;
 					UpdateUiDefaultValue();
@@ -172,7 +172,7 @@ namespace VELSANIA.UI.Common.Controls
 			}
 			set
 			{
-				if (mMin != value)
+				if (mMin != value || mMin?.Offset != value?.Offset)
 				{
 					mMin = value;
 					UpdateUiMin();
@@ -188,7 +188,7 @@ namespace VELSANIA.UI.Common.Controls
 			}
 			set
 			{
-				if (mMax != value)
+				if (mMax != value || mMax?.Offset != value?.Offset)
 				{
 					mMax = value;
 					UpdateUiMax();
@@ -204,7 +204,7 @@ namespace VELSANIA.UI.Common.Controls
 			}
 			set
 			{
-				if (mValue != value)
+				if (!mValue.EqualsExact(value))
 				{
 					mValue = value;
 					UpdateUiValue();
@@ -588,7 +588,7 @@ namespace VELSANIA.UI.Common.Controls
 
 		void HandleTimeEntered(object sender, TimePickerDialog.TimeSetEventArgs e)
 		{
-			Value = new DateTime(mValue.Year, mValue.Month, mValue.Day, e.HourOfDay, e.Minute, mValue.Second);
+			Value = new DateTimeOffset(mValue.Year, mValue.Month, mValue.Day, e.HourOfDay, e.Minute, mValue.Second, mValue.Offset);
 		}
 
 		private void ShowDatePickerDialog()
