@@ -287,7 +287,7 @@ namespace VELSANIA.UI.RichObject.InlineDetail
                         holder.TextTitle.Text = item.GetKeyInfo(row).DisplayName;
                         holder.TextDisplay.Text = item.GetDisplayValue(row);
                         holder.TextEdit.Text = item.GetKeyValue(row).Value;
-                        holder.TextEdit.SetFilters(new IInputFilter[] { new InputFilterLengthFilter((int)value) });
+                        holder.TextEdit.SetFilters(value > 0 ? new IInputFilter[] { new InputFilterLengthFilter((int)value) } : new IInputFilter[0]);
                         holder.TextEdit.Visibility = ViewStates.Invisible;
                         holder.ImgRight.Visibility = isReadOnly ? ViewStates.Gone : ViewStates.Visible;
                         holder.ItemView.Clickable = !isReadOnly;
