@@ -122,13 +122,14 @@ namespace VELSANIA.UI.Common.Controls.GridView2
 			row = -1;
 			int sectionIndex = 0;
 			int indexCount = 0;
+			int headerCount = NeedDisplaySection() ? 1 : 0;
 			for (int i = 0; i < mData.SectionsCount(); i++)
 			{				
 				var sectionItem = mData.Sections.ElementAt(i);
 
-				if (indexCount <= position && position < indexCount + mData.RowsCount(i))
+				if (indexCount <= position && position < indexCount + mData.RowsCount(i) + headerCount)
 				{					
-					if (position == indexCount)
+					if (headerCount == 1 && position == indexCount)
 					{
 						section = sectionIndex;
 						row = -1;
@@ -136,11 +137,11 @@ namespace VELSANIA.UI.Common.Controls.GridView2
 					else
 					{
 						section = sectionIndex; 
-						row = position - indexCount - 1;
+						row = position - indexCount - headerCount;
 					}
 					return;
 				}
-				indexCount += mData.RowsCount(i);
+				indexCount += mData.RowsCount(i) + headerCount;
 				sectionIndex++;
 			}
 		}
