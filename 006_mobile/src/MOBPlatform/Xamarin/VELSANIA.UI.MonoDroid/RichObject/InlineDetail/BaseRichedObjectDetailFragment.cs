@@ -127,18 +127,19 @@ namespace VELSANIA.UI.RichObject.InlineDetail
 
             if (!CoreManager.Instance.ServerSettings.ReadOnly && !KeyValueDataHelper.IsReadOnly(keyinfo, keyvalue))
             {
+                ErrorData showErr = null;
                 switch (valueType)
                 {
                     case ValueDataType.Double:
-                        ShowNumericV2Input(position, sectionIndex, rowIndex, keyinfo, keyvalue);
+                        showErr = ShowNumericV2Input(position, sectionIndex, rowIndex, keyinfo, keyvalue);
                         isShow = true;
                         break;
                     case ValueDataType.Date:
-                        ShowDateInput(position, sectionIndex, rowIndex, keyinfo, keyvalue);
+                        showErr = ShowDateInput(position, sectionIndex, rowIndex, keyinfo, keyvalue);
                         isShow = true;
                         break;
                     case ValueDataType.DateTime:
-                        ShowDatetimeInput(position, sectionIndex, rowIndex, keyinfo, keyvalue);
+                        showErr = ShowDatetimeInput(position, sectionIndex, rowIndex, keyinfo, keyvalue);
                         isShow = true;
                         break;
                     case ValueDataType.EnumString:
@@ -147,7 +148,7 @@ namespace VELSANIA.UI.RichObject.InlineDetail
                         break;
                     case ValueDataType.Object:
                         var simpleObjController = GetSimpleObjectController(keyvalue.TypeDescriptor);
-                        ShowObjectInput(position, sectionIndex, rowIndex, OriginId, LocationId, keyinfo, keyvalue, simpleObjController);
+                        showErr = ShowObjectInput(position, sectionIndex, rowIndex, OriginId, LocationId, keyinfo, keyvalue, simpleObjController);
                         isShow = true;
                         break;
                     case ValueDataType.OrgHistoryList:
@@ -156,6 +157,12 @@ namespace VELSANIA.UI.RichObject.InlineDetail
                     default:
                         isShow = false;
                         break;
+                }
+
+                if (showErr != null)
+                {
+                    isShow = false;
+                    errData = showErr;
                 }
 
                 if (!isShow)
@@ -209,16 +216,20 @@ namespace VELSANIA.UI.RichObject.InlineDetail
             decimal val;
             bool isValParsed = decimal.TryParse(keyvalue.Value, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out val);
             // min and max may be infinite, which decimal cannot parse
-            if (!String.IsNullOrEmpty(keyvalue.Value) && !isMinParsed && !isMaxParsed)
+            if (!isMinParsed || !isMaxParsed)
             {
                 Double oMin = 0;
-                isMinParsed = double.TryParse(keyvalue.Min, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out oMin);
-                if (isMinParsed)
+                if (!isMinParsed && double.TryParse(keyvalue.Min, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out oMin))
+                {
+                    isMinParsed = true;
                     min = new decimal(-1,-1,-1,true,0);
+                }
                 Double oMax = 0;
-                isMaxParsed = double.TryParse(keyvalue.Max, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out oMax);
-                if (isMaxParsed)
+                if (!isMaxParsed && double.TryParse(keyvalue.Max, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out oMax))
+                {
+                    isMaxParsed = true;
                     max = new decimal(-1,-1,-1,false,0);
+                }
             }
 
             if (!isMinParsed || !isMaxParsed || (!isValParsed && !String.IsNullOrEmpty(keyvalue.Value)))
