@@ -237,7 +237,7 @@ namespace VELSANIA.UI.RichObject.InlineDetail.Inputs
         {
             get
             {
-                if (Objects != null)
+                if (Objects != null && Objects.Count > 0)
                 {
                     var item = Objects.Where(x => x.IsSelected).FirstOrDefault();
                     return (item == null || item.Equals(default(KeyValuePair<string, ListItemSelectable<SimpleObjectData>>))) ? string.Empty : item.Tag.Id;
@@ -409,7 +409,7 @@ namespace VELSANIA.UI.RichObject.InlineDetail.Inputs
 
             outState.PutString(PARAMS_ORIGIN_ID, mOriginId);
             outState.PutString(PARAMS_LOCATION_ID, mLocationId);
-            outState.PutString(PARAMS_OBJECT_VALUE, mObjectValue);
+            outState.PutString(PARAMS_OBJECT_VALUE, ObjectValue);
 
             outState.PutInt(PARAMS_MIN, mMin);
             outState.PutInt(PARAMS_MAX, mMax);
@@ -656,17 +656,18 @@ namespace VELSANIA.UI.RichObject.InlineDetail.Inputs
             IsLoading = false;
 
             List<ListItemSelectable<SimpleObjectData>> source = new List<ListItemSelectable<SimpleObjectData>>();
+            string selectedValue = ObjectValue;
 
             foreach (var item in e.SimpleObjects)
             {
-                bool isSelected = item.Id == mObjectValue;
+                bool isSelected = item.Id == selectedValue;
                 source.Add(
                     new ListItemSelectable<VELSANIA.Core.ResourcesData.Model.SimpleObjectData>
                     {
                         Id = item.Id,
                         Caption = mController.GetCaption(item),
                         SubCaption = mController.GetSubCaption(item),
-                        IsPreviousSelected = isSelected,
+                        IsPreviousSelected = item.Id == mObjectValue,
                         IsSelected = isSelected,
                         Tag = item
                     }
