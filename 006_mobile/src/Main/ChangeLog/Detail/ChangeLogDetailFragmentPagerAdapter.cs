@@ -230,7 +230,11 @@ namespace VELSANIA.UI.Main.ChangeLog.Detail
                             }
                         }
                     }
-
+                    if (returnValue == null)
+                    {
+                        returnValue = NullChangeLogDetailPageFragment.NewInstance(objId, position, position == CurrentPage, CanUpdate);
+                        returnValue.FragmentsManagedDataManager = FragmentsManagedDataManager;
+                    }
                 }
                 else
                 {
