@@ -168,7 +168,7 @@ namespace VELSANIA.UI.RichObject.InlineDetail
         {
             RunOnUiThread(() =>
             {
-                if (IsResumed && mAdapter != null)
+                if (IsResumed && mAdapter != null && AdapterItems != null)
                 {
                     mAdapter.Datas.Clear();
                     mAdapter.Datas.AddRange(AdapterItems);
@@ -221,7 +221,8 @@ namespace VELSANIA.UI.RichObject.InlineDetail
         {
             var items = new List<IListItem>();
 
-            items.AddRange(DataAdapterItems);
+            if (DataAdapterItems != null)
+                items.AddRange(DataAdapterItems);
 
             AdapterItems = items;
         }
@@ -284,6 +285,7 @@ namespace VELSANIA.UI.RichObject.InlineDetail
             UpdateUiIsLoading();
             UpdateUiIsLoaded();
             UpdateUiIsDirty();
+            UpdateUiAdapterItems();
         }
 
         public override void OnPause()
