@@ -100,7 +100,7 @@ namespace VELSANIA.UI.RichObject.InlineDetail.Inputs
         {
             DateInputDialogFragment fragment = new DateInputDialogFragment();
 
-            long value = oldValue ?? DateTime.Today.ToUniversalTime().Ticks;
+            long value = oldValue ?? DateTime.Today.Ticks;
 
             Bundle args = new Bundle();
             args = AppendDialogArgument(args, titleText, positiveButtonText, negativeButtonText, null);
