@@ -139,7 +139,7 @@ namespace VELSANIA.UI.RichObject.InlineDetail.Inputs
         {
             DateTimeInputDialogFragment dialog = new DateTimeInputDialogFragment();
 
-            var value = oldValue.HasValue ? oldValue.Value : DateTime.Today.ToUniversalTime().Ticks;
+            var value = oldValue.HasValue ? oldValue.Value : DateTime.Today.Ticks;
 
 
             var args = new Bundle();
