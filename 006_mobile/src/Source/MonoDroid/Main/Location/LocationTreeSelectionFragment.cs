@@ -152,6 +152,7 @@ namespace VELSANIA.UI.Main.Location
 			// save data
 			outState.PutStringArray(BUNDLE_TAG_SUPPORTED_LOCATION, mSupportedLocationType);
 			outState.PutString(BUNDLE_TAG_SELECTED_LOCATION_ID, mSelectedLocationId);
+			outState.PutInt(ARGUMENT_LISTENERID, SavedEventListenerId);
             mDisplayLocationsSavedId = SaveManagedObject(outState, mDisplayLocations, mDisplayLocationsSavedId);
             outState.PutInt("mDisplayLocationsSavedId", mDisplayLocationsSavedId);
         }
@@ -166,6 +167,7 @@ namespace VELSANIA.UI.Main.Location
 			{
 				mSupportedLocationType = savedInstanceState.GetStringArray(BUNDLE_TAG_SUPPORTED_LOCATION);
 				mSelectedLocationId = savedInstanceState.GetString(BUNDLE_TAG_SELECTED_LOCATION_ID);
+				SavedEventListenerId = savedInstanceState.GetInt(ARGUMENT_LISTENERID);
 				// data
 				mDisplayLocationsSavedId = savedInstanceState.GetInt("mDisplayLocationsSavedId");
 				mDisplayLocations = (List<ExpandableLocationTable>)RestoreManagedData(savedInstanceState, mDisplayLocationsSavedId);
