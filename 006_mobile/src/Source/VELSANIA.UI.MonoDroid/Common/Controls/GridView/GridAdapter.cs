@@ -167,7 +167,7 @@ namespace VELSANIA.UI.Common.Controls.GridView
 
 						BaseGridAdapter<GridCellViewHolder>.CellWidth maxCellWidth;
 						var maxColumnWidth = mMaxColumnWidth.TryGetValue(column.Name, out maxCellWidth) ? maxCellWidth.Total : 0;
-						if (width > maxColumnWidth)
+						if (width > maxColumnWidth || !mMaxColumnWidth.ContainsKey(column.Name))
 						{
 							mMaxColumnWidth[column.Name] = new BaseGridAdapter<GridCellViewHolder>.CellWidth() { Image = imageWidth, ImageMargin = imageMarginWidth, Text = textWidth, TextMargin = textMarginWidth };
 							maxColumnWidth = mMaxColumnWidth[column.Name].Total;
@@ -186,6 +186,14 @@ namespace VELSANIA.UI.Common.Controls.GridView
 					}
 				}
 			});
+
+			foreach (var column in data.Columns.Values)
+			{
+				if (!mMaxColumnWidth.ContainsKey(column.Name))
+				{
+					mMaxColumnWidth[column.Name] = new BaseGridAdapter<GridCellViewHolder>.CellWidth() { Text = column.Width };
+				}
+			}
 		}
 
 		protected override void CalculateColumnHeaderWidth(GridDataSet data)
@@ -256,7 +264,7 @@ namespace VELSANIA.UI.Common.Controls.GridView
 
 						BaseGridAdapter<GridCellViewHolder>.CellWidth maxCellWidth;
 						var maxColumnWidth = mMaxColumnWidth.TryGetValue(column.Name, out maxCellWidth) ? maxCellWidth.Total : 0;
-						if (width > maxColumnWidth)
+						if (width > maxColumnWidth || !mMaxColumnWidth.ContainsKey(column.Name))
 						{
 							mMaxColumnWidth[column.Name] = new BaseGridAdapter<GridCellViewHolder>.CellWidth() { Image = imageWidth, ImageMargin = imageMarginWidth, Text = textWidth, TextMargin = textMarginWidth };
 							maxColumnWidth = mMaxColumnWidth[column.Name].Total;
