@@ -33,7 +33,7 @@ namespace VELSANIA.UI.Main.RightMenu
         #endregion
 
         public RightMenuToggleItem() : base() { }
-		public RightMenuToggleItem(string header, List<RightMenuRowToggleInfo<RowChecked>> items) : base(header, items) { }
+		public RightMenuToggleItem(string header, List<RightMenuRowToggleInfo<TValue>> items) : base(header, items) { }
 
 		public override View GetItemView(Context context, int position, int sectionIndex, int rowIndex, View convertView, ViewGroup parent)
 		{
