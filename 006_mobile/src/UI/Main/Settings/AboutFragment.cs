@@ -51,6 +51,10 @@ namespace VELSANIA.UI.Main.Settings
 
 			LinearLayout aboutLayout = holder.ItemView.FindViewById<LinearLayout>(Resource.Id.aboutLayout);
 			var copyImageView = (holder.ItemView.FindViewById<ImageView>(Resource.Id.aboutImageCopy));
+			aboutLayout.Click -= PluginsVersion_Click;
+			aboutLayout.Click -= TermsAndCondition_Click;
+			aboutLayout.Click -= PrivacyPolicy_Click;
+			aboutLayout.Click -= SystemId_Click;
 
 			if (aboutList[position].Item1.Equals(VELSANIA.Core.Resources.Strings.Strings.About_PluginsVersion_Label))
             {
@@ -116,11 +120,7 @@ namespace VELSANIA.UI.Main.Settings
 										 Bitmap.Config.Argb8888);
 					qrImageView.SetImageBitmap(updatedbitmap);
 
-					aboutLayout.Click += (sender, e) =>
-					{
-						CrossClipboard.Current.SetText(aboutList[position].Item2);
-						Toast.MakeText(Application.Context, VELSANIA.Core.Resources.Strings.Strings.About_SystemId_Copied, ToastLength.Short).Show();
-					};
+					aboutLayout.Click += SystemId_Click;
 
 				}
 			}
@@ -151,6 +151,12 @@ namespace VELSANIA.UI.Main.Settings
 			// Show policy for Privacy
 			PolicyLanguageFragment fragmentPP = PolicyLanguageFragment.NewInstance<PolicyLanguageFragment>(PolicyType.Privacy);
 			this.parentActivity.SwitchContent(fragmentPP, BaseSlidingActivity.EChangeFragmentType.RightMenu);
+		}
+
+		void SystemId_Click(object sender, System.EventArgs e)
+		{
+			CrossClipboard.Current.SetText(aboutList[aboutList.Count - 1].Item2);
+			Toast.MakeText(Application.Context, VELSANIA.Core.Resources.Strings.Strings.About_SystemId_Copied, ToastLength.Short).Show();
 		}
 
 		public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
