@@ -44,10 +44,10 @@ namespace VELSANIA.UI.Main
 		{
 			for (var i = sLastId; i < int.MaxValue; i++) {
 				int id = 0;
-				if (sLastId == int.MaxValue) {
+				if (i == int.MaxValue) {
 					id = 1;
 				} else {
-					id = (sLastId + 1);
+					id = (i + 1);
 				}
 				if (!mDictionary.ContainsKey(id)) {
 					return id;
