@@ -73,6 +73,7 @@ namespace Android.Widget {
             Focusable = true;
             Clickable = true;
         }
+        public EditText( Context context, IAttributeSet attrs ) : this( context ) { }
         public virtual void SelectAll() { }
         public virtual void SetSelection( int index ) { }
     }

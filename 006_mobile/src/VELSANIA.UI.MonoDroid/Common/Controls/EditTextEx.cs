@@ -12,7 +12,7 @@ namespace VELSANIA.UI.Common.Controls
     {
         public event EventHandler<string> KeyPreIme;
 
-        public EditTextEx(Context context, IAttributeSet attrs) : base(context)
+        public EditTextEx(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 
