@@ -652,17 +652,18 @@ namespace VELSANIA.UI.Common.Controls
         {
 
             var timeZone = TimeZoneInfo.FindSystemTimeZoneById(timeZoneId);
+            mTimeZoneManager.ChangeTimeZone(timeZoneId);
 
             mTimeZoneBtn.Text = timeZone.Id;
 
-            DefaultValue = new Tuple<DateTimeOffset, DateTimeOffset>(new DateTimeOffset(DefaultValue.Item1.Ticks, timeZone.BaseUtcOffset), new DateTimeOffset(DefaultValue.Item2.Ticks, timeZone.BaseUtcOffset));
-            Value = new Tuple<DateTimeOffset, DateTimeOffset>(new DateTimeOffset(Value.Item1.Ticks, timeZone.BaseUtcOffset), new DateTimeOffset(Value.Item2.Ticks, timeZone.BaseUtcOffset));
+            DefaultValue = new Tuple<DateTimeOffset, DateTimeOffset>(new DateTimeOffset(DefaultValue.Item1.Ticks, timeZone.GetUtcOffset(DefaultValue.Item1.DateTime)), new DateTimeOffset(DefaultValue.Item2.Ticks, timeZone.GetUtcOffset(DefaultValue.Item2.DateTime)));
+            Value = new Tuple<DateTimeOffset, DateTimeOffset>(new DateTimeOffset(Value.Item1.Ticks, timeZone.GetUtcOffset(Value.Item1.DateTime)), new DateTimeOffset(Value.Item2.Ticks, timeZone.GetUtcOffset(Value.Item2.DateTime)));
 
             if (Min.HasValue)
-                Min = new DateTimeOffset(Min.Value.Ticks, timeZone.BaseUtcOffset);
+                Min = new DateTimeOffset(Min.Value.Ticks, timeZone.GetUtcOffset(Min.Value.DateTime));
 
             if (Max.HasValue)
-                Max = new DateTimeOffset(Max.Value.Ticks, timeZone.BaseUtcOffset);
+                Max = new DateTimeOffset(Max.Value.Ticks, timeZone.GetUtcOffset(Max.Value.DateTime));
         }
 
         public override string GetNewValue()
