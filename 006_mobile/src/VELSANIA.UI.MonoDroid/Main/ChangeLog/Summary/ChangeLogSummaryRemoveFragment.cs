@@ -202,7 +202,10 @@ namespace VELSANIA.UI.Main.ChangeLog.Summary
 
             mListView.SetSelectionFromTop(ListIndex, ListTop);
 
-            mController.OnDataRemoved += HandleOnDataRemoved;
+            if (mController != null)
+            {
+                mController.OnDataRemoved += HandleOnDataRemoved;
+            }
             if (!IsLoaded)
             {
                 LoadData();
@@ -217,7 +220,10 @@ namespace VELSANIA.UI.Main.ChangeLog.Summary
         {
             base.OnPause();
 
-            mController.OnDataRemoved -= HandleOnDataRemoved;
+            if (mController != null)
+            {
+                mController.OnDataRemoved -= HandleOnDataRemoved;
+            }
         }
 
         #endregion
