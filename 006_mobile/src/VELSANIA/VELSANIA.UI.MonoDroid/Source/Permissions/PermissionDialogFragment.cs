@@ -188,7 +188,7 @@ namespace VELSANIA.UI.Permissions
 			{
 				Type = (PermissionDialogType)Arguments.GetInt(PARAMS_TYPE);
 				mRequiredPermissions = Arguments.GetStringArray(PARAMS_REQUIRED_PERMISSIONS);
-				mDescriptionTextId = Arguments.GetInt(PARAMS_DESCRIPTION_TEXT_RES_ID);
+				mDescriptionTextId = Arguments.GetInt(PARAMS_DESCRIPTION_TEXT_RES_ID, -1);
 				mDescriptionText = Arguments.GetString(PARAMS_DESCRIPTION_TEXT);
 			}
 		}
