@@ -367,7 +367,7 @@ namespace VELSANIA.UI.Common.Controls.GridView
             {
                 if (length != this.Total)
                 {
-                    this.Text += length - this.Image - this.ImageMargin - this.TextMargin;
+                    this.Text = length - this.Image - this.ImageMargin - this.TextMargin;
                 }
             }
         }
