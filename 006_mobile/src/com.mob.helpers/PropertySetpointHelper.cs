@@ -157,7 +157,7 @@ namespace VELSANIA.UI.RichObject.PropertyDetail
             {
                 var uom = numprop.Unit == null ? string.Empty : numprop.Unit.Symbol;
                 var minValue = numprop.Min.HasValue ? numprop.Min.Value : 0;
-                var maxValue = numprop.Max.HasValue ? numprop.Max.Value : 0;
+                var maxValue = numprop.Max.HasValue ? numprop.Max.Value : decimal.MaxValue;
                 var currentValue = numprop.IsEmptyValue() ? minValue : numprop.NumericValue.Value;
                 var jump = numprop.Metadata.StepPoint == 0 ? NumericDataHelper.GetSmallestPossibleStepPoint(numprop.Metadata.Precision) : numprop.Metadata.StepPoint;
                 if (currentValue < minValue)
