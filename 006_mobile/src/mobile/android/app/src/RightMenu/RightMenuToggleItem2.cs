@@ -13,7 +13,7 @@ namespace VELSANIA.UI.Main.RightMenu
 
         }
 
-        public RightMenuToggleItem2(string header, List<RightMenuRowToggleInfo<RowChecked>> items) : base(header, items)
+        public RightMenuToggleItem2(string header, List<RightMenuRowToggleInfo<TValue>> items) : base(header, items)
         {
 
         }
