@@ -114,8 +114,8 @@ namespace VELSANIA.Plugins.Alarm.UI.Services
 			{
 				NotifyConnection(mConnectionState);
 
-				var alarmTask = CoreManager.Instance.TaskScheduler.GetAlarmTask();
-				alarmTask.OnAlarmData += HandleOnAlarmData;
+				mAlarmController = CoreManager.Instance.TaskScheduler.GetAlarmTask();
+				mAlarmController.OnAlarmData += HandleOnAlarmData;
 			}
 			else
 			{
