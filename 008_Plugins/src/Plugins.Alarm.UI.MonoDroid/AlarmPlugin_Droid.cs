@@ -195,6 +195,8 @@ namespace VELSANIA.Plugins.Alarm.UI
 			catch (Exception e)
 			{
 				string msg = e.Message;
+				D.LogD("Service not started: " + msg);
+				return;
 			}
 
 			mIsServiceStarted = true;
