@@ -164,6 +164,8 @@ namespace VELSANIA.Plugins.Alarm.UI
             base.OnPause();
 
             // cancel any requests potentially running when we go into the background
+            if (IsLoading)
+                mAlarmData = null;
             mController.CancelRequests();
 
             //Unregister AlarmsSummary listeners.
