@@ -75,7 +75,7 @@ namespace VELSANIA.Plugins.Alarm.UI.Helper
         {
             var launchIntent = PendingIntent.GetActivity(mContext, NOTIFICATION_ID_ALARM, intent, PendingIntentFlags.UpdateCurrent);
 
-            var builder = new NotificationCompat.Builder(mContext);
+            var builder = new NotificationCompat.Builder(mContext, mChannelId);
             var notification = builder.SetContentIntent(launchIntent)
                     .SetSmallIcon(Resource.Drawable.ic_stat_alarm)
                     .SetWhen(mWhen)
