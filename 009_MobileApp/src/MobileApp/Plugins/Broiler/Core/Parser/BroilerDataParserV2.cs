@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using VELSANIA.Core;
 using VELSANIA.Core.DataProvider.Net;
 using VELSANIA.Core.ResourcesData.Parser.V2;
@@ -95,10 +96,10 @@ namespace VELSANIA.Plugins.Broiler.Core.Parser
             double max = double.MaxValue;
             if (!string.IsNullOrEmpty(Min) && !string.IsNullOrEmpty(Max))
             {
-                double.TryParse(Min, out min);
-                double.TryParse(Max, out max);
-                double.TryParse(MAX_FLOAT_VALUE, out valueMax);
-                double.TryParse(MIN_FLOAT_VALUE, out valueMin);
+                double.TryParse(Min, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out min);
+                double.TryParse(Max, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out max);
+                double.TryParse(MAX_FLOAT_VALUE, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out valueMax);
+                double.TryParse(MIN_FLOAT_VALUE, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out valueMin);
 
                 if (Precision == 0)
                 {
