@@ -652,7 +652,7 @@ namespace VELSANIA.Plugins.Common.KeyValues.Core.Model
         public List<string> GetPreUpgradeScript(int oldVer, int newVer)
         {
             List<string> scripts = new List<string>();
-            if (oldVer == 5)
+            if (oldVer == 1)
             {
                 scripts.Add("DROP TABLE IF EXISTS RegistrationSettingsCacheTable;");
             }
