@@ -11,6 +11,8 @@ namespace Java.Lang {
         public Class Class => new Class( GetType() );
 
         public static implicit operator Object( string value ) => value == null ? null : new Boxed( value );
+        public static implicit operator Object( int value ) => (Integer)value;
+        public static explicit operator int( Object value ) => (int)(Integer)value;
 
         internal static Object Box( object value ) => value == null ? null : value as Object ?? new Boxed( value );
     }

@@ -76,6 +76,9 @@ namespace VELSANIA.Plugins.Common.KeyValues.UI
             {
                 // otherwise create a new one
                 view = mContext.LayoutInflater.Inflate(Resource.Layout.dashboard_reg_detail_row, null);
+                view.FindViewById<ImageButton> (Resource.Id.dashboard_reg_detail_delete).Click += (object sender, EventArgs e) => {
+                    OnRegistrationDeleteActionItemClicked((int)((View)sender).Tag);
+                };
             }
 
             view.FindViewById<TextView>(Resource.Id.dashboard_reg_detail_keyvalue).Text = item.Action.ToString();
@@ -83,9 +86,7 @@ namespace VELSANIA.Plugins.Common.KeyValues.UI
             view.FindViewById<TextView>(Resource.Id.dashboard_reg_detail_value).Text = item.Value.ToString();
 
             mImage = view.FindViewById<ImageButton> (Resource.Id.dashboard_reg_detail_delete);
-			mImage.Click += (object sender, EventArgs e) => {
-                OnRegistrationDeleteActionItemClicked(position);
-            };
+			mImage.Tag = position;
             
             return view;            
         }
