@@ -355,7 +355,7 @@ namespace VELSANIA.Plugins.Common.KeyValues.UI
 
                     if (!string.IsNullOrEmpty(dateTimeString))
                     {
-                        mRegistrationDateTime = Convert.ToDateTime(dateTimeString);
+                        mRegistrationDateTime = Convert.ToDateTime(dateTimeString, CultureInfo.InvariantCulture);
                     }
                 }
 
