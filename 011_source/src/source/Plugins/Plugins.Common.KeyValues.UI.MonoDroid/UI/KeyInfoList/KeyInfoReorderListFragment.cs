@@ -130,8 +130,10 @@ namespace VELSANIA.Plugins.Common.KeyValues.UI
             mAdapter.ItemStartReorder += Adapter_ItemRowStartReorder;
             mAdapter.ItemEndReorder += Adapter_ItemRowEndReorder;
             mAdapter.ItemMoved += Adapter_ItemMoved;
-            mController.OnLocalKeyInfo += HandleOnLocalKeyInfo;
-            mController.GetLocalKeyInfo ();
+            if (mController != null) {
+                mController.OnLocalKeyInfo += HandleOnLocalKeyInfo;
+                mController.GetLocalKeyInfo ();
+            }
         }
 
         public override void OnPause() 
