@@ -49,12 +49,12 @@ namespace VELSANIA.Plugins.History.Core.Parser
 
                 if (!string.IsNullOrEmpty(minStr) && !string.IsNullOrEmpty(maxStr))
                 {
-                    double.TryParse(minStr, out min);
-                    double.TryParse(maxStr, out max);
+                    double.TryParse(minStr, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out min);
+                    double.TryParse(maxStr, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out max);
                     double maxDouble, minDouble;
 
-                    double.TryParse(MAX_FLOAT_VALUE, out maxDouble);
-                    double.TryParse(MIN_FLOAT_VALUE, out minDouble);
+                    double.TryParse(MAX_FLOAT_VALUE, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out maxDouble);
+                    double.TryParse(MIN_FLOAT_VALUE, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out minDouble);
 
                     if (actualPrecision == 0)
                     {
