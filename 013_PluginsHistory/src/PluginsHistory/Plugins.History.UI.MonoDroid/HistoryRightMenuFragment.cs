@@ -190,7 +190,7 @@ namespace VELSANIA.Plugins.History.UI
 
         private void UpdateLocations()
         {
-            if (mLocations != null)
+            if (mLocations != null && mLocationList != null)
             {
                 mLocationList.Items.Clear();
                 mLocationList.Items = CreateLocationMenu().ToList();
@@ -213,6 +213,7 @@ namespace VELSANIA.Plugins.History.UI
 
         private void HandleRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowInfo<Options>> e)
         {
+            if (mParent != null)
             switch (e.RowData.Value)
             {
                 case Options.KeyValues:
@@ -231,7 +232,8 @@ namespace VELSANIA.Plugins.History.UI
 
         private void HandleLocationRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowToggleInfo<HistoryLocation>> e)
         {
-            mParent.JumpToPage(e.RowIndex);
+            if (mParent != null)
+                mParent.JumpToPage(e.RowIndex);
 
             (VELSANIA.UI.AppState.Instance.CurrentActivity as android.slidingmenu.lib.BaseSlidingActivity).RightMenu.ShowAbove();
         }
