@@ -49,6 +49,15 @@ namespace VELSANIA.Plugins.Survey.UI
         InputMethodManager mInputMethodManager;      
         KeyInfoLevel mKeyInfoLevel;
 
+        public DashboardSearchFragment()
+        {
+            HasLeftMenu = false;
+            HasRightMenu = false;
+            HasOverflowMenu = true;
+            HasTitle = true;
+            IsContentFragment = true;
+        }
+
         public DashboardSearchFragment(string locationId)
         {
             HasLeftMenu = false;
@@ -176,6 +185,11 @@ namespace VELSANIA.Plugins.Survey.UI
             if (this.mSelectedViews != null)
             {
                 this.mSelectedViews.Clear();
+                this.RunOnUiThread(() =>
+                {
+                    this.mSearchSelectedPanel.RemoveAllViews();
+                    this.mSearchSelectedLayout.Visibility = ViewStates.Gone;
+                }, null);
             }
             else
             {
@@ -379,7 +393,10 @@ namespace VELSANIA.Plugins.Survey.UI
             var selectedView = availableViews.FirstOrDefault();
 
             //  UnChecked
-            selectedView.SetItemChecked(item.DisplayName, false);
+            if (selectedView != null)
+            {
+                selectedView.SetItemChecked(item.DisplayName, false);
+            }
         }
 
         public void AddSelectedKeyInfo(KeyInfoItem item)
