@@ -89,7 +89,7 @@ namespace VELSANIA.Plugins.Survey.UI
                 {
                     case MotionEventActions.Down:
 
-                        this.mManipulationTimer.Change(1500, -1); 
+                        this.mManipulationTimer?.Change(1500, -1); 
 
                         break;
                     case MotionEventActions.Up:
@@ -108,7 +108,7 @@ namespace VELSANIA.Plugins.Survey.UI
 
         public void OnHideCloseButton()
         {
-            this.mManipulationTimer.Change(-1, -1);
+            this.mManipulationTimer?.Change(-1, -1);
 
             mParent.RunOnUiThread(() =>
             {
@@ -162,7 +162,7 @@ namespace VELSANIA.Plugins.Survey.UI
 
             mParent.RunOnUiThread(() =>
             {
-                this.mExtraKeyvalueDisplayName.Text = keyInfo.DisplayName;
+                this.mExtraKeyvalueDisplayName.Text = keyInfo?.DisplayName;
                 this.mExtraKeyvalueValue.Text = keyValue.Value;
 
             }, null);
