@@ -72,6 +72,8 @@ namespace VELSANIA.Plugins.Survey.UI
             {
                 holder.AlarmName.SetTextSize(ComplexUnitType.Sp, 14);
                 holder.AlarmName.SetBackgroundResource(Android.Resource.Color.Transparent);
+                holder.AlarmName.SetPadding(0, 0, 0, 0);
+                holder.AlarmImage.Visibility = ViewStates.Visible;
             }
 
             holder.InitHolder(mParent, alarm);
