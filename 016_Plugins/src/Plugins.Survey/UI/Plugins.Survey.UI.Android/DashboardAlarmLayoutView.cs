@@ -171,7 +171,7 @@ namespace VELSANIA.Plugins.Survey.UI
                 iloop++;
             }
 
-            if (viewAlarms.Count() > 1)
+            if (viewAlarms.Count() > 1 && !(displayAlarms.Count() == 1 && activeAlarms.Count() == 1))
             {
                 mSingleAlarm = false;
                 foreach (var item in viewAlarms)
