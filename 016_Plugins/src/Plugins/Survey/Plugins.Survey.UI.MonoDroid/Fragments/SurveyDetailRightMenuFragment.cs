@@ -184,7 +184,7 @@ namespace VELSANIA.Plugins.Survey.UI
 
 	    private void UpdateLocations()
 	    {
-	        if (mLocations != null)
+	        if (mLocations != null && mLocationList != null)
 	        {
 	            mLocationList.Items.Clear();
 	            mLocationList.Items = CreateLocationMenu().ToList();
@@ -193,6 +193,7 @@ namespace VELSANIA.Plugins.Survey.UI
 
 	    private void HandleRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowInfo<Options>> e)
 	    {
+	        if (mParent != null)
 	        switch (e.RowData.Value)
 	        {
                 case Options.KeyValues:
@@ -213,7 +214,8 @@ namespace VELSANIA.Plugins.Survey.UI
 
 	    private void HandleLocationRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowToggleInfo<SurveyRowData>> e)
 	    {
-	        mParent.JumpToPage(e.RowIndex);
+	        if (mParent != null)
+	            mParent.JumpToPage(e.RowIndex);
             ((BaseSlidingActivity)AppState.Instance.CurrentActivity).RightMenu.ShowAbove();
 	    }
 
