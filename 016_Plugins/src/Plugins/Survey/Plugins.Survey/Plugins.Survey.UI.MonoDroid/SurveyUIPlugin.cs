@@ -122,7 +122,7 @@ namespace VELSANIA.Plugins.Survey.UI
         
         public IKeyInfoController GetKeyInfoController(object obj = null)
         {
-            switch ((KeyInfoListFragment.KeyInfoType)obj)
+            switch (obj as KeyInfoListFragment.KeyInfoType?)
             {
                 case KeyInfoListFragment.KeyInfoType.Summary:
                     return new SurveyController().Summary;
@@ -136,7 +136,7 @@ namespace VELSANIA.Plugins.Survey.UI
 
         public void UpdateRefreshFlag(object obj = null)
         {
-            switch ((KeyInfoListFragment.KeyInfoType)obj)
+            switch (obj as KeyInfoListFragment.KeyInfoType?)
             {
                 case KeyInfoListFragment.KeyInfoType.Summary:
                     SummaryCacheData.NeedRefreshFlag = true;
