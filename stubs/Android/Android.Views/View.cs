@@ -24,6 +24,7 @@ namespace Android.Views {
         public View( Context context ) { Context = context; }
 
         internal ViewGroup ParentGroup { get; set; }
+        public virtual IViewParent Parent => ParentGroup;
         // The fragment or dialog whose content this view is (for the screen print).
         internal object Owner { get; set; }
 
@@ -241,7 +242,11 @@ namespace Android.Views {
         }
     }
 
-    public abstract class ViewGroup : View {
+    public interface IViewParent : IJavaObject {
+        IViewParent Parent { get; }
+    }
+
+    public abstract class ViewGroup : View, IViewParent {
         readonly List<View> children = new List<View>();
 
         public ViewGroup( Context context ) : base( context ) { }

@@ -122,7 +122,7 @@ namespace VELSANIA.Plugins.Survey.UI
                     txt_Header.Visibility = ViewStates.Visible;
                     txt_Header.LayoutParameters.Width = width;
 
-                    AddView(layout);
+                    mKeyValuesLayout.AddView(layout);
                     mHeaders.Add(txt_Header);
                 });
         }
@@ -131,6 +131,11 @@ namespace VELSANIA.Plugins.Survey.UI
         {
             ((Activity)mContext).RunOnUiThread(() =>
                 {
+                    foreach (var header in mHeaders.Where(i => JavaTypeConverter.ToNetObject<string>(i.Tag) == name))
+                    {
+                        var cell = header.Parent as ViewGroup;
+                        (cell?.Parent as ViewGroup)?.RemoveView(cell);
+                    }
                     mHeaders.RemoveAll(i => JavaTypeConverter.ToNetObject<string>(i.Tag) == name);
                 });
         }
