@@ -22,7 +22,7 @@ namespace VELSANIA.Plugins.Survey.UI
         private int mTouchSlop;
         private float mLastMotionX;
 
-        public SurveySummaryGridAdapter Adapter { get { return mAdapter; } set { if (mAdapter != null) { mMainScrollView.OnScrollTo -= mAdapter.HandleOnScrollTo; }  mAdapter = value; if (mSurveyList != null) { mSurveyList.Adapter = value; } mMainScrollView.OnScrollTo += mAdapter.HandleOnScrollTo; } }
+        public SurveySummaryGridAdapter Adapter { get { return mAdapter; } set { if (mAdapter != null) { mMainScrollView.OnScrollTo -= mAdapter.HandleOnScrollTo; }  mAdapter = value; if (mSurveyList != null) { mSurveyList.Adapter = value; } if (mAdapter != null) { mMainScrollView.OnScrollTo += mAdapter.HandleOnScrollTo; } } }
 
         public int GetScrollX()
         {
