@@ -274,6 +274,14 @@ namespace VELSANIA.Plugins.Survey.UI {
                     }
                 }
             }
+
+            foreach (var column in data.Columns)
+            {
+                if (!mMaxColumnWidth.ContainsKey(column.Name))
+                {
+                    mMaxColumnWidth[column.Name] = new CellWidth() { Text = column.Width };
+                }
+            }
         }
 
         public override Java.Lang.Object GetItem(int position) {
