@@ -146,19 +146,19 @@ namespace VELSANIA.UI.RichObject.Detail
 			step = keyinfo.StepPoint <= decimal.Zero ? NumericDataHelper.GetSmallestPossibleStepPoint(keyvalue.Precision) : keyinfo.StepPoint;
 
 
-			if (!string.IsNullOrEmpty(keyvalue.Value) && !minvalid && !maxvalid)
+			if (!minvalid || !maxvalid)
 			{
 				double pmax = 0;
-				minvalid = Double.TryParse(keyvalue.Min, NumberStyles.Any, CultureInfo.InvariantCulture, out pmax);
-				if (minvalid)
+				if (!minvalid && Double.TryParse(keyvalue.Min, NumberStyles.Any, CultureInfo.InvariantCulture, out pmax))
 				{
+					minvalid = true;
 					min = decimal.MinValue;
 				}
 
 				double nmax = 0;
-				maxvalid = Double.TryParse(keyvalue.Max, NumberStyles.Any, CultureInfo.InvariantCulture, out nmax);
-				if (maxvalid)
+				if (!maxvalid && Double.TryParse(keyvalue.Max, NumberStyles.Any, CultureInfo.InvariantCulture, out nmax))
 				{
+					maxvalid = true;
 					max = decimal.MaxValue;
 				}
 			}
