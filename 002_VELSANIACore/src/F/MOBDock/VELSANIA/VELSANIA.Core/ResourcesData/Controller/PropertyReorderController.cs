@@ -76,12 +76,15 @@ namespace VELSANIA.Core.ResourcesData.Controller
 
                 List<TSelectedMetadataTable> newOrder = new List<TSelectedMetadataTable>();
                 int sortOrder = 0;
-                newOrder.Add(new TSelectedMetadataTable()
+                if (firstColumn != null)
                 {
-                    Id = firstColumn.Id,
-                    SortOrder = sortOrder++,
-                    IsSearchableColumn = selectedMetadataFromDb.Count > 0 ? firstColumn.IsSearchableColumn : true
-                });
+                    newOrder.Add(new TSelectedMetadataTable()
+                    {
+                        Id = firstColumn.Id,
+                        SortOrder = sortOrder++,
+                        IsSearchableColumn = selectedMetadataFromDb.Count > 0 ? firstColumn.IsSearchableColumn : true
+                    });
+                }
 
                 foreach (var metadata in selectedMetadatas)
                 {
