@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using VELSANIA.Core;
 using VELSANIA.Core.DataProvider.Net;
@@ -57,7 +58,8 @@ namespace VELSANIA.Plugins.Common.KeyValues.Core.Parser
 
                 // A range the server marks as unlimited is no range
                 double min, max;
-                if (double.TryParse(item.GetTokenString(KeyValueJson.MIN), out min) && double.TryParse(item.GetTokenString(KeyValueJson.MAX), out max))
+                if (double.TryParse(item.GetTokenString(KeyValueJson.MIN), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out min)
+                    && double.TryParse(item.GetTokenString(KeyValueJson.MAX), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out max))
                 {
                     keyValue.Min = min;
                     keyValue.Max = max;
