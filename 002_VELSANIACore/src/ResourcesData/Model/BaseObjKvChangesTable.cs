@@ -79,6 +79,7 @@ namespace VELSANIA.Core.ResourcesData.Model
             NodeType = objKv.NodeType;
             NodeParent = objKv.NodeParent;
             ReadOnlyFlag = objKv.ReadOnlyFlag;
+            Status = objKv.Status;
         }
 
         public abstract int GetTableVersion();
