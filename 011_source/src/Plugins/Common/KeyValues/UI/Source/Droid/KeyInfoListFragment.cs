@@ -150,10 +150,13 @@ namespace VELSANIA.Plugins.Common.KeyValues.UI
             // List view
             mListView = (ListView)FindViewById(Resource.Id.KeyInfo_Lv_List);
             mListView.ItemClick += HandleOnItemClick;
-            // Event
-            mController.OnKeyInfo += HandleOnKeyInfo;
-            // Action
-            mController.GetAllKeyInfo(sKeyInfoLevel, mFilterValueType[mKeyInfoType]);
+            if (mController != null)
+            {
+                // Event
+                mController.OnKeyInfo += HandleOnKeyInfo;
+                // Action
+                mController.GetAllKeyInfo(sKeyInfoLevel, mFilterValueType[mKeyInfoType]);
+            }
         }
 
         public override void ShowOverflowMenu()
@@ -191,7 +194,10 @@ namespace VELSANIA.Plugins.Common.KeyValues.UI
             {
                 mListView.ItemClick -= HandleOnItemClick;
             }
-            mController.OnKeyInfo -= HandleOnKeyInfo;
+            if (mController != null)
+            {
+                mController.OnKeyInfo -= HandleOnKeyInfo;
+            }
         }
 
         public override void OnSaveInstanceState(Bundle bundle)
