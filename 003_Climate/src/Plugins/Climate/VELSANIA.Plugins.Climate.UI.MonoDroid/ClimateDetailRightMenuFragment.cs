@@ -195,7 +195,7 @@ namespace VELSANIA.Plugins.Climate.UI
 
         private void UpdateLocations()
         {
-            if (mLocations != null)
+            if (mLocations != null && mLocationList != null)
             {
                 mLocationList.Items.Clear();
                 mLocationList.Items = CreateLocationMenu().ToList();
@@ -218,6 +218,9 @@ namespace VELSANIA.Plugins.Climate.UI
 
         private void HandleRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowInfo<Options>> e)
         {
+            if (mParent == null)
+                return;
+
             var option = e.RowData.Value;
             switch (option)
             {
@@ -235,6 +238,9 @@ namespace VELSANIA.Plugins.Climate.UI
 
         private void HandleLocationRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowToggleInfo<ClimateRowData>> e)
         {
+            if (mParent == null)
+                return;
+
             mParent.JumpToPage(e.RowIndex);
 			((BaseSlidingActivity)AppState.Instance.CurrentActivity).RightMenu.ShowAbove();
         }
