@@ -128,7 +128,7 @@ namespace VELSANIA.Plugins.Layer.UI
         #region Update 
         private void UpdateLocations()
         {
-            if (this.mLocations != null)
+            if (this.mLocations != null && this.mLocationList != null)
             {
                 this.mLocationList.Items.Clear();
                 this.mLocationList.Items = CreateLocationMenu().ToList();
@@ -151,6 +151,9 @@ namespace VELSANIA.Plugins.Layer.UI
 
         void HandleRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowInfo<Options>> e)
         {
+            if (mParent == null)
+                return;
+
             switch (e.RowData.Value)
             {
                 case Options.Refresh:
@@ -168,6 +171,9 @@ namespace VELSANIA.Plugins.Layer.UI
 
         void HandleLocationRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowToggleInfo<LayerRowData>> e)
         {
+            if (mParent == null)
+                return;
+
             mParent.JumpToPage(e.RowIndex);
             ((BaseSlidingActivity)AppState.Instance.CurrentActivity).RightMenu.ShowAbove();
         }
