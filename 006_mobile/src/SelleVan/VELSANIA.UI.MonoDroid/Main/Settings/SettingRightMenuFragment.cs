@@ -59,6 +59,9 @@ namespace VELSANIA.UI.Main.Settings
 
         void HandleOptionsClick(object sender, Common.Controls.ListItemRowClickEventArgs<RightMenuRowInfo<Options>> e)
         {
+            if (mParent == null)
+                return;
+
             Options option = e.RowData.Value;
             switch (option)
             {
