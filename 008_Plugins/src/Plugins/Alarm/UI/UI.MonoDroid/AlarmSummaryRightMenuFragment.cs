@@ -66,6 +66,9 @@ namespace VELSANIA.Plugins.Alarm.UI
 
         private void HandleRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowInfo<Options>> e)
         {
+            if (mParent == null)
+                return;
+
             switch (e.RowData.Value)
             {
                 case Options.Refresh:
