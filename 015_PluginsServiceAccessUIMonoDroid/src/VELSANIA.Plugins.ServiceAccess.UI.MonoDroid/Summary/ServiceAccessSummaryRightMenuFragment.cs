@@ -75,6 +75,9 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
 
         private void HandleRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowInfo<ServiceAccessSummaryRightMenuFragment.Options>> e)
         {
+            if (mParent == null)
+                return;
+
             var rowData = e.RowData.Value;
             if (rowData == ServiceAccessSummaryRightMenuFragment.Options.Refresh)
             {
