@@ -183,6 +183,9 @@ namespace VELSANIA.Plugins.Survey.UI
 
         private void HandleRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowInfo<Options>> e)
 	    {
+	        if (mParent == null)
+	            return;
+
 	        switch (e.RowData.Value)
 	        {
                 case Options.KeyValues:
