@@ -100,7 +100,7 @@ namespace VELSANIA.Core.DataProvider
 
 			newUri = newUri.Trim().TrimEnd(new [] { '/' });
 
-			if (!newUri.EndsWith("wa"))
+			if (!newUri.EndsWith("/wa") || newUri.EndsWith("://wa"))
 			{
 				newUri += "/wa";
 			}
