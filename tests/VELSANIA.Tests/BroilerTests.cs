@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using VELSANIA.Core;
 using VELSANIA.Plugins.Broiler.Core;
@@ -58,6 +59,18 @@ namespace VELSANIA.Tests
             var target = cells["BroilerProdCategory/TargetWeight"];
             Assert.True(target.HasMinMax && !target.ReadOnly);
             Assert.Equal(new[] { 0.5, 4 }, new[] { target.Min, target.Max });
+
+            // A phone set to German reads the server's numbers alike
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                target = GetBroilerData("Production", KeyInfoLevel.Full).BroilerTableData.VisibleRows.Last().Cells["BroilerProdCategory/TargetWeight"];
+                Assert.Equal(new[] { 0.5, 4 }, new[] { target.Min, target.Max });
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = null;
+            }
         }
 
         [Fact]

@@ -148,6 +148,7 @@ namespace VELSANIA.Tests
             Assert.IsType<EnumInputFragment>(Setpoint("Enumeration", "1", null, null, null));
             Assert.IsType<DateTimeInputFragment>(Setpoint("Datetime", "2024-05-10T08:30:00Z", "2024-05-01T00:00:00Z", "2024-05-31T00:00:00Z", null));
             Assert.Equal(30m, ((NumericInputFragment)Setpoint("Numeric", "45", "10", "30", null)).Value);
+            Assert.Equal(20m, ((NumericInputFragment)Setpoint("Numeric", "20", "10", "Infinity", null)).Value);
 
             foreach (var (type, value, min, error) in new[] {
                 ("Boolean", "on", null, ErrorType.PropertyMissingOrInvalid),
@@ -188,6 +189,7 @@ namespace VELSANIA.Tests
 
                 screen = Open(phone, () => Setpoint("Datetime", "2024-05-10T08:30:00Z", "2024-05-01T00:00:00Z", "2024-05-31T00:00:00Z", opener));
                 Assert.Contains("Button #btnDate \"5/10/2024\"", screen);
+                Assert.Contains("Button #btnTime \"10:30", Run(phone, "tap btnTimeZone", "dialog Europe/Berlin"));
                 screen = Run(phone, "tap btnDate", "dialog 2024-06-02", "dialog OK", "tap Save_Input");
                 Assert.Contains("ImageButton #Save_Input \"Save\" (disabled)", screen);
                 Assert.Contains("#txtWarning \"The value is out of the allowed range.\"", screen);
