@@ -11,7 +11,7 @@ using Xunit;
 namespace VELSANIA.Tests
 {
     /// <summary>
-    /// After the phone boots, Android hands the boot broadcast to the app's BootBroadcastReceiver (J11): a user who was
+    /// After the phone boots, Android hands the boot broadcast to the app's BootBroadcastReceiver: a user who was
     /// logged in to the farm server of the selected profile when the phone went off is logged in again.
     /// </summary>
     [Collection("app")]

@@ -15,7 +15,7 @@ using Xunit;
 namespace VELSANIA.Tests
 {
     /// <summary>
-    /// The change log (J9) through its controllers: this product's left menu has no change-log row (IsVelraRixApp is
+    /// The change log through its controllers: this product's left menu has no change-log row (IsVelraRixApp is
     /// false), so no user reaches its screens; their rules are checked where the screens call them. Each test starts
     /// from three changes of the demo farm's climate setpoints: pending, failed (unread), done.
     /// </summary>

@@ -24,7 +24,7 @@ using static VELSANIA.Tests.TestPhone;
 namespace VELSANIA.Tests
 {
     /// <summary>
-    /// The pickers and inputs the plugins open (J10), on the phone after the demo login: each opened as the app opens it
+    /// The pickers and inputs the plugins open, on the phone after the demo login: each opened as the app opens it
     /// (a setpoint through KeyValueSetPointHelper and SwitchContent, a dialog shown on the running activity with its
     /// target fragment), what a user types or picks, and what reaches the screen that opened it.
     /// </summary>

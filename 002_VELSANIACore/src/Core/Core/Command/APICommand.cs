@@ -70,7 +70,7 @@ namespace VELSANIA.Core
 
                 if (mCancelArg != null)
                 {
-                    // Wait until finished (Even if the reassemble process is performed within the time-out period, it does not become a time-out error. Issue # 29350)
+                    // Wait until finished (Even if the reassemble process is performed within the time-out period, it does not become a time-out error.)
                     // It is added to time-out because it may be exited without calling the target callback function in MockMachine, cancel, etc.
                     // Wait an extra 120 seconds beyond the response time-out just in case.
                     int timeout = 120000 + CoreManager.Instance.AppSettings.ResponseTimeOut;

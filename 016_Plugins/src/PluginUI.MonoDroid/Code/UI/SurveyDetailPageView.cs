@@ -71,7 +71,7 @@ namespace VELSANIA.Plugins.Survey.UI
 		private int mInitialPlotTop;
 		private int mDragDistance;
 		
-		private bool mIsDraggingPlot = false; // #13069035
+		private bool mIsDraggingPlot = false;
 		
 		internal event Action<int, int> PageScrollPositionChanged;
 
@@ -663,7 +663,7 @@ namespace VELSANIA.Plugins.Survey.UI
 					return false;
 				
 				case MotionEventActions.Down:
-					if(!mIsDraggingPlot) // #13069035
+					if(!mIsDraggingPlot)
 					{ 
 						mLastMotionY = mInitialMotionY = ev.GetY();					
 						mLastMotionX = ev.GetX();
@@ -695,7 +695,7 @@ namespace VELSANIA.Plugins.Survey.UI
 				   	var yDiff = y - mLastMotionY;
 				   	var yDiffAbs = Math.Abs(yDiff);
 				 
-				   	if (yDiffAbs > mTouchSlop && yDiffAbs > xDiffAbs && !mIsDraggingPlot) // #13069035
+				   	if (yDiffAbs > mTouchSlop && yDiffAbs > xDiffAbs && !mIsDraggingPlot)
 				   	{
 						D.LogD("OnInterceptTouchEvent - Move - mSelectedKeyValuePosition - " + mSelectedKeyValuePosition);
 				   		var nextItemPosition = mAdapter.GetNextHistoricalItemPosition(mSelectedKeyValuePosition);
@@ -757,7 +757,7 @@ namespace VELSANIA.Plugins.Survey.UI
 						var nextItemPosition = mAdapter.GetNextHistoricalItemPosition(mSelectedKeyValuePosition);
 				   		var prevItemPosition = mAdapter.GetPrevHistoricalItemPosition(mSelectedKeyValuePosition);
 
-						if (!mIsBeingDragged && !mIsDraggingPlot) //#13069035
+						if (!mIsBeingDragged && !mIsDraggingPlot)
 					   	{
 					   		var pointerIndex = ev.FindPointerIndex(mActivePointerId);
 					   		if (pointerIndex == INVALID_POINTER)
@@ -773,7 +773,6 @@ namespace VELSANIA.Plugins.Survey.UI
 					   		var yDiff = y2 - mLastMotionY;
 					   		var yDiffAbs = Math.Abs(yDiff);
 
-							//#13069035
 							if(!mIsDraggingPlot) 
 						    { 
 							   	if (yDiffAbs > mTouchSlop && yDiffAbs > xDiffAbs)
@@ -855,7 +854,7 @@ namespace VELSANIA.Plugins.Survey.UI
 
 			mDragPlot = plotView;
 			mInitialPlotTop = plotView.Top;
-			mIsDraggingPlot = true; // #13069035
+			mIsDraggingPlot = true;
 		}
 
 		void StopDragPlot()
@@ -957,7 +956,7 @@ namespace VELSANIA.Plugins.Survey.UI
 			mDragPlot.Layout(mDragPlot.Left, mInitialPlotTop, mDragPlot.Right, mInitialPlotTop + mDragPlot.Height);
 			mDragPlot = null;
 			mNewSelectedKeyValuePosition = INVALID_POINTER;
-			mIsDraggingPlot = false; // #13069035
+			mIsDraggingPlot = false;
 		}
 		
 	}
