@@ -42,13 +42,13 @@ namespace Common
         {
             public int Compare(string x, string y)
             {
-                int xTag = 0, yTag = 0;
+                int xValue = 0, yValue = 0;
 
-                bool xOk = int.TryParse(x, out xTag);
-                bool yOk = int.TryParse(y, out yTag);
+                bool xOk = int.TryParse(x, out xValue);
+                bool yOk = int.TryParse(y, out yValue);
                 if (xOk && yOk)
                 {
-                    return xTag.CompareTo(yTag);
+                    return xValue.CompareTo(yValue);
                 }
                 else if (xOk || yOk)
                 {
@@ -65,13 +65,13 @@ namespace Common
         {
             public int Compare(string x, string y)
             {
-                float xTag = 0, yTag = 0;
+                float xValue = 0, yValue = 0;
 
-                bool xOk = float.TryParse(x, out xTag);
-                bool yOk = float.TryParse(y, out yTag);
+                bool xOk = float.TryParse(x, out xValue);
+                bool yOk = float.TryParse(y, out yValue);
                 if (xOk && yOk)
                 {
-                    return xTag.CompareTo(yTag);
+                    return xValue.CompareTo(yValue);
                 }
                 else if (xOk || yOk)
                 {
@@ -88,13 +88,13 @@ namespace Common
         {
             public int Compare(string x, string y)
             {
-                DateTime xTag, yTag;
+                DateTime xValue, yValue;
 
-                bool xOk = DateTime.TryParse(x, out xTag);
-                bool yOk = DateTime.TryParse(y, out yTag);
+                bool xOk = DateTime.TryParse(x, out xValue);
+                bool yOk = DateTime.TryParse(y, out yValue);
                 if (xOk && yOk)
                 {
-                    return xTag.CompareTo(yTag);
+                    return xValue.CompareTo(yValue);
                 }
                 else if (xOk || yOk)
                 {

@@ -45,8 +45,8 @@ namespace VELSANIA.Core.DataProvider.Net
         {
             DataString = CleanupJsonString(DataString);
 
-            StringReader strRader = new StringReader(DataString);
-            JsonTextReader jsonReader = new JsonTextReader(strRader);
+            StringReader strReader = new StringReader(DataString);
+            JsonTextReader jsonReader = new JsonTextReader(strReader);
             return (JToken) mSerializer.Deserialize(jsonReader);
         }
 
@@ -54,8 +54,8 @@ namespace VELSANIA.Core.DataProvider.Net
         {
             DataString = CleanupJsonString(DataString);
 
-            StringReader strRader = new StringReader(DataString);
-            JsonTextReader jsonReader = new JsonTextReader(strRader);
+            StringReader strReader = new StringReader(DataString);
+            JsonTextReader jsonReader = new JsonTextReader(strReader);
             return (JArray) mSerializer.Deserialize(jsonReader);
         }
         #endregion

@@ -50,13 +50,13 @@ namespace VELSANIA.Core.ResourcesData.Controller
 
             if (Metadata.UnitId == "Fahrenheit (°F)")
             {
-                int thirtyTwo = 32;
-                resultValue = value * 1.8M + thirtyTwo;
+                int fahrenheitOffset = 32;
+                resultValue = value * 1.8M + fahrenheitOffset;
             }
             else if (Metadata.UnitId == "Kelvin (K)")
             {
-                decimal temperature = 273.15M;
-                resultValue = value + temperature;
+                decimal kelvinOffset = 273.15M;
+                resultValue = value + kelvinOffset;
             }
 
             return resultValue;
@@ -73,13 +73,13 @@ namespace VELSANIA.Core.ResourcesData.Controller
 
             if (Metadata.UnitId == "Fahrenheit (°F)")
             {
-                int thirtyTwo = 32;
-                resultValue = (convertedValue - thirtyTwo) / 1.8M;
+                int fahrenheitOffset = 32;
+                resultValue = (convertedValue - fahrenheitOffset) / 1.8M;
             }
             else if (Metadata.UnitId == "Kelvin (K)")
             {
-                decimal temperature = 273.15M;
-                resultValue = convertedValue - temperature;
+                decimal kelvinOffset = 273.15M;
+                resultValue = convertedValue - kelvinOffset;
             }
 
             return resultValue;

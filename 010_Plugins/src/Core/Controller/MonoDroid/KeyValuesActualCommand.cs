@@ -39,11 +39,11 @@ namespace VELSANIA.Plugins.Common.KeyValues.Core.Controller
         {
             if (CoreManager.Instance.Machine.IsMock)
             {
-                MockKeyValueSetpointTable remt = new MockKeyValueSetpointTable();
-                remt.Guid = this.mKeyValuesActualData.Id;
-                remt.Display = this.mKeyValuesActualData.Display;
-                remt.Value= this.mKeyValuesActualData.Value;
-                CoreManager.Instance.ServerDb.DbAccess.InsertOrReplace(remt);
+                MockKeyValueSetpointTable setpoint = new MockKeyValueSetpointTable();
+                setpoint.Guid = this.mKeyValuesActualData.Id;
+                setpoint.Display = this.mKeyValuesActualData.Display;
+                setpoint.Value= this.mKeyValuesActualData.Value;
+                CoreManager.Instance.ServerDb.DbAccess.InsertOrReplace(setpoint);
 
             }
         }

@@ -451,10 +451,10 @@ namespace VELSANIA.Plugins.Survey.UI
 						AppState.Instance.CurrentActivity.PopBackStack();
 					};
 
-				var areDependences = CoreManager.Instance.IsMELVORIOPoultryApp()
+				var appName = CoreManager.Instance.IsMELVORIOPoultryApp()
 					? VELSANIA.Core.Resources.Strings.Strings.MELVORIO_AppName
 					: VELSANIA.Core.Resources.Strings.Strings.BD_AppName;
-				var warningMessage = string.Format(VELSANIA.Core.Resources.Strings.Strings.Error_SetDataNoPermission, areDependences);
+				var warningMessage = string.Format(VELSANIA.Core.Resources.Strings.Strings.Error_SetDataNoPermission, appName);
 
 				AppState.Instance.CurrentActivity.CreateAndShowAlert(VELSANIA.Core.Resources.Strings.Strings.App_Dialog_Error_Title
 					, warningMessage

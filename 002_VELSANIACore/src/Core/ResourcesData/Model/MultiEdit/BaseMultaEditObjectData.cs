@@ -98,8 +98,7 @@ namespace VELSANIA.Core.ResourcesData.Model.MultiEdit
 
         public List<MultiEditRowData<TObj>> GetGroupRows(string parentMetaId)
         {
-            var hoi = GroupRows.Where(p => p.ParentMetaId == parentMetaId);
-            return hoi.ToList();
+            return GroupRows.Where(p => p.ParentMetaId == parentMetaId).ToList();
         }
 
         public List<MultiEditRowData<TObj>> GetGroupRowsWithObjectId(string objId)

@@ -35,7 +35,6 @@ using OxyPlot.Xamarin.Android;
 using OxyPlot.Annotations;
 using Common.Util;
 using Common.Data;
-using AndroidConstant = Android.Content.Res.Orientation;
 
 namespace VELSANIA.Plugins.Layer.UI
 {
@@ -67,8 +66,8 @@ namespace VELSANIA.Plugins.Layer.UI
 		ValueDataType mSetPointDataType;
 		string mCurrentSetPointValue;
 		string mCurrentSetPointReadOnly;
-		private const int mInvalidPointerId = -1;
-		private int mActivePointerId = mInvalidPointerId;
+		private const int INVALID_POINTER = -1;
+		private int mActivePointerId = INVALID_POINTER;
 		
 		#region Drag
 		int mNewSelectedKeyValuePosition = -1;
@@ -669,7 +668,7 @@ namespace VELSANIA.Plugins.Layer.UI
 				|| mSelectedKeyValuePosition == -1)
 			{
 				mIsBeingDragged = false;
-				mActivePointerId = mInvalidPointerId;
+				mActivePointerId = INVALID_POINTER;
 				return false;
 			}
 
@@ -679,7 +678,7 @@ namespace VELSANIA.Plugins.Layer.UI
 				if ((action == MotionEventActions.Cancel) || (action == MotionEventActions.Up))
 				{
 					mIsBeingDragged = false;
-					mActivePointerId = mInvalidPointerId;
+					mActivePointerId = INVALID_POINTER;
 					return false;
 				}
 
@@ -690,7 +689,7 @@ namespace VELSANIA.Plugins.Layer.UI
 				{
 				case MotionEventActions.Move:
 					int activePointerId = mActivePointerId;
-					if (activePointerId == mInvalidPointerId)
+					if (activePointerId == INVALID_POINTER)
 						break;
 
 					int pointerIndex = ev.FindPointerIndex(activePointerId);

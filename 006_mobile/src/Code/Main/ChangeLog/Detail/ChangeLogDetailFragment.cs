@@ -500,9 +500,9 @@ namespace VELSANIA.UI.Main.ChangeLog.Detail
 				{
 					if (ParentActivity != null)
 					{
-						CommonErrorHelper edh = new CommonErrorHelper();
-						string title = edh.GetErrorTitle(e.ErrData, String.Empty);
-						string message = edh.GetErrorMessage(e.ErrData, Strings.Error_GetData);
+						CommonErrorHelper errorHelper = new CommonErrorHelper();
+						string title = errorHelper.GetErrorTitle(e.ErrData, String.Empty);
+						string message = errorHelper.GetErrorMessage(e.ErrData, Strings.Error_GetData);
 						string okbutton = Strings.App_Dialog_Ok;
 
 						ParentActivity.CreateAndShowAlert(title, message, okbutton, null, null, null, null, null);

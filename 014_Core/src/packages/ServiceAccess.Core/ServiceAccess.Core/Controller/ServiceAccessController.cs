@@ -160,9 +160,9 @@ namespace VELSANIA.Plugins.ServiceAccess.Core.Controller
             }
 
             AsyncUserState<string> uState = (AsyncUserState<string>)obj;
-            foreach (object object1 in (List<object>)uState.RespondCollection)
+            foreach (object respondId in uState.RespondCollection)
             {
-                CoreManager.Instance.Machine.CancelRequest(object1);
+                CoreManager.Instance.Machine.CancelRequest(respondId);
             }
         }
 

@@ -14,7 +14,7 @@ using Android.OS;
 using Android.Views;
 using Android.Content;
 
-using T = Android.Widget;
+using Widget = Android.Widget;
 using Android.App;
 
 
@@ -28,28 +28,28 @@ namespace VELSANIA.UI.RichObject.PropertyDetail
 		/// <summary>
 		/// The m list view for page details.
 		/// </summary>
-		protected T::ListView mListView;
+		protected Widget::ListView mListView;
 
 
 		/// <summary>
 		/// The m txt last updated.
 		/// </summary>
-		protected T::TextView mTxtLastUpdated;
+		protected Widget::TextView mTxtLastUpdated;
 
 		/// <summary>
 		/// The m done button.
 		/// </summary>
-		T::ImageButton mDoneBtn;
+		Widget::ImageButton mDoneBtn;
 
 		/// <summary>
 		/// The m progress bar for the loading process.
 		/// </summary>
-		T::ProgressBar mProgressBar;
+		Widget::ProgressBar mProgressBar;
 
 		/// <summary>
 		/// The m description text view.
 		/// </summary>
-		T::TextView mDescriptionTxt;
+		Widget::TextView mDescriptionTxt;
 
 		/// <summary>
 		/// The m adapter for page details.
@@ -472,10 +472,10 @@ namespace VELSANIA.UI.RichObject.PropertyDetail
 			mListView.Adapter = mAdapter;
 
 			// Progress bar
-			mProgressBar = oView.FindViewById<T::ProgressBar> (Resource.Id.Detail_ProgressBar);
+			mProgressBar = oView.FindViewById<Widget::ProgressBar> (Resource.Id.Detail_ProgressBar);
 
 			// Description
-			mDescriptionTxt = oView.FindViewById<T::TextView> (Resource.Id.Detail_Txt_Description);
+			mDescriptionTxt = oView.FindViewById<Widget::TextView> (Resource.Id.Detail_Txt_Description);
 
 			// Initialize title bar
 			InitializeTitleBar ();
@@ -631,9 +631,9 @@ namespace VELSANIA.UI.RichObject.PropertyDetail
 		/// </summary>
 		/// <param name="sender">Sender.</param>
 		/// <param name="e">E.</param>
-		void HandleScrollStateChanged (object sender, T::AbsListView.ScrollStateChangedEventArgs e)
+		void HandleScrollStateChanged (object sender, Widget::AbsListView.ScrollStateChangedEventArgs e)
 		{
-			if (e.ScrollState == T::ScrollState.Idle) {
+			if (e.ScrollState == Widget::ScrollState.Idle) {
 				this.mListIndex = BaseFragment.GetListViewScrollPosition (this.mListView, out this.mListTop);
 			}
 		}
