@@ -251,7 +251,7 @@ namespace VELSANIA.Plugins.Common.KeyValues.UI
 						if (!string.IsNullOrEmpty(settings.TopInfoSection))
 						{
 							mTopInfoSection = settings.TopInfoSection;
-							var mapInfoKVs = infos.Where(i => i.Section == (Core.Model.RegistrationsInfoCacheTable.InfoSection)0)
+							var mapInfoKVs = infos.Where(i => i.Section == Core.Model.RegistrationsInfoCacheTable.InfoSection.Top)
 													.Select(i => new System.Collections.Generic.KeyValuePair<string, string>(i.DisplayName, string.Format(infoTemplate, i.Value, i.DisplayUnit).Trim()));
 							mTopInfos = new System.Collections.ObjectModel.ObservableCollection<System.Collections.Generic.KeyValuePair<string, string>>(mapInfoKVs);
 						}
@@ -260,7 +260,7 @@ namespace VELSANIA.Plugins.Common.KeyValues.UI
 						if (!string.IsNullOrEmpty(settings.BottomInfoSection))
 						{
 							mBottomInfoSection = settings.BottomInfoSection;
-							var mapInfoKVs = infos.Where(i => i.Section == (Core.Model.RegistrationsInfoCacheTable.InfoSection)1)
+							var mapInfoKVs = infos.Where(i => i.Section == Core.Model.RegistrationsInfoCacheTable.InfoSection.Bottom)
 													.Select(i => new System.Collections.Generic.KeyValuePair<string, string>(i.DisplayName, string.Format(infoTemplate, i.Value, i.DisplayUnit).Trim()));
 							mBottomInfos = new System.Collections.ObjectModel.ObservableCollection<System.Collections.Generic.KeyValuePair<string, string>>(mapInfoKVs);
 						}

@@ -60,7 +60,7 @@ namespace VELSANIA.Plugins.Survey.UI
 
 		public int SavedEventListenerId { get; set; }
 		
-		private int mActivePointerId = -1;
+		private int mActivePointerId = INVALID_POINTER;
 		private const int INVALID_POINTER = -1;
 		private bool mIsBeingDragged = false;
 		private float mLastMotionX;

@@ -235,12 +235,12 @@ namespace VELSANIA.Plugins.Layer.UI
 
 			((Android.App.Activity)Context).RunOnUiThread(() =>
 			{				
-				FindViewById<RelativeLayout>(Resource.Id.LayerDetail_PlotLayout).Visibility = (ViewStates)0;
+				FindViewById<RelativeLayout>(Resource.Id.LayerDetail_PlotLayout).Visibility = ViewStates.Visible;
 				
 				if (Resources.Configuration.Orientation == Android.Content.Res.Orientation.Landscape)
 				{
-					mList.Visibility = (ViewStates)8;
-					FindViewById<LinearLayout>(Resource.Id.LayerDetail_Lyt_Header).Visibility = (ViewStates)8;
+					mList.Visibility = ViewStates.Gone;
+					FindViewById<LinearLayout>(Resource.Id.LayerDetail_Lyt_Header).Visibility = ViewStates.Gone;
 				}
 				else
 				{
@@ -269,9 +269,9 @@ namespace VELSANIA.Plugins.Layer.UI
 			mPlotLoaded = false;
 			((Android.App.Activity)Context).RunOnUiThread (() =>
 			{
-				mNoPlotDataTextView.Visibility = (ViewStates)8;
-				mPlotView.Visibility = (ViewStates)8;
-				mPlotProgressBar.Visibility = (ViewStates)0;
+				mNoPlotDataTextView.Visibility = ViewStates.Gone;
+				mPlotView.Visibility = ViewStates.Gone;
+				mPlotProgressBar.Visibility = ViewStates.Visible;
 				mPlotView.Model = mPlotModel;
 			});
 			
@@ -289,8 +289,8 @@ namespace VELSANIA.Plugins.Layer.UI
 			// request date from server
 			if (string.IsNullOrEmpty(cellData.Guid))
 			{
-				mNoPlotDataTextView.Visibility = (ViewStates)0;
-				mPlotView.Visibility = (ViewStates)8;
+				mNoPlotDataTextView.Visibility = ViewStates.Visible;
+				mPlotView.Visibility = ViewStates.Gone;
 				UpdateHistoryLoadProgress();
 				return;
 			}
@@ -313,7 +313,7 @@ namespace VELSANIA.Plugins.Layer.UI
 		{
 			Post (() => 
 			{
-				FindViewById<RelativeLayout>(Resource.Id.LayerDetail_PlotLayout).Visibility = (ViewStates)8;
+				FindViewById<RelativeLayout>(Resource.Id.LayerDetail_PlotLayout).Visibility = ViewStates.Gone;
 			});
 		}
 
@@ -560,11 +560,11 @@ namespace VELSANIA.Plugins.Layer.UI
 			{
 				if (showButton)
 				{
-					FindViewById<ImageButton>(Resource.Id.Reset_Zoom_Button).Visibility = (ViewStates)0;	
+					FindViewById<ImageButton>(Resource.Id.Reset_Zoom_Button).Visibility = ViewStates.Visible;	
 				}
 				else
 				{
-					FindViewById<ImageButton>(Resource.Id.Reset_Zoom_Button).Visibility = (ViewStates)8;	
+					FindViewById<ImageButton>(Resource.Id.Reset_Zoom_Button).Visibility = ViewStates.Gone;	
 				}
 			});
 		}
@@ -585,9 +585,9 @@ namespace VELSANIA.Plugins.Layer.UI
 				}
 				
 				mPlotView.Model = mPlotModel;
-				mPlotView.Visibility = (ViewStates)0;
+				mPlotView.Visibility = ViewStates.Visible;
 				mPlotView.InvalidatePlot (true);
-				mPlotProgressBar.Visibility = (ViewStates)8;
+				mPlotProgressBar.Visibility = ViewStates.Gone;
 				mPlotLoaded = true;
 			});
 		}
@@ -598,9 +598,9 @@ namespace VELSANIA.Plugins.Layer.UI
 			{
 				mPlotView.Model = new PlotModel();
 				
-				mPlotView.Visibility = (ViewStates)0;
+				mPlotView.Visibility = ViewStates.Visible;
 				mPlotView.InvalidatePlot (true);
-				mPlotProgressBar.Visibility = (ViewStates)8;
+				mPlotProgressBar.Visibility = ViewStates.Gone;
 				mPlotLoaded = true;
 			});
 		}
@@ -611,9 +611,9 @@ namespace VELSANIA.Plugins.Layer.UI
 			{
 				if (!mPlotLoaded)
 				{
-					FindViewById<TextView>(Resource.Id.LayerDetail_Txt_PlotNoData).Visibility = (ViewStates)0;
+					FindViewById<TextView>(Resource.Id.LayerDetail_Txt_PlotNoData).Visibility = ViewStates.Visible;
 				}
-				FindViewById<ProgressBar>(Resource.Id.LayerDetail_PlotProgressBar).Visibility = (ViewStates)8;
+				FindViewById<ProgressBar>(Resource.Id.LayerDetail_PlotProgressBar).Visibility = ViewStates.Gone;
 			});
 		}
 

@@ -475,7 +475,7 @@ namespace VELSANIA.UI.Main.ChangeLog.Summary
 			
 			if (key == this.mController.ChangeLogSummarySortedColumnKey)
 			{
-				sortDirection = (this.mController.ChangeLogSummarySortDirection == 0 ? ListSortDirection.Descending : ListSortDirection.Ascending);
+				sortDirection = (this.mController.ChangeLogSummarySortDirection == (int)ListSortDirection.Ascending ? ListSortDirection.Descending : ListSortDirection.Ascending);
 			}
 			else
 			{
