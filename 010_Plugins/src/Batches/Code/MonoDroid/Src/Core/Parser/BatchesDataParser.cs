@@ -72,7 +72,7 @@ namespace VELSANIA.Plugins.Common.KeyValues.Core.Parser
         }
     }
 
-#if BATCHES_CODE_PARSER_V2 // BatchesDataParserV2 stands twice: the copy in TELVORIX_Mobile/.../Parser/BatchesDataParserV2.cs is built.
+#if BATCHES_CODE_PARSER_V2 // BatchesDataParserV2 stands twice: the copy in Plugins/Common/KeyValues/Core/Parser/BatchesDataParserV2.cs is built.
     public class BatchesDataParserV2 : BatchesDataParser
     {
         public override List<BatchesCacheTable> ParseBatches(WaHttpResponse response)
