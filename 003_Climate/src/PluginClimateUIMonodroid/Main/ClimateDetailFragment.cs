@@ -292,7 +292,7 @@ namespace VELSANIA.Plugins.Climate.UI
     /// </summary>
     public void OpenHistoryIntervalFragment()
     {
-      ((BaseSlidingActivity)ParentActivity).SwitchContent(new HistoryIntervalFragment(CurrentLocationId), BaseSlidingActivity.EChangeFragmentType.InternalBackward);
+      ParentActivity.SwitchContent(new HistoryIntervalFragment(CurrentLocationId), BaseSlidingActivity.EChangeFragmentType.InternalBackward);
     }
 
     /// <summary>
@@ -657,7 +657,7 @@ namespace VELSANIA.Plugins.Climate.UI
     {
       var fragment = new KeyValueRegistrationListFragment();
       fragment.Initialize(guid, displayName);
-      ((BaseSlidingActivity)ParentActivity).SwitchContent(fragment, BaseSlidingActivity.EChangeFragmentType.InternalBackward);
+      ParentActivity.SwitchContent(fragment, BaseSlidingActivity.EChangeFragmentType.InternalBackward);
     }
   }
 }

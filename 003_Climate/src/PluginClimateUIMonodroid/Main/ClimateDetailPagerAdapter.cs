@@ -170,7 +170,7 @@ namespace VELSANIA.Plugins.Climate.UI
     /// <returns></returns>
     public override bool IsViewFromObject(View view, Java.Lang.Object obj)
     {
-      return (object)view == (object)obj;
+      return view == obj;
     }
 
     /// <summary>

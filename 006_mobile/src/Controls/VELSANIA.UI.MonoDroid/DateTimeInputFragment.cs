@@ -334,8 +334,8 @@ namespace VELSANIA.UI.Common.Controls
 			{
 				if (IsResumed)
 				{
-					mDateBtn.Text = DateTimeHelper.ParseToDateString((DateTimeOffset)Value, false);
-					mTimeBtn.Text = DateTimeHelper.ParseToTimeString((DateTimeOffset)Value, false);
+					mDateBtn.Text = DateTimeHelper.ParseToDateString(Value, false);
+					mTimeBtn.Text = DateTimeHelper.ParseToTimeString(Value, false);
 					ValidateInputValue();
 				}
 			},

@@ -226,7 +226,7 @@ namespace VELSANIA.Plugins.History.UI
             }
 
             var batch = mController.GetCurrentBatch(mLocationId);
-            HistoryController.GetHistoryRangeParams(mController.Settings, batch == null ? (int?)null : batch.DayNo, out mHistoryMode, out mFromDateTime, out mToDateTime);
+            HistoryController.GetHistoryRangeParams(mController.Settings, batch == null ? null : batch.DayNo, out mHistoryMode, out mFromDateTime, out mToDateTime);
 
             mController.CancelGetHistoryRequests();
             mGraphs.Clear();

@@ -208,7 +208,7 @@ namespace VELSANIA.Plugins.History.UI
                 ShowPen = e.Data.IsChecked;
             }
 
-            (VELSANIA.UI.AppState.Instance.CurrentActivity as android.slidingmenu.lib.BaseSlidingActivity).RightMenu.ShowAbove();
+            VELSANIA.UI.AppState.Instance.CurrentActivity.RightMenu.ShowAbove();
         }
 
         private void HandleRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowInfo<Options>> e)
@@ -227,7 +227,7 @@ namespace VELSANIA.Plugins.History.UI
                     break;
             }
 
-            (VELSANIA.UI.AppState.Instance.CurrentActivity as android.slidingmenu.lib.BaseSlidingActivity).RightMenu.ShowAbove();
+            VELSANIA.UI.AppState.Instance.CurrentActivity.RightMenu.ShowAbove();
         }
 
         private void HandleLocationRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowToggleInfo<HistoryLocation>> e)
@@ -235,7 +235,7 @@ namespace VELSANIA.Plugins.History.UI
             if (mParent != null)
                 mParent.JumpToPage(e.RowIndex);
 
-            (VELSANIA.UI.AppState.Instance.CurrentActivity as android.slidingmenu.lib.BaseSlidingActivity).RightMenu.ShowAbove();
+            VELSANIA.UI.AppState.Instance.CurrentActivity.RightMenu.ShowAbove();
         }
 
         #endregion

@@ -213,7 +213,7 @@ namespace VELSANIA.Plugins.Climate.UI
                 default:
                     break;
             }
-			((BaseSlidingActivity)AppState.Instance.CurrentActivity).RightMenu.ShowAbove();
+			AppState.Instance.CurrentActivity.RightMenu.ShowAbove();
         }
 
         private void HandleRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowInfo<Options>> e)
@@ -233,7 +233,7 @@ namespace VELSANIA.Plugins.Climate.UI
                 default:
                     break;
             }
-			((BaseSlidingActivity)AppState.Instance.CurrentActivity).RightMenu.ShowAbove();
+			AppState.Instance.CurrentActivity.RightMenu.ShowAbove();
         }
 
         private void HandleLocationRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowToggleInfo<ClimateRowData>> e)
@@ -242,7 +242,7 @@ namespace VELSANIA.Plugins.Climate.UI
                 return;
 
             mParent.JumpToPage(e.RowIndex);
-			((BaseSlidingActivity)AppState.Instance.CurrentActivity).RightMenu.ShowAbove();
+			AppState.Instance.CurrentActivity.RightMenu.ShowAbove();
         }
 
         private void HandleOnLocationsChanged(int position)
@@ -297,7 +297,7 @@ namespace VELSANIA.Plugins.Climate.UI
         {
             public override int GetHeaderViewType()
             {
-                return (int)HeaderViewType;
+                return HeaderViewType;
             }
             public override int GetItemViewType(int position)
             {

@@ -269,7 +269,7 @@ namespace VELSANIA.Plugins.Climate.UI
                     plotLayout.Visibility = ViewStates.Visible;
                     if (Resources.Configuration.Orientation == Orientation.Landscape)
                     {
-                        var list = mList as ClimateDetailListView;
+                        var list = mList;
                         list.Visibility = ViewStates.Gone;
 
                         var txtKVHeaders = base.FindViewById<LinearLayout>(Resource.Id.ClimateDetail_Lyt_Header);

@@ -85,7 +85,7 @@ namespace VELSANIA.Plugins.Layer.UI
 
 		public override bool IsViewFromObject(Android.Views.View view, Java.Lang.Object obj)
 		{
-			return (object)view == (object)obj;
+			return view == obj;
 		}
 
 		public override int GetItemPosition(Java.Lang.Object obj)

@@ -151,7 +151,7 @@ namespace VELSANIA.UI.Common.Controls.RecycleView.Decoration
             else
             if (mgr is GridLayoutManager)
             {
-                return ((LinearLayoutManager)(GridLayoutManager)mgr).Orientation;
+                return ((GridLayoutManager)mgr).Orientation;
             }
             else
             if (mgr is StaggeredGridLayoutManager)

@@ -45,7 +45,7 @@ namespace VELSANIA.UI.Main.Profile
 		{
 			int position = JavaTypeConverter.ToNetObject<int> (rowView.Tag);
 			if (evtAction != null) {
-				evtAction (rowView, (BaseAdapter)this, position);
+				evtAction (rowView, this, position);
 			}			
 		}
 

@@ -1149,7 +1149,7 @@ namespace VELSANIA.UI.Main
 						permissionsId.Add(requiredPermissions[i]);
 					}
 				}
-				this.RequestPermissions(permissionsId.ToArray(), (int)OS_PERMISSION_REQUEST_CODE);
+				this.RequestPermissions(permissionsId.ToArray(), OS_PERMISSION_REQUEST_CODE);
 			}
 		}
 

@@ -619,7 +619,7 @@ namespace VELSANIA.Plugins.Common.KeyValues.UI
 
                 if (AppState.Instance.CurrentActivity != null)
                 {
-                    ((BaseSlidingActivity)AppState.Instance.CurrentActivity).SwitchContent(fragment, BaseSlidingActivity.EChangeFragmentType.Frontfragment);
+                    AppState.Instance.CurrentActivity.SwitchContent(fragment, BaseSlidingActivity.EChangeFragmentType.Frontfragment);
                 }
             }
         }

@@ -426,7 +426,7 @@ namespace VELSANIA.Plugins.History.UI
                         SavedEventListenerId = fragment.SavedEventListenerId;
                     }
                     
-                    ((BaseSlidingActivity)(AppState.Instance.CurrentActivity)).SwitchContent(fragment, BaseSlidingActivity.EChangeFragmentType.addToBackStack);
+                    AppState.Instance.CurrentActivity.SwitchContent(fragment, BaseSlidingActivity.EChangeFragmentType.addToBackStack);
                 };
 
                 mTxtDayNumber.Click += (object sender, EventArgs e) =>
@@ -444,7 +444,7 @@ namespace VELSANIA.Plugins.History.UI
                         fragment.SavedEventListenerId = FragmentsEventManager.Instance.RegisterTargetListener(this);
                         SavedEventListenerId = fragment.SavedEventListenerId;
                     }
-                    ((BaseSlidingActivity)(AppState.Instance.CurrentActivity)).SwitchContent(fragment, BaseSlidingActivity.EChangeFragmentType.addToBackStack);
+                    AppState.Instance.CurrentActivity.SwitchContent(fragment, BaseSlidingActivity.EChangeFragmentType.addToBackStack);
                 };
             }
 
@@ -654,7 +654,7 @@ namespace VELSANIA.Plugins.History.UI
                         fragment.SavedEventListenerId = FragmentsEventManager.Instance.RegisterTargetListener(this);
                         SavedEventListenerId = fragment.SavedEventListenerId;
                     }
-                    ((BaseSlidingActivity)(AppState.Instance.CurrentActivity)).SwitchContent(fragment, BaseSlidingActivity.EChangeFragmentType.addToBackStack);
+                    AppState.Instance.CurrentActivity.SwitchContent(fragment, BaseSlidingActivity.EChangeFragmentType.addToBackStack);
                 };
             }
 

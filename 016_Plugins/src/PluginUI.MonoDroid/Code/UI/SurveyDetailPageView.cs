@@ -437,7 +437,7 @@ namespace VELSANIA.Plugins.Survey.UI
 						fragment.SavedEventListenerId = FragmentsEventManager.Instance.RegisterTargetListener(this);
 						SavedEventListenerId = fragment.SavedEventListenerId;
 					}
-					((android.slidingmenu.lib.BaseSlidingActivity)AppState.Instance.CurrentActivity).SwitchContent((android.slidingmenu.lib.ISlidingFragment)fragment, android.slidingmenu.lib.BaseSlidingActivity.EChangeFragmentType.Detail);
+					AppState.Instance.CurrentActivity.SwitchContent(fragment, android.slidingmenu.lib.BaseSlidingActivity.EChangeFragmentType.Detail);
 				}
 			}
 		}
@@ -461,9 +461,9 @@ namespace VELSANIA.Plugins.Survey.UI
 					, VELSANIA.Core.Resources.Strings.Strings.App_Dialog_Ok
 					, onDialogOk
 					, null
-					, (EventHandler<Android.Content.DialogClickEventArgs>)null
 					, null
-					, (EventHandler<Android.Content.DialogClickEventArgs>)null);
+					, null
+					, null);
 			});
 		}
 		

@@ -185,7 +185,7 @@ namespace VELSANIA.Plugins.Survey.UI
             {
                 var fragment = new DashboardKvRegSummaryFragment();
                 fragment.Initialize(mKeyValueDateSet.Guid, mKeyValueDateSet.DisplayName, mKeyValueDateSet.Value);
-                ((BaseSlidingActivity)mParent.ParentActivity).SwitchContent(fragment, BaseSlidingActivity.EChangeFragmentType.RightToLeft);
+                mParent.ParentActivity.SwitchContent(fragment, BaseSlidingActivity.EChangeFragmentType.RightToLeft);
             }
             return true;
         }

@@ -118,7 +118,7 @@ namespace VELSANIA.Plugins.Survey.UI
 				}
 			}
 
-			convertView.Tag = ((int)position).ToJavaObject();
+			convertView.Tag = position.ToJavaObject();
 			var editButton = convertView.FindViewById<ImageView>(Resource.Id.SurveyDetailRow_Btn_Edit);
 
 			if (!cellData.ReadOnly || cellData.HasRegistrations)

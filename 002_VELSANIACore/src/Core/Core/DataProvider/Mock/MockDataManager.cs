@@ -97,7 +97,7 @@ namespace VELSANIA.Core.DataProvider.Mock
                     {
                         D.LogW("Default settings file not exist");
                         error = new ErrorData();
-                        error.Code = (int)ErrorValue.NotFoundMockDataSetting;
+                        error.Code = ErrorValue.NotFoundMockDataSetting;
                         error.Origin = ErrorOrigin.Client;
                     }
                 }
@@ -105,7 +105,7 @@ namespace VELSANIA.Core.DataProvider.Mock
                 {
                     D.LogW("Default settings folder not exist");
                     error = new ErrorData();
-                    error.Code = (int)ErrorValue.NotFoundMockDataSettingFolder;
+                    error.Code = ErrorValue.NotFoundMockDataSettingFolder;
                     error.Origin = ErrorOrigin.Client;
                 }
             }
@@ -113,7 +113,7 @@ namespace VELSANIA.Core.DataProvider.Mock
             {
                 D.LogW("Failed to initialize mock data: " + ex.Message);
                 error = new ErrorData();
-                error.Code = (int)ErrorValue.FailedToCopyMockMasterData;
+                error.Code = ErrorValue.FailedToCopyMockMasterData;
                 error.Origin = ErrorOrigin.Client;
             }
 
@@ -146,7 +146,7 @@ namespace VELSANIA.Core.DataProvider.Mock
                     {
                         D.LogW("Default settings file not exist");
                         error = new ErrorData();
-                        error.Code = (int)ErrorValue.NotFoundMockDataSetting;
+                        error.Code = ErrorValue.NotFoundMockDataSetting;
                         error.Origin = ErrorOrigin.Client;
                     }
                 }
@@ -154,7 +154,7 @@ namespace VELSANIA.Core.DataProvider.Mock
                 {
                     D.LogW("Default settings folder not exist");
                     error = new ErrorData();
-                    error.Code = (int)ErrorValue.NotFoundMockDataSettingFolder;
+                    error.Code = ErrorValue.NotFoundMockDataSettingFolder;
                     error.Origin = ErrorOrigin.Client;
                 }
             }
@@ -162,7 +162,7 @@ namespace VELSANIA.Core.DataProvider.Mock
             {
                 D.LogW("Failed to initialize mock data: " + ex.Message);
                 error = new ErrorData();
-                error.Code = (int)ErrorValue.FailedToCopyMockMasterData;
+                error.Code = ErrorValue.FailedToCopyMockMasterData;
                 error.Origin = ErrorOrigin.Client;
             }
 
@@ -241,7 +241,7 @@ namespace VELSANIA.Core.DataProvider.Mock
             {
                 D.LogW("Failed to remove current mock data: " + ex.Message);
                 error = new ErrorData();
-                error.Code = (int)ErrorValue.FailedToClearOldMasterData;
+                error.Code = ErrorValue.FailedToClearOldMasterData;
                 error.Origin = ErrorOrigin.Client;
             }
 
@@ -262,7 +262,7 @@ namespace VELSANIA.Core.DataProvider.Mock
                 {
                     D.LogW("Failed to copy mock data: " + ex.Message);
                     error = new ErrorData();
-                    error.Code = (int)ErrorValue.FailedToCopyNewMasterData;
+                    error.Code = ErrorValue.FailedToCopyNewMasterData;
                     error.Origin = ErrorOrigin.Client;
                 }
             }

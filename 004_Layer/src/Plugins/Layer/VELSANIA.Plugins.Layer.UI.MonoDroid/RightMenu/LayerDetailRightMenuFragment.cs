@@ -146,7 +146,7 @@ namespace VELSANIA.Plugins.Layer.UI
                     ShowAdvanced = e.Data.IsChecked;
                     break;
             }
-            ((BaseSlidingActivity)AppState.Instance.CurrentActivity).RightMenu.ShowAbove();
+            AppState.Instance.CurrentActivity.RightMenu.ShowAbove();
         }
 
         void HandleRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowInfo<Options>> e)
@@ -166,7 +166,7 @@ namespace VELSANIA.Plugins.Layer.UI
                     //Do nothing
                     break;
             }
-            ((BaseSlidingActivity)AppState.Instance.CurrentActivity).RightMenu.ShowAbove();
+            AppState.Instance.CurrentActivity.RightMenu.ShowAbove();
         }
 
         void HandleLocationRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowToggleInfo<LayerRowData>> e)
@@ -175,7 +175,7 @@ namespace VELSANIA.Plugins.Layer.UI
                 return;
 
             mParent.JumpToPage(e.RowIndex);
-            ((BaseSlidingActivity)AppState.Instance.CurrentActivity).RightMenu.ShowAbove();
+            AppState.Instance.CurrentActivity.RightMenu.ShowAbove();
         }
 
         void HandleOnLocationsChanged(int position)

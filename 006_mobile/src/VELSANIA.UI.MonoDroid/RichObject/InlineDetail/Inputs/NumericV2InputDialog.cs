@@ -164,7 +164,7 @@ namespace VELSANIA.UI.RichObject.InlineDetail.Inputs
             NumericV2InputDialog fragment = new NumericV2InputDialog();
 
             precision = precision < 0 ? 0 : precision;
-            var dialogRealOldValue = oldValue.HasValue ? (decimal?)Round(oldValue.Value, precision) : min;
+            var dialogRealOldValue = oldValue.HasValue ? Round(oldValue.Value, precision) : min;
 
             Bundle args = new Bundle();
             args = AppendDialogArgument(args, titleText, positiveButtonText, negativeButtonText, null);

@@ -573,7 +573,7 @@ namespace VELSANIA.UI.Main.ChangeLog.Summary
 				}
 				else
 				{
-					dataset.Sort(sortColumnKey, sortDirection, null as IComparer<IComparable>, true, new global::Common.Comparer.SemiNumericComparer(false));
+					dataset.Sort(sortColumnKey, sortDirection, null, true, new global::Common.Comparer.SemiNumericComparer(false));
 				}
 			}
 			return dataset;

@@ -88,7 +88,7 @@ namespace VELSANIA.Plugins.Alarm.UI
             mListView = (ListView)view.FindViewById(Resource.Id.AlarmMultiAck_List);
             mTxtAlarmCount = (TextView)view.FindViewById(Resource.Id.AlarmMultiAck_Txt_AlarmCount);
 
-            mAdapter = new AlarmMultiAcknowledgeAdapter((Activity)Activity);  // empty data
+            mAdapter = new AlarmMultiAcknowledgeAdapter(Activity);  // empty data
             mListView.Adapter = mAdapter;
 
             mBtnAcknowledge = (Button)view.FindViewById(Resource.Id.AlarmMultiAck_Btn_Acknowledge);

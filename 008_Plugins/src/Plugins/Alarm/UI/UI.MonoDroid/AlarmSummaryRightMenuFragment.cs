@@ -80,7 +80,7 @@ namespace VELSANIA.Plugins.Alarm.UI
                 default:
                     break;
             }
-            ((android.slidingmenu.lib.BaseSlidingActivity)AppState.Instance.CurrentActivity).RightMenu.ShowAbove();
+            AppState.Instance.CurrentActivity.RightMenu.ShowAbove();
         }
     }
 }

@@ -174,7 +174,7 @@ namespace VELSANIA.Plugins.Common.KeyValues.UI
                 List<RegistrationsCacheTable> newRegList = items.Where(reg => reg.Action == mAction).ToList();
 
 				RunOnUiThread (() => {
-					mListView.Adapter = new DashboardKvRegDetailAdapter ((Activity)Activity, newRegList);
+					mListView.Adapter = new DashboardKvRegDetailAdapter (Activity, newRegList);
 					mListView.Visibility = ViewStates.Visible;
 				}, "");
 			}

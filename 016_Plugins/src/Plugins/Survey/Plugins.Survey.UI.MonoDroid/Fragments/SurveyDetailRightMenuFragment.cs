@@ -209,14 +209,14 @@ namespace VELSANIA.Plugins.Survey.UI
 	                mParent.OpenHistoryIntervalFragment();
 	                break;
 	        }
-            ((BaseSlidingActivity)AppState.Instance.CurrentActivity).RightMenu.ShowAbove();
+            AppState.Instance.CurrentActivity.RightMenu.ShowAbove();
         }
 
 	    private void HandleLocationRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowToggleInfo<SurveyRowData>> e)
 	    {
 	        if (mParent != null)
 	            mParent.JumpToPage(e.RowIndex);
-            ((BaseSlidingActivity)AppState.Instance.CurrentActivity).RightMenu.ShowAbove();
+            AppState.Instance.CurrentActivity.RightMenu.ShowAbove();
 	    }
 
 	    private void HandleOnLocationsChanged(int position)

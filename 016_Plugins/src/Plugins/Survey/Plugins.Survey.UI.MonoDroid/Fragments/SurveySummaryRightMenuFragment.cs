@@ -178,7 +178,7 @@ namespace VELSANIA.Plugins.Survey.UI
                 ShowPen = e.Data.IsChecked;
             }
 
-            ((BaseSlidingActivity)AppState.Instance.CurrentActivity).RightMenu.ShowAbove();
+            AppState.Instance.CurrentActivity.RightMenu.ShowAbove();
         }
 
         private void HandleRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowInfo<Options>> e)
@@ -199,7 +199,7 @@ namespace VELSANIA.Plugins.Survey.UI
 	                break;
 	        }
 
-            ((BaseSlidingActivity)AppState.Instance.CurrentActivity).RightMenu.ShowAbove();
+            AppState.Instance.CurrentActivity.RightMenu.ShowAbove();
         }
     }
 }

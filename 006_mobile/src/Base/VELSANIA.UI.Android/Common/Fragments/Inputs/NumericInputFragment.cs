@@ -492,10 +492,10 @@ namespace VELSANIA.UI.Common.Controls
 				DefaultValue = decimal.Parse(savedInstanceState.GetString("DefaultValue"), CultureInfo.InvariantCulture);
 
 				decimal min;
-				Min = decimal.TryParse(savedInstanceState.GetString("Min"), NumberStyles.Number, CultureInfo.InvariantCulture, out min) ? min : (decimal?)null;
+				Min = decimal.TryParse(savedInstanceState.GetString("Min"), NumberStyles.Number, CultureInfo.InvariantCulture, out min) ? min : null;
 
 				decimal max;
-				Max = decimal.TryParse(savedInstanceState.GetString("Max"), NumberStyles.Number, CultureInfo.InvariantCulture, out max) ? max : (decimal?)null;
+				Max = decimal.TryParse(savedInstanceState.GetString("Max"), NumberStyles.Number, CultureInfo.InvariantCulture, out max) ? max : null;
 
 				int accuracy = savedInstanceState.GetInt("Accuracy");
 				Accuracy = accuracy;

@@ -78,7 +78,7 @@ namespace VELSANIA.Core.Main.ChangeLog.Summary
         /// </summary>
         public List<ObjMetadata> GetSummaryPropertiesMetadatas()
         {
-            List<BaseObjProperty<MasterChangesTable>> propertyList = (List<BaseObjProperty<MasterChangesTable>>)GetSummaryProperties();
+            List<BaseObjProperty<MasterChangesTable>> propertyList = GetSummaryProperties();
             foreach (var i in propertyList)
             {
                 i.Initialize();

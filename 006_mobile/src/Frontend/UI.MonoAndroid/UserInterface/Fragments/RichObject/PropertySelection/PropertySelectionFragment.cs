@@ -399,7 +399,7 @@ namespace VELSANIA.UI.RichObject.PropertySelection
             var listener = FragmentsEventManager.Instance.GetListenerFragment(this.PropertySelectionEventListenerId) as IPropertySelectionFragmentListener;
             if (listener != null)
             {
-                listener.OnPropertySelectionValueChanged((object)this, key, isSelected);
+                listener.OnPropertySelectionValueChanged(this, key, isSelected);
             }
         }
 

@@ -324,14 +324,14 @@ namespace VELSANIA.Plugins.Common.KeyValues.UI
             if (((JavaHolder)item).Instance is KeyInfosCategory)
             {
                 var category = JavaTypeConverter.ToNetObject<KeyInfosCategory>(item);
-                (ParentActivity as BaseSlidingActivity).SwitchContent(
+                ParentActivity.SwitchContent(
                     new KeyInfoListFragment(mKeyInfoType, mPluginName, category.Name, category.DisplayName, null),
                     BaseSlidingActivity.EChangeFragmentType.Detail);
             }
             else if (((JavaHolder)item).Instance is KeyInfosGroup)
             {
                 var group = JavaTypeConverter.ToNetObject<KeyInfosGroup>(item);
-                (ParentActivity as BaseSlidingActivity).SwitchContent(
+                ParentActivity.SwitchContent(
                         new KeyInfoListFragment(mKeyInfoType, mPluginName, mCategoryName, mCategoryDisplayName, group.DisplayName),
                         BaseSlidingActivity.EChangeFragmentType.Detail);
             }

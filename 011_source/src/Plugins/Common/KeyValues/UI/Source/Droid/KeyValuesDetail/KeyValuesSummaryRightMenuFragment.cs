@@ -42,7 +42,7 @@ namespace VELSANIA.Plugins.Common.KeyValues.UI
         private void HandleRowCheckedChanged(object sender, RowCheckedChangedEventArgs<bool> e)
         {
             mParent.SetShowAdvanced(e.Data.IsChecked);
-            ((BaseSlidingActivity)AppState.Instance.CurrentActivity).RightMenu.ShowAbove();
+            AppState.Instance.CurrentActivity.RightMenu.ShowAbove();
         }
 
         private class ShowAdvancedItem : RightMenuToggleItem<bool>
