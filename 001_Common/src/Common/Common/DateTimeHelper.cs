@@ -13,32 +13,27 @@ namespace Common.Helper
 
         public static DateTimeOffset ParseFromWebAccessFormat(String strDateTime)
         {
-            var result = DateTimeOffset.Parse(strDateTime, CultureInfo.InvariantCulture);
-            return result;
+            return DateTimeOffset.Parse(strDateTime, CultureInfo.InvariantCulture);
         }
 
         public static DateTime ParseDateTimeFromWebAccessFormat(String strDateTime)
         {
-            var result = DateTime.Parse(strDateTime, CultureInfo.InvariantCulture);
-            return result;
+            return DateTime.Parse(strDateTime, CultureInfo.InvariantCulture);
         }
 
         public static DateTime ParseTimeFromWebAccessFormat(String strDateTime)
         {
-            var result = DateTime.ParseExact(strDateTime, WEB_ACCESS_TIME_FORMAT, null);
-            return result;
+            return DateTime.ParseExact(strDateTime, WEB_ACCESS_TIME_FORMAT, null);
         }
 
         public static bool TryParseFromWebAccessFormat(String strDateTime, out DateTimeOffset dateTime)
         {
-            var result = DateTimeOffset.TryParse(strDateTime, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out dateTime);
-            return result;
+            return DateTimeOffset.TryParse(strDateTime, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out dateTime);
         }
 
         public static bool TryParseFromWebAccessFormat(String strDateTime, out DateTime dateTime)
         {
-            var result = DateTime.TryParse(strDateTime, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out dateTime);
-            return result;
+            return DateTime.TryParse(strDateTime, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out dateTime);
         }
 
         public static bool TryParseFromWebAccessOriFormat(String strDateTime, out DateTime dateTime)
@@ -51,8 +46,7 @@ namespace Common.Helper
 
         public static bool TryParseTimeFromWebAccessFormat(String strTime, out DateTime dateTime)
         {
-            bool result = DateTime.TryParseExact(strTime, WEB_ACCESS_TIME_FORMAT, null, DateTimeStyles.None, out dateTime);
-            return result;
+            return DateTime.TryParseExact(strTime, WEB_ACCESS_TIME_FORMAT, null, DateTimeStyles.None, out dateTime);
         }
 
         public static String ParseToWebAccessFormat(this DateTimeOffset dateTime)
@@ -249,14 +243,12 @@ namespace Common.Helper
         }
         public static DateTime RoundHourUp(this DateTime dateTime)
         {
-            var result = dateTime.Date.AddHours(1 + dateTime.Hour);
-            return result;
+            return dateTime.Date.AddHours(1 + dateTime.Hour);
         }
 
         public static DateTimeOffset RoundHourUp(this DateTimeOffset dateTime)
         {
-            var result = new DateTimeOffset(dateTime.Date, dateTime.Offset).AddHours(1 + dateTime.Hour);
-            return result;
+            return new DateTimeOffset(dateTime.Date, dateTime.Offset).AddHours(1 + dateTime.Hour);
         }
 
         public static bool IsLessThan1970(String strDateTime, Boolean ignoreTime = true)
@@ -296,14 +288,12 @@ namespace Common.Helper
 
         public static DateTimeOffset ExtractDateOnly(this DateTimeOffset dateTime)
         {
-            var tempDate = new DateTimeOffset(dateTime.Year, dateTime.Month, dateTime.Day, 12, 0, 0, TimeSpan.Zero);
-            return tempDate;
+            return new DateTimeOffset(dateTime.Year, dateTime.Month, dateTime.Day, 12, 0, 0, TimeSpan.Zero);
         }
 
         public static DateTimeOffset ExtractDateOnly(this DateTime dateTime)
         {
-            var tempDate = new DateTimeOffset(dateTime.Year, dateTime.Month, dateTime.Day, 12, 0, 0, TimeSpan.Zero);
-            return tempDate;
+            return new DateTimeOffset(dateTime.Year, dateTime.Month, dateTime.Day, 12, 0, 0, TimeSpan.Zero);
         }
     }
 }

@@ -468,7 +468,6 @@ namespace VELSANIA.Core.DataProvider.Net
                 }
 
                 var responseUri = requestState.ResponseMessage.RequestMessage.RequestUri;
-                var dataString = requestState.Data;
                 WaHttpResponse result = new WaHttpResponse();
                 if (!string.IsNullOrEmpty(requestState.Data))
                 {

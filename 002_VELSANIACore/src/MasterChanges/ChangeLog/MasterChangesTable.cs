@@ -242,8 +242,7 @@ namespace VELSANIA.Core.Main.ChangeLog
 
         public List<string> GetPreUpgradeScript(int oldVer, int newVer)
         {
-            var script = new List<string>();
-            return script;
+            return new List<string>();
         }
 
         public List<string> GetPostUpgradeScript(int oldVer, int newVer)

@@ -320,8 +320,7 @@ namespace VELSANIA.Core.ResourcesData.Mock
                     }
                 }
 
-                string result = joContent.ToString(Formatting.None);
-                return result;
+                return joContent.ToString(Formatting.None);
             }
 
             return this.GetErrorLoadJson(12304);

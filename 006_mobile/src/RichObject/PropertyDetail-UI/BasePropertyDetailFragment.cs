@@ -264,7 +264,6 @@ namespace VELSANIA.UI.RichObject.PropertyDetail
 				// otherwise show the error from the helper
 				// first create ErrorHelper object
 				var helper = new CommonErrorHelper ();
-				var title =  helper.GetErrorTitle (errData);
 				var message = helper.GetErrorMessage (errData, VELSANIA.Core.Resources.Strings.Strings.RichedObjectDetail_ParsingError);
 				Toast.MakeText (this.Context, message, ToastLength.Short).Show ();
 			}

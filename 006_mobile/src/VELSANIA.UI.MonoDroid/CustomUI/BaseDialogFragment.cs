@@ -175,8 +175,7 @@ namespace VELSANIA.UI
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             D.LogD("*************** OnCreateView : {0}:{1}", Class.Name, this);
-            var v = base.OnCreateView(inflater, container, savedInstanceState);
-            return v;
+            return base.OnCreateView(inflater, container, savedInstanceState);
         }
 
         public override void OnDestroyView()

@@ -236,8 +236,7 @@ namespace VELSANIA.UI.Main.Settings
 
         public override Android.Support.V4.App.Fragment GetLeftMenuFragment()
         {
-            Android.Support.V4.App.Fragment fragment = new LeftMenuFragment(PluginsHost);
-            return fragment;
+            return new LeftMenuFragment(PluginsHost);
         }
 
         public override Android.Support.V4.App.Fragment GetRightMenuFragment()

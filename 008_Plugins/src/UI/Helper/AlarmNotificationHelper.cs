@@ -65,9 +65,8 @@ namespace VELSANIA.Plugins.Alarm.UI.Helper
                 
                 Notify(NOTIFICATION_ID_ALARM, notification);
             }
-            catch(System.Exception ex)
+            catch(System.Exception)
             {
-                var msg = ex.Message;
             }
         }
 

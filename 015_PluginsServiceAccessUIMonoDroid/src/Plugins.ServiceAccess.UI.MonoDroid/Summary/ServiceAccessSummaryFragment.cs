@@ -97,14 +97,12 @@ namespace VELSANIA.Plugins.ServiceAccess.UI
 
         public override Android.Support.V4.App.Fragment GetLeftMenuFragment()
         {
-            Android.Support.V4.App.Fragment fragment = new VELSANIA.UI.Main.LeftMenu.LeftMenuFragment(PluginsHost);
-            return fragment;
+            return new VELSANIA.UI.Main.LeftMenu.LeftMenuFragment(PluginsHost);
         }
 
         public override Android.Support.V4.App.Fragment GetRightMenuFragment()
         {
-            var fragment = new ServiceAccessSummaryRightMenuFragment(this);
-            return fragment;
+            return new ServiceAccessSummaryRightMenuFragment(this);
         }
         #endregion
         #region Life_Cycle

@@ -81,8 +81,7 @@ namespace Common.Util
             {
                 StackFrame stackFrame = new StackFrame(3, true);
                 global::System.Reflection.MethodBase method = stackFrame.GetMethod();
-                string sss = String.Format("[{0}.{1}({2})]", method.DeclaringType.FullName, method.Name, stackFrame.GetFileLineNumber());
-                return sss;
+                return String.Format("[{0}.{1}({2})]", method.DeclaringType.FullName, method.Name, stackFrame.GetFileLineNumber());
             }
             return String.Empty;
         }

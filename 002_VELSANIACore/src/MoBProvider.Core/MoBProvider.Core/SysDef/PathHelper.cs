@@ -5,14 +5,12 @@ namespace VELSANIA.Core
     {
         public static string GetLibraryPath()
         {
-            var libraryPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-            return libraryPath;
+            return Environment.GetFolderPath(Environment.SpecialFolder.Personal);
         }
 
         public static string GetDatabasePath()
         {
-            var documentsPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-            return documentsPath;
+            return Environment.GetFolderPath(Environment.SpecialFolder.Personal);
         }
     }
 }

@@ -204,8 +204,7 @@ namespace VELSANIA.Core.ResourcesData.Controller.SimpleObject
         {
             const string QUERY_BY_ORIGIN = "SELECT * FROM {0} objTbl WHERE objTbl.Origin = '{1}'";
             string safeOrigin = origin == null ? null : origin.Replace("'", "''");
-            string retValue = string.Format(QUERY_BY_ORIGIN, tableName, safeOrigin);
-            return retValue;
+            return string.Format(QUERY_BY_ORIGIN, tableName, safeOrigin);
         }
         
         protected abstract APICommand GetSimpleObjectAPICommand(string origin, string location, bool forceRefresh);

@@ -64,14 +64,12 @@ namespace VELSANIA.Core.ResourcesData.Controller
 
         public int GetIndexOfData(string id)
         {
-            int index = Datas.FindIndex(i => i.ObjId == id);
-            return index;
+            return Datas.FindIndex(i => i.ObjId == id);
         }
 
         public int GetDataCount()
         {
-            int result = Datas.Count;
-            return result;
+            return Datas.Count;
         }
 
         public string GetCaption(int index)

@@ -9,8 +9,7 @@ namespace VELSANIA.UI.Main.ChangeLog.Summary
     {
         public static ChangeLogSummaryFragment NewInstance()
         {
-            var instanceDetailPage = new ChangeLogSummaryFragment();
-            return instanceDetailPage;
+            return new ChangeLogSummaryFragment();
         }
        
         public ChangeLogSummaryFragment()

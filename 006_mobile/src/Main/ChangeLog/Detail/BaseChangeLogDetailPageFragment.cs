@@ -438,7 +438,6 @@ namespace VELSANIA.UI.Main.ChangeLog.Detail
             else
             {
                 CommonErrorHelper errHelper = new CommonErrorHelper();
-                string errTitle = errHelper.GetErrorTitle(errData);
                 string errMsgStr = errHelper.GetErrorMessage(errData, Core.Resources.Strings.Strings.RichedObjectDetail_ParsingError);
                 Toast.MakeText(Context, errMsgStr, ToastLength.Short).Show();
             }

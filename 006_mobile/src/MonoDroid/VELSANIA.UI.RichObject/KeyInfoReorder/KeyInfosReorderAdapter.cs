@@ -33,8 +33,7 @@ namespace VELSANIA.UI.RichObject.KeyInfoReorder
 		public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
 		{
 			var view = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.property_reorder_list_row, parent, false);
-			var viewHolder = new ItemHolder(view, ReorderStart, ReorderEnd);
-			return viewHolder;
+			return new ItemHolder(view, ReorderStart, ReorderEnd);
 		}
 
 		private void ReorderStart(ItemHolder viewHolder, int position)

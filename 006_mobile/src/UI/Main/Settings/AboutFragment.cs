@@ -162,8 +162,7 @@ namespace VELSANIA.UI.Main.Settings
 		public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
 		{
 			View newView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.about_detail, parent, false);
-			AboutViewHolder aboutView = new AboutViewHolder(newView);
-			return aboutView;
+			return new AboutViewHolder(newView);
 
 		}
 	}
@@ -340,8 +339,7 @@ namespace VELSANIA.UI.Main.Settings
 		}
 		public override Android.Support.V4.App.Fragment GetLeftMenuFragment()
 		{
-			var fragment = new LeftMenuFragment(this.PluginsHost);
-			return fragment;
+			return new LeftMenuFragment(this.PluginsHost);
 		}
 
 		/// <summary>

@@ -304,7 +304,6 @@ namespace VELSANIA.UI.Common.Controls
         void HandleEditTxtTouch(object sender, View.TouchEventArgs e)
         {
             float x = e.Event.GetX();
-            float y = e.Event.GetY();
             Drawable[] drawables = EditTxt.GetCompoundDrawables();
             if (drawables != null && drawables[2] != null)
             {

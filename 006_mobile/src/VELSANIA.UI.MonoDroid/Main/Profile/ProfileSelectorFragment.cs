@@ -93,8 +93,7 @@ namespace VELSANIA.UI.Main.Profile
 		#region State
 
 		public static ProfileSelectorFragment NewInstance() {
-			var fragment = new ProfileSelectorFragment ();
-			return fragment;
+			return new ProfileSelectorFragment ();
 		}
 
 		public ProfileSelectorFragment ()

@@ -190,8 +190,7 @@ namespace VELSANIA.UI.Main.Login
 
 		public static LoginFragment NewInstance()
 		{
-			var theFragment = new LoginFragment();
-			return theFragment;
+			return new LoginFragment();
 		}
 
 		#endregion

@@ -34,8 +34,7 @@ namespace VELSANIA.Plugins.Survey.UI
             LayoutInflater inflater = LayoutInflater.From(parent.Context);
             View row = inflater.Inflate(Resource.Layout.survey_detail_alarm_card, parent, false);
 
-            DashboardAlarmItemHolder alarmHolder = new DashboardAlarmItemHolder(row);
-            return alarmHolder;
+            return new DashboardAlarmItemHolder(row);
         }
 
         public DashboardAlarmDetailView GetItem(int position)

@@ -185,8 +185,7 @@ namespace VELSANIA.Plugins.Survey.UI
 
 		public override Android.Support.V4.App.Fragment GetRightMenuFragment() 
 		{
-			var rightMenuFragment = new SurveyDetailRightMenuFragment(this);
-			return rightMenuFragment;
+			return new SurveyDetailRightMenuFragment(this);
 		}
 
 		public override void OnResume()

@@ -64,8 +64,7 @@ namespace VELSANIA.Plugins.Survey.UI
 				return -1;
 
 			IKeyValuesCellData cellData = cellKeyDatas.ElementAt(idx-1);
-			int ret = mData.Cells.Values.ToList().IndexOf(cellData);			
-			return ret;
+			return mData.Cells.Values.ToList().IndexOf(cellData);
 		}
 
 		public int GetNextHistoricalItemPosition(int position) 
@@ -83,8 +82,7 @@ namespace VELSANIA.Plugins.Survey.UI
 				return -1;
 
 			IKeyValuesCellData cellData = cellKeyDatas.ElementAt(idx+1);
-			int ret = mData.Cells.Values.ToList().IndexOf(cellData);			
-			return ret;
+			return mData.Cells.Values.ToList().IndexOf(cellData);
 		}
 
 		public override long GetItemId(int position)

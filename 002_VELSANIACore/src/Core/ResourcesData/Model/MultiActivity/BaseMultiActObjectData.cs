@@ -149,8 +149,7 @@ namespace VELSANIA.Core.ResourcesData.Model.MultiActivity
 
         public List<MultiActRowData<TObj>> GetDirtyRows()
         {
-            var rows = Rows.Where(t => t.IsDirty).ToList();
-            return rows;
+            return Rows.Where(t => t.IsDirty).ToList();
         }
     }
 

@@ -63,8 +63,7 @@ namespace VELSANIA.Plugins.Climate.UI
 			}
 
 			var prev = historicalPrefix.ElementAt(i-1);
-			int finalIndex = mData.Cells.Values.ToList().IndexOf(prev);
-			return finalIndex;
+			return mData.Cells.Values.ToList().IndexOf(prev);
 		}
 
 		public int GetNextHistoricalItemPosition (int position)
@@ -81,8 +80,7 @@ namespace VELSANIA.Plugins.Climate.UI
 			}
 
 			var next = historicalPrefix.ElementAt(i+1);
-			int finalIndex = mData.Cells.Values.ToList().IndexOf(next);
-			return finalIndex;
+			return mData.Cells.Values.ToList().IndexOf(next);
 		}
 
 		public override long GetItemId (int position)

@@ -391,8 +391,7 @@ namespace VELSANIA.UI.Main.ChangeLog.Summary
 
 		public override Android.Support.V4.App.Fragment GetLeftMenuFragment() 
 		{
-			VELSANIA.UI.Main.LeftMenu.LeftMenuFragment fragment = new VELSANIA.UI.Main.LeftMenu.LeftMenuFragment(PluginsHost);
-			return fragment;
+			return new VELSANIA.UI.Main.LeftMenu.LeftMenuFragment(PluginsHost);
 		}
 
 		public override Android.Support.V4.App.Fragment GetRightMenuFragment() 

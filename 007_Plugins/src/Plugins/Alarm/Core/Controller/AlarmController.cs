@@ -272,8 +272,7 @@ namespace VELSANIA.Plugins.Alarm.Core.Controller
 
     private IEnumerable<AlarmDetailView> GetAlarmDetails()
     {
-      var alarms = CoreManager.Instance.ServerDb.DbAccess.GetView<AlarmDetailView>();
-      return alarms;
+      return CoreManager.Instance.ServerDb.DbAccess.GetView<AlarmDetailView>();
     }
 
     private DateTime GetLastAlarmGenerationTime()
@@ -399,8 +398,7 @@ namespace VELSANIA.Plugins.Alarm.Core.Controller
 
     private IEnumerable<AlarmDetailView> GetAcknowledgedAlarmDetails(List<string> alarmIds)
     {
-      var alarms = this.GetAlarmDetails().Where(p => alarmIds.Contains(p.Id) && p.IsAcknowledged);
-      return alarms;
+      return this.GetAlarmDetails().Where(p => alarmIds.Contains(p.Id) && p.IsAcknowledged);
     }
   }
 }

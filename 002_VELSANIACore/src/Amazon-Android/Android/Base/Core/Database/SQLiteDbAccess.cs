@@ -170,8 +170,7 @@ namespace VELSANIA.Core.Database
 		public override int GetItemsCount<T>(WhereCondition condition)
 		{
 			string query = string.Format("SELECT COUNT(*) FROM \"{0}\" {1}", typeof(T).Name, condition.GetQuery());
-			var result = GetScalar<int>(query, condition.Args.ToArray());
-			return result;
+			return GetScalar<int>(query, condition.Args.ToArray());
 		}
 
 		public override IEnumerable<T> GetView<T>(params object[] args)

@@ -52,26 +52,22 @@ namespace VELSANIA.Core.Database
 
         public override IEnumerable<T> GetView<T>(params object[] args)
         {
-            IEnumerable<T> items = new List<T>();
-            return items;
+            return new List<T>();
         }
 
         public override List<T> Query<T>(string query, params object[] args)
         {
-            List<T> items = new List<T>();
-            return items;
+            return new List<T>();
         }
 
         public override List<T> Query<T>(WhereCondition condition)
         {
-            List<T> items = new List<T>();
-            return items;
+            return new List<T>();
         }
 
         public override List<T> GetAllItems<T>() 
         {
-            List<T> items = new List<T>();
-            return items;
+            return new List<T>();
         }
 
         public override T GetFirst<T>()

@@ -156,8 +156,7 @@ namespace VELSANIA.Core
         /// </summary>
         public List<LocationsCacheTable> GetDirectChildLocations(List<LocationsCacheTable> inList, string locationID)
         {
-            var outList = inList.Where(i => i.Parent == locationID).ToList();
-            return outList;
+            return inList.Where(i => i.Parent == locationID).ToList();
         }
 
         /// <summary>

@@ -168,7 +168,6 @@ namespace VELSANIA.UI.RichObject.InlineDetail
                 if (!isShow)
                 {
                     var dataHelper = new CommonErrorHelper();
-                    var errorTitle = dataHelper.GetErrorTitle(errData);
                     var errorMessage = dataHelper.GetErrorMessage(errData, Strings.RichedObjectDetail_ParsingError);
 
                     Toast.MakeText(Context, errorMessage, ToastLength.Short).Show();

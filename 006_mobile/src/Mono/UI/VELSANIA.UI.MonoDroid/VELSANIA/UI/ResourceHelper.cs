@@ -31,7 +31,6 @@ namespace VELSANIA.UI
 
 			Android.Content.Res.Configuration config = context.Resources.Configuration;
 			config.Locale = newLocale;
-			Context c = context.CreateConfigurationContext(config);
 
 			VELSANIA.Core.CoreManager.Instance.UpdateLocale(localeString);
 		}

@@ -35,7 +35,6 @@ namespace VELSANIA.UI.Main.ChangeLog
 
         protected virtual string GetErrorMessageString(MasterChangesTable changesInfo)
         {
-            string errorCode = mHelper.GetErrorCodeInString((Core.Error.ErrorOrigin)changesInfo.ErrorOrigin, changesInfo.ErrorCode);
             string errorMessage = mHelper.GetErrorMessage((Core.Error.ErrorOrigin)changesInfo.ErrorOrigin,
                 changesInfo.ErrorCode,
                 changesInfo.ErrorMessage,

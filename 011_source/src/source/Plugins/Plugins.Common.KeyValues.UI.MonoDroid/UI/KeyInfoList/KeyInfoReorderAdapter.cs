@@ -46,8 +46,7 @@ namespace VELSANIA.Plugins.Common.KeyValues.UI
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             View view = LayoutInflater.From (parent.Context).Inflate (Resource.Layout.key_info_reorder_list_row, parent, false);
-            ItemHolder itemHolder = new ItemHolder (view, ReorderStart, ReorderEnd);
-            return itemHolder;
+            return new ItemHolder (view, ReorderStart, ReorderEnd);
         }
 
         private void ReorderStart(ItemHolder viewHolder, int position)

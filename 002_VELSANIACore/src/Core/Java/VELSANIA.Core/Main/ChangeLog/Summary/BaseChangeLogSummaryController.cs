@@ -84,8 +84,7 @@ namespace VELSANIA.Core.Main.ChangeLog.Summary
                 i.Initialize();
             }
 
-            List<ObjMetadata> metadataList = propertyList.Select(i => i.Metadata).ToList();
-            return metadataList;
+            return propertyList.Select(i => i.Metadata).ToList();
         }
 
         public void GetData()
@@ -219,8 +218,7 @@ namespace VELSANIA.Core.Main.ChangeLog.Summary
         /// </summary>
         protected List<TSelectedMetadatasTable> GetSummarySelectedMetadatas()
         {
-            List<TSelectedMetadatasTable> result = CoreManager.Instance.ServerDb.DbAccess.GetAllItems<TSelectedMetadatasTable>();
-            return result;
+            return CoreManager.Instance.ServerDb.DbAccess.GetAllItems<TSelectedMetadatasTable>();
         }
 
         /// <summary>
