@@ -269,8 +269,7 @@ namespace VELSANIA.Plugins.Climate.UI
                     plotLayout.Visibility = ViewStates.Visible;
                     if (Resources.Configuration.Orientation == Orientation.Landscape)
                     {
-                        var list = mList;
-                        list.Visibility = ViewStates.Gone;
+                        mList.Visibility = ViewStates.Gone;
 
                         var txtKVHeaders = base.FindViewById<LinearLayout>(Resource.Id.ClimateDetail_Lyt_Header);
                         txtKVHeaders.Visibility = ViewStates.Gone;
