@@ -238,10 +238,8 @@ namespace VELSANIA.Plugins.Climate.UI
 
         private void HandleLocationRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowToggleInfo<ClimateRowData>> e)
         {
-            if (mParent == null)
-                return;
-
-            mParent.JumpToPage(e.RowIndex);
+            if (mParent != null)
+                mParent.JumpToPage(e.RowIndex);
 			AppState.Instance.CurrentActivity.RightMenu.ShowAbove();
         }
 

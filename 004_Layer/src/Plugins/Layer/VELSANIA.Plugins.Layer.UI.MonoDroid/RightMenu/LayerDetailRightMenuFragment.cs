@@ -171,10 +171,8 @@ namespace VELSANIA.Plugins.Layer.UI
 
         void HandleLocationRowClicked(object sender, ListItemRowClickEventArgs<RightMenuRowToggleInfo<LayerRowData>> e)
         {
-            if (mParent == null)
-                return;
-
-            mParent.JumpToPage(e.RowIndex);
+            if (mParent != null)
+                mParent.JumpToPage(e.RowIndex);
             AppState.Instance.CurrentActivity.RightMenu.ShowAbove();
         }
 
