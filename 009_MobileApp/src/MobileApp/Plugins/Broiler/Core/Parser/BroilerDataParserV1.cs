@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using VELSANIA.Core.DataProvider.Net;
 using VELSANIA.Plugins.Broiler.Core.Model;
 using Newtonsoft.Json.Linq;
@@ -34,7 +35,7 @@ namespace VELSANIA.Plugins.Broiler.Core.Parser
                     keyValue.LocationGuid = Location;
                     keyValue.KeyInfo = KeyInfo;
                     keyValue.Value = string.Format("{0} {1}", Value, Unit).Trim();
-                    keyValue.TimeStamp = System.DateTime.Parse(TimeStamp);
+                    keyValue.TimeStamp = System.DateTime.Parse(TimeStamp, CultureInfo.InvariantCulture);
                     keyValue.Description = Description;
                     keyValue.Icon = Icon;
                     keyValue.Color = Color;

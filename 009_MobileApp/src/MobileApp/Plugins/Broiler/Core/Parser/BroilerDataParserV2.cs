@@ -131,7 +131,7 @@ namespace VELSANIA.Plugins.Broiler.Core.Parser
             keyValue.Precision = Precision;
             keyValue.KeyInfo = KeyInfo; 
             keyValue.Value = Value;
-            keyValue.TimeStamp = System.DateTime.Parse(TimeStamp);
+            keyValue.TimeStamp = System.DateTime.Parse(TimeStamp, CultureInfo.InvariantCulture);
             keyValue.Description = Description;
             keyValue.Icon = Icon;
             keyValue.Color = Color;

@@ -32,7 +32,7 @@ namespace VELSANIA.Plugins.Common.KeyValues.Core.Parser
                     Guid = item.GetTokenString(KeyValueJson.ID),
                     LocationGuid = item.GetTokenString(KeyValueJson.RELATED_TO).Split('/').Last(),
                     KeyInfo = string.Join("/", item.GetTokenString(KeyValueJson.KEYINFO).Split('/').Reverse().Take(2).Reverse()),
-                    TimeStamp = DateTime.Parse(item.GetTokenString(KeyValueJson.TIMESTAMP)),
+                    TimeStamp = DateTime.Parse(item.GetTokenString(KeyValueJson.TIMESTAMP), CultureInfo.InvariantCulture),
                     Description = item.GetTokenString(KeyValueJson.DESCRIPTION),
                     Icon = item.GetTokenString(KeyValueJson.ICON),
                     Color = item.GetTokenString(KeyValueJson.COLOR),

@@ -8,6 +8,7 @@ using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace VELSANIA.Plugins.Common.KeyValues.Core.Parser
 {
@@ -55,11 +56,11 @@ namespace VELSANIA.Plugins.Common.KeyValues.Core.Parser
                         {
                             Name = batchnameresult,
                             Location = batchlocationresult,
-                            GenerationTime = DateTime.Parse(batchgenerationtimeresult),
-                            FinishTime = string.IsNullOrEmpty(batchfinishtimeresult) ? DateTime.MinValue : DateTime.Parse(batchfinishtimeresult),
+                            GenerationTime = DateTime.Parse(batchgenerationtimeresult, CultureInfo.InvariantCulture),
+                            FinishTime = string.IsNullOrEmpty(batchfinishtimeresult) ? DateTime.MinValue : DateTime.Parse(batchfinishtimeresult, CultureInfo.InvariantCulture),
                             State = batchstateresult,
                             DayNo = int.Parse(batchdaynoresult),
-                            AnimalArrival = string.IsNullOrEmpty(batchanimalarrivalresult) ? DateTime.MinValue : DateTime.Parse(batchanimalarrivalresult)
+                            AnimalArrival = string.IsNullOrEmpty(batchanimalarrivalresult) ? DateTime.MinValue : DateTime.Parse(batchanimalarrivalresult, CultureInfo.InvariantCulture)
                         });
                     }
                 }
@@ -101,12 +102,12 @@ namespace VELSANIA.Plugins.Common.KeyValues.Core.Parser
                             Id = batchid,
                             Name = batchname,
                             Location = batchlocation,
-                            GenerationTime = DateTime.Parse(batchgenerationtime),
-                            StartTime = string.IsNullOrEmpty(batchstarttime)?DateTime.MinValue: DateTime.Parse(batchstarttime),
-                            FinishTime = string.IsNullOrEmpty(batchfinishtime) ? DateTime.MinValue : DateTime.Parse(batchfinishtime),
+                            GenerationTime = DateTime.Parse(batchgenerationtime, CultureInfo.InvariantCulture),
+                            StartTime = string.IsNullOrEmpty(batchstarttime)?DateTime.MinValue: DateTime.Parse(batchstarttime, CultureInfo.InvariantCulture),
+                            FinishTime = string.IsNullOrEmpty(batchfinishtime) ? DateTime.MinValue : DateTime.Parse(batchfinishtime, CultureInfo.InvariantCulture),
                             State = batchstate,
                             DayNo = int.Parse(batchdayno),
-                            AnimalArrival = string.IsNullOrEmpty(batchanimalarrival) ? DateTime.MinValue : DateTime.Parse(batchanimalarrival)
+                            AnimalArrival = string.IsNullOrEmpty(batchanimalarrival) ? DateTime.MinValue : DateTime.Parse(batchanimalarrival, CultureInfo.InvariantCulture)
                         });
                     }
                 }
