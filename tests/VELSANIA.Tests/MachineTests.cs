@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using VELSANIA.Core;
 using VELSANIA.Core.DataProvider;
+using VELSANIA.Core.Helpers;
 using VELSANIA.Core.Main.Session.Model;
 using VELSANIA.Core.Main.TaskScheduler;
 using VELSANIA.Core.States;
@@ -12,7 +13,7 @@ using Xunit;
 namespace VELSANIA.Tests
 {
     [Collection("app")]
-    public class MachineTests
+    public class MachineTests : IRequestRespond
     {
         readonly ICoreMachine mMachine = TestApp.Machine;
 
@@ -67,6 +68,17 @@ namespace VELSANIA.Tests
             Assert.True(scheduler.TaskEnded);
             Assert.Null(CoreManager.Instance.PluginHost);
             Assert.Null(mMachine.Connection);
+        }
+
+        [Fact]
+        public void RequestThread_AWorkThatThrowsIsCancelled_AndTheNextWorkStillRuns()
+        {
+            bool cancelled = false, nextRan = false;
+            this.BeginInvokeOnRequestThread(() => throw new InvalidOperationException("no data"), () => cancelled = true);
+            this.BeginInvokeOnRequestThread(() => nextRan = true, null);
+
+            Assert.True(TestApp.WaitFor(() => nextRan));
+            Assert.True(cancelled);
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Linq;
+using Common.Util;
 
 namespace Common.System
 {
@@ -192,7 +193,15 @@ namespace Common.System
                     {
                         this.mWorkingList.Add(workItem);
                     }
-                    workItem.DoWork();
+                    try
+                    {
+                        workItem.DoWork();
+                    }
+                    catch (Exception ex)
+                    {
+                        D.LogC("Work item failed: " + ex);
+                        workItem.CancelWork();
+                    }
                     lock (this.mWorkingList)
                     {
                         this.mWorkingList.Remove(workItem);
