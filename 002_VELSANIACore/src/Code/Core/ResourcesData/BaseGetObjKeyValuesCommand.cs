@@ -151,6 +151,7 @@ namespace VELSANIA.Core.ResourcesData.Controller
         {
             // Add id condition
             WhereCondition condition = new WhereCondition();
+            condition.IsAndType = false;
             var strId = MembersOf<TObjTable>.GetName(x => x.Id);
 
             foreach (var id in mIds)
