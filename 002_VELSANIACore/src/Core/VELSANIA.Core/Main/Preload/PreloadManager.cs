@@ -123,12 +123,12 @@ namespace VELSANIA.Core.Main.Preload
         {
             lock (mPreloadWorksMapLock)
             {
+                bool result = mPreloadWorksMap.Remove(taskName);
+                if (result)
+                    D.LogD("Preload task removed: {0}", taskName);
+
                 if (mPreloadQueue != null)
                 {
-                    bool result = mPreloadWorksMap.Remove(taskName);
-                    if (result)
-                        D.LogD("Preload task removed: {0}", taskName);
-
                     mPreloadQueue.CancelWork(taskName);
                 }
             }
