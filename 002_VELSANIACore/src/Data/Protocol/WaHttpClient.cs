@@ -114,6 +114,7 @@ namespace VELSANIA.Core.DataProvider.Net
 
                     byte[] imageData = null;
 
+                    IsData = false;
                     if (responseMessage.Headers.Count() > 0 
                         && responseMessage.Content.Headers.ContentType != null)
                     {
@@ -239,6 +240,7 @@ namespace VELSANIA.Core.DataProvider.Net
                     var stream = await responseMessage.Content.ReadAsStreamAsync();
                     var type = stream.GetType();
 
+                    IsData = false;
                     if (responseMessage.Headers.Count() > 0
                         && responseMessage.Content.Headers.ContentType != null)
                     {
@@ -315,7 +317,7 @@ namespace VELSANIA.Core.DataProvider.Net
                 HandleException(requestState, ex);
                 lock (this)
                 {
-                    mRequestList.Clear();
+                    mRequestList.Remove(requestState);
                 }
             }
         }
