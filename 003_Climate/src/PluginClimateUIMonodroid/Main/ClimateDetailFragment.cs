@@ -358,6 +358,9 @@ namespace VELSANIA.Plugins.Climate.UI
     {
       base.OnSaveInstanceState(outState);
 
+      if (this.Arguments == null)
+        return;
+
       this.Arguments.PutString(DISPLAY_GROUP_FLAG, mDisplayGroup);
       this.Arguments.PutString(LOCATION_ID_FLAG, this.CurrentLocationId);
       this.Arguments.PutInt(SELECTED_KEYVALUE_FLAG, this.SelectedKeyValuePosition);
