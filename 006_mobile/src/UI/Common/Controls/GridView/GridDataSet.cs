@@ -160,10 +160,10 @@ namespace VELSANIA.UI.Common.Controls.GridView
 
         private void PerformFilter(List<string> filteredColumnKey, string filterCriteria)
         {
-            this.ClearFilterCriteria();
-
             if (filteredColumnKey != null)
             {
+                this.ClearFilterCriteria();
+
                 foreach (var columnKey in filteredColumnKey)
                 {
                     foreach (var gridRowData in this.mRows)
