@@ -113,6 +113,30 @@ namespace VELSANIA.Tests
         }
 
         [Fact]
+        public void MultiAcknowledge_ThatTheServerNeverGets_LeavesTheAlarmsUnacknowledged()
+        {
+            TestApp.Disconnect();
+            string uri;
+            using (var server = TestApp.StartFarmServer(out uri))
+            {
+                TestApp.Machine.Connect(uri, "farmer", "secret");
+                Assert.True(TestApp.WaitFor(() => TestApp.Machine.State.Name == VELSANIA.Core.States.SystemCoreState.CsConnectedOnline));
+                var ids = Load(mController, true).Alarms.Where(a => !a.IsAcknowledged).Select(a => a.Id).ToList();
+                server.Dispose();
+                AlarmEventArgs acknowledged = null;
+                mController.OnAlarmMultipleAcknowledged += (sender, e) => acknowledged = e;
+
+                mController.SetData(ids, this);
+
+                Assert.True(TestApp.WaitFor(() => acknowledged != null));
+                Assert.NotEmpty(ids);
+                Assert.False(acknowledged.IsSuccess);
+                Assert.DoesNotContain(acknowledged.Alarms, a => a.IsAcknowledged);
+            }
+            TestApp.Disconnect();
+        }
+
+        [Fact]
         public void PinAlarm_IsFlagged_AndTheAcknowledgementWithAPinKeepsTheFlag_WhileThePlainOneClearsIt()
         {
             Load(mController, true);

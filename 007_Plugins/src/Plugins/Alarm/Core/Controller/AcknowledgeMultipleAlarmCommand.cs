@@ -28,8 +28,6 @@ namespace VELSANIA.Plugins.Alarm.Core.Controller
                     string body = string.Empty;
 			body = AlarmDataParser.Instance.ParseAlarmMultipleAcknowledgeToJson(AlarmIds, true,CoreManager.Instance.AppSettings.SavedUser, System.DateTime.Now);
 
-			AcknowledgeAlarm();
-
 			return AlarmsEntity.Instance.AcknowledgeMultipleAlarm(body, this, HandleOnCompleted);
         }
 
@@ -60,6 +58,10 @@ namespace VELSANIA.Plugins.Alarm.Core.Controller
         {
             List<AlarmErrors> result = AlarmDataParser.Instance.ParseAlarmMultipleAcknowledgeError(Result.Value);
             AlarmErrors = result;
+            if (AlarmErrors.Count == 0)
+            {
+                AcknowledgeAlarm();
+            }
 
             //Get saved anyway, because we are only saving the successfully acknowledged alarms.
             List<AlarmsCacheTable> alarms = AlarmDataParser.Instance.ParseAlarms(Result.Value);
