@@ -249,7 +249,6 @@ namespace VELSANIA.Plugins.Survey.UI
             List<string> Keys = new List<string>();
             Keys.Add("BirdsAliveAsHatched");
             mDashboardController.KeyValue = Keys.ToArray();
-            mDashboardController.GetData(true);
 
             // The views of the last time go (a refresh or a resume makes them again)
             if (mAlarmLayout != null)
@@ -283,6 +282,8 @@ namespace VELSANIA.Plugins.Survey.UI
 
             mWidget6LayoutView = new DashboardWidgetLayoutView(this.Context, null);
             this.mWidget6Layout.AddView(mWidget6LayoutView);
+
+            mDashboardController.GetData(true);
         }
 
         public override void OnResume()
