@@ -241,9 +241,16 @@ namespace VELSANIA.Core.ResourcesData.Controller
                 decimal min = 0;
                 bool isNum = false;
                 isNum = decimal.TryParse(strMin, NumberStyles.Any, CultureInfo.InvariantCulture, out min);
+                if (!isNum)
+                {
+                    min = decimal.MinValue;
+                }
 
                 decimal max = 0;
-                decimal.TryParse(strMax, NumberStyles.Any, CultureInfo.InvariantCulture, out max);
+                if (!decimal.TryParse(strMax, NumberStyles.Any, CultureInfo.InvariantCulture, out max))
+                {
+                    max = decimal.MaxValue;
+                }
 
                 decimal value = 0;
                 isNum = isNum | decimal.TryParse(strValue, NumberStyles.Any, CultureInfo.InvariantCulture, out value);
