@@ -7,12 +7,12 @@ namespace VELSANIA.Core.Main.Security.Database
     {
         public static void InitializeDatabase()
         {
-            CoreManager.Instance.AppDb.DbAccess.InitializeOrUpgrade<SecurityTable>();
+            CoreManager.Instance.ServerDb.DbAccess.InitializeOrUpgrade<SecurityTable>();
         }
 
         public static void ClearAll()
         {
-            CoreManager.Instance.AppDb.DbAccess.ClearTable<SecurityTable>();
+            CoreManager.Instance.ServerDb.DbAccess.ClearTable<SecurityTable>();
         }
     }
 }
