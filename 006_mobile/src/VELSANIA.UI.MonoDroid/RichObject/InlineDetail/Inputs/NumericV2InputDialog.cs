@@ -333,7 +333,7 @@ namespace VELSANIA.UI.RichObject.InlineDetail.Inputs
         void HandleOnTextChanged(object sender, Android.Text.TextChangedEventArgs e)
         {
             decimal value;
-            if (decimal.TryParse(e.Text.ToString(), out value))
+            if (decimal.TryParse(e.Text.ToString().Replace(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, "."), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
             {
                 this.Value = value;
                 ValidateValue();
