@@ -193,6 +193,10 @@ namespace VELSANIA.UI.Common.Controls.GridView
                     TGridCellViewHolder cellViewHolder = viewHolder.Cells[col.Name];
                     this.PopulateGridRowCell(position, cellViewHolder, col, rowData, cellData);
                 }
+                else
+                {
+                    this.PopulateGridRowCell(position, viewHolder.Cells[col.Name], col, rowData, new GridCellData());
+                }
 
                 if (col.IsEntity)
                 {
