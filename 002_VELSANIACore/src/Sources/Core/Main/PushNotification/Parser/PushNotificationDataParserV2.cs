@@ -14,6 +14,7 @@ namespace VELSANIA.Core.Main.PushNotification.Parser
             JObject deviceRegistration = new JObject();
 
             deviceRegistration.AddStringValue(PushNotificationJsonV2.ID, notifyData.Id);
+            deviceRegistration.AddStringValue(PushNotificationJsonV2.DEVICEID, notifyData.DeviceId);
             deviceRegistration.AddStringValue(PushNotificationJsonV2.PLATFORM, notifyData.Platform);
             deviceRegistration.AddStringValue(PushNotificationJsonV2.LANGUAGE, notifyData.Language);
             deviceRegistration.AddStringValue("items", notifyData.Items);
