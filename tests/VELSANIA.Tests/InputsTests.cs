@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using android.slidingmenu.lib;
 using AndroidHost;
@@ -149,6 +150,10 @@ namespace VELSANIA.Tests
             Assert.IsType<DateTimeInputFragment>(Setpoint("Datetime", "2024-05-10T08:30:00Z", "2024-05-01T00:00:00Z", "2024-05-31T00:00:00Z", null));
             Assert.Equal(30m, ((NumericInputFragment)Setpoint("Numeric", "45", "10", "30", null)).Value);
             Assert.Equal(20m, ((NumericInputFragment)Setpoint("Numeric", "20", "10", "Infinity", null)).Value);
+            // A value is out of range only beyond a limit that is set
+            Assert.True(KeyValueDataHelper.CheckMinMax(ValueDataType.Numeric, "25", "0", ""));
+            Assert.True(KeyValueDataHelper.CheckMinMax(ValueDataType.Numeric, "-5", "", "30"));
+            Assert.False(KeyValueDataHelper.CheckMinMax(ValueDataType.Numeric, "35", "", "30"));
 
             foreach (var (type, value, min, error) in new[] {
                 ("Boolean", "on", null, ErrorType.PropertyMissingOrInvalid),
@@ -245,6 +250,18 @@ namespace VELSANIA.Tests
                 screen = Run(phone, "type InputDialog_NumericV2_EditText 25.46", "tap InputDialog_NumericV2_Button1");
                 Assert.DoesNotContain("NumericV2InputDialog", screen);
 
+                // A phone set to German takes a dot as the decimal point too
+                CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    Show(phone, NumericV2InputDialog.NewInstance(20, 10, 30, 1, false, "°C", 0, 1, 2, "Temperature setpoint", "OK", "Cancel"), opener);
+                    Run(phone, "type InputDialog_NumericV2_EditText 21.5", "tap InputDialog_NumericV2_Button1");
+                }
+                finally
+                {
+                    CultureInfo.DefaultThreadCurrentCulture = null;
+                }
+
                 screen = Show(phone, DateTimeInputDialogFragment.NewInstance(new DateTime(2024, 5, 10, 8, 30, 0).Ticks, 0, 1, 2, null, "Weighing", "OK", "Cancel"), opener);
                 Assert.Contains("DatePicker #InputDialog_Date_DatePickerCalendar 2024-05-10", screen);
                 screen = Run(phone, "dialog 2024-06-01");
@@ -255,7 +272,7 @@ namespace VELSANIA.Tests
                 Assert.Contains("[1] (x) TextView \"Minimum\"", screen);
                 Run(phone, "dialog Tunnel", "dialog OK");
 
-                Assert.Equal(new[] { "OK 25.5", "OK 2024-06-01T17:45:00", "OK 2 Tunnel" }, opener.Heard);
+                Assert.Equal(new[] { "OK 25.5", "OK 21,5", "OK 2024-06-01T17:45:00", "OK 2 Tunnel" }, opener.Heard);
             }
             TestApp.Disconnect();
         }
