@@ -188,15 +188,12 @@ namespace VELSANIA.UI.Common.Controls.GridView
                 }
 
                 GridCellData cellData;
-                if (rowData.Cells.TryGetValue(col.Key, out cellData))
+                if (!rowData.Cells.TryGetValue(col.Key, out cellData))
                 {
-                    TGridCellViewHolder cellViewHolder = viewHolder.Cells[col.Name];
-                    this.PopulateGridRowCell(position, cellViewHolder, col, rowData, cellData);
+                    cellData = new GridCellData();
                 }
-                else
-                {
-                    this.PopulateGridRowCell(position, viewHolder.Cells[col.Name], col, rowData, new GridCellData());
-                }
+                TGridCellViewHolder cellViewHolder = viewHolder.Cells[col.Name];
+                this.PopulateGridRowCell(position, cellViewHolder, col, rowData, cellData);
 
                 if (col.IsEntity)
                 {
