@@ -122,6 +122,7 @@ namespace VELSANIA.Tests
                 TestApp.Machine.Connect(uri, "farmer", "secret");
                 Assert.True(TestApp.WaitFor(() => TestApp.Machine.State.Name == VELSANIA.Core.States.SystemCoreState.CsConnectedOnline));
                 var ids = Load(mController, true).Alarms.Where(a => !a.IsAcknowledged).Select(a => a.Id).ToList();
+                Assert.NotEmpty(ids);
                 server.Dispose();
                 AlarmEventArgs acknowledged = null;
                 mController.OnAlarmMultipleAcknowledged += (sender, e) => acknowledged = e;
@@ -129,7 +130,6 @@ namespace VELSANIA.Tests
                 mController.SetData(ids, this);
 
                 Assert.True(TestApp.WaitFor(() => acknowledged != null));
-                Assert.NotEmpty(ids);
                 Assert.False(acknowledged.IsSuccess);
                 Assert.DoesNotContain(acknowledged.Alarms, a => a.IsAcknowledged);
             }
